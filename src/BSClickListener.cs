@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BSClickListener : MonoBehaviour
+{
+    public int levelId;
+
+    void OnClick()
+    {
+        Application.LoadLevel(levelId);
+    }
+}

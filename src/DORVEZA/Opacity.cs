@@ -1,0 +1,13 @@
+/*
+ * Declares an opaque or transparent opacity setting in the DORVEZA namespace.
+ */
+using UnityEngine;
+
+namespace DORVEZA
+{
+	public enum Opacity
+	{
+		Opaque,
+		Transparent
+	}
+}

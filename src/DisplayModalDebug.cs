@@ -1,0 +1,7 @@
+using UnityEngine;
+using DORVEZA.Extensions.UGUI_;
+using DORVEZA;
+
+public class DisplayModalDebug : MonoBehaviour {
+
+}

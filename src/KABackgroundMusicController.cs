@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class KABackgroundMusicController : MonoBehaviour 
+{
+	
+	void Start () 
+	{
+		
+	}
+	
+	void Update () 
+	{
+		
+	}
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public class KAColor32MeshController : KAComponentController<Color32Mesh> {}

@@ -1,0 +1,60 @@
+using DORVEZA;
+using DORVEZA.Social;
+
+using System.Collections;
+using System.Collections.Generic;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+public class KAFriendsList : MonoBehaviour {
+
+    public GridLayoutGroup list;
+    public ScrollRect listScrollRect;
+
+    public GameObject friendCellTemplate;
+    public GameObject inviteCellTemplate;
+    public GameObject connectToFacebook;
+
+    #region Setup
+    public void Setup() {
+
+        ClearLeaderboard();
+    }
+
+    IEnumerator ResetScrollPositionNextFrame() {
+
+        yield return new WaitForSeconds(0.03f);
+        ResetScrollPosition();
+    }
+
+    #region Leaderboard
+    void BuildLeaderboard() {
+
+    }
+    #endregion
+
+    void ResetScrollPosition() {
+
+        listScrollRect.horizontalNormalizedPosition = 0;
+    }
+
+    void ClearLeaderboard() {
+
+        int count = list.transform.childCount;
+
+        for (int iii = 0; iii < count; ++iii) {
+
+            Transform child = list.transform.GetChild(iii);
+            Object.Destroy(child.gameObject);
+        }
+    }
+    #endregion
+
+    #region Event Listeners
+    public void OnInvitePressed() {
+
+        Debug.Log("OnInvitePressed");
+    }
+    #endregion
+}

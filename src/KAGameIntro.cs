@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KAGameIntro : MonoBehaviour
+{
+    public KAGameIntroAnimationController AnimationController;
+}

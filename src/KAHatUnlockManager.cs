@@ -1,0 +1,137 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class KAHatUnlockManager
+{
+    private static readonly string k_ResourcePath;
+    public static List<KAHatUnlockData> hatUnlockData;
+
+    static KAHatUnlockManager()
+    {
+        k_ResourcePath = "Hats/{0}";
+
+        hatUnlockData = new List<KAHatUnlockData>();
+
+        hatUnlockData.Add(new KAHatUnlockData(30, "viking", CHMatchType.Green , "ACHIEVEMENT_ID_VIKING"));
+        hatUnlockData.Add(new KAHatUnlockData(100, "fez", CHMatchType.Yellow, "ACHIEVEMENT_ID_FEZ"));
+        hatUnlockData.Add(new KAHatUnlockData(200, "feather_headband", CHMatchType.Red, "ACHIEVEMENT_ID_FEATHER_HEADBAND"));
+        hatUnlockData.Add(new KAHatUnlockData(500, "crown", CHMatchType.Blue, "ACHIEVEMENT_ID_CROWN"));
+        hatUnlockData.Add(new KAHatUnlockData(800, "pharrel", CHMatchType.Green, "ACHIEVEMENT_ID_PHARREL", new Vector3(0.16f, 0.237f, 0),
+            new Vector3(358.75f, 1.2f, 355.5f)));
+
+        if (LORRITRA.Build.ResetHatsEverySession) { SetAllHatsUnlocked(false); }
+    }
+
+    static void SetAllHatsUnlocked(bool isUnlocked)
+    {
+        foreach (KAHatUnlockData data in hatUnlockData) { data.IsUnlocked = isUnlocked; }
+    }
+
+    /// <summary>
+    /// Gets the prefab of the next locked Hat. If all are unlocked => NULL
+    /// </summary>
+    /// <returns>The Hat prefab</returns>
+    static public GameObject GetNextUnlockableHatPrefab()
+    {
+        var userData = GetNextUnlockableHatData();
+        return GetPrefabWithData(userData);
+    }
+
+    static public GameObject GetPrefabWithData(KAHatUnlockData data)
+    {
+        if (data != null)
+        {
+            GameObject hatResource = Resources.Load(string.Format(k_ResourcePath, data.name)) as GameObject;
+
+
+
+            return hatResource;
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// Get hat data of the next locked Hat based on score
+    /// </summary>
+    /// <returns>KAHatUnlockData</returns>
+    static public KAHatUnlockData GetNextUnlockableHatData()
+    {
+        foreach (KAHatUnlockData hat in hatUnlockData)
+        {
+            if (!hat.IsUnlocked)
+            {
+                return hat;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Gets the prefab of the highest Hat under or equal to <param name="score"/> based on score
+    /// </summary>
+    /// <returns>The Hat prefab</returns>
+    /// <param name="score">Score.</param>
+    static public GameObject GetHatPrefabWithScore(int score)
+    {
+        KAHatUnlockData hatUnlockData = GetHatUnlockDataWithScore(score);
+        return GetPrefabWithData(hatUnlockData);
+    }
+
+    /// <summary>
+    /// Gets the prefab of the first Hat above <param name="score"/>
+    /// </summary>
+    /// <returns>The Hat prefab</returns>
+    /// <param name="score">Score.</param>
+    static public GameObject GetNextHatPrefabWithScore(int score)
+    {
+        KAHatUnlockData hatUnlockData = GetNextHatUnlockDataWithScore(score);
+        return GetPrefabWithData(hatUnlockData);
+    }
+
+    static public KAHatUnlockData GetBestUnlockedForType(CHMatchType type)
+    {
+        KAHatUnlockData bestHatUnlock = null;
+
+        foreach (var hatUnlockData in hatUnlockData)
+        {
+            if (hatUnlockData.type == type && hatUnlockData.IsUnlocked)
+            {
+                bestHatUnlock = hatUnlockData;
+            }
+        }
+
+        return bestHatUnlock;
+    }
+
+    static KAHatUnlockData GetHatUnlockDataWithScore(int score)
+    {
+        KAHatUnlockData prevHatUnlockData = null;
+        foreach (KAHatUnlockData hatUnlockData in hatUnlockData)
+        {
+            if (hatUnlockData.score <= score)
+            {
+                prevHatUnlockData = hatUnlockData;
+            }
+            else
+            {
+                break;
+            }
+        }
+        return prevHatUnlockData;
+    }
+
+    static KAHatUnlockData GetNextHatUnlockDataWithScore(int score)
+    {
+        KAHatUnlockData prevHatUnlockData = null;
+        foreach (KAHatUnlockData hatUnlockData in hatUnlockData)
+        {
+            if (hatUnlockData.score > score)
+            {
+                prevHatUnlockData = hatUnlockData;
+                break;
+            }
+        }
+        return prevHatUnlockData;
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Grades a platform jump as normal, perfect or near miss.
+ */
+using UnityEngine;
+
+public enum KAPlatformJump {
+	Normal,
+	Perfect,
+	NearMiss
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public class KATriGrid32Controller : KAComponentController<TriGrid32> {}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KATutorialReset : MonoBehaviour {
+
+    public void ResetTutorial() {
+
+        KATutorial.Reset();
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+public class KAVolcano : MonoBehaviour
+{
+	public List<ParticleSystem> eruptParticleSystems;
+
+	public DORVEZAPhysicsSpawner eruptPhysSpawner;
+
+	public Light eruptLight;
+
+	public GameObject camSpin;
+
+	private DORVEZATimer volcanoLightTimer;
+
+	public void OnErupt()
+	{
+		foreach (ParticleSystem eruptParticleSystem in eruptParticleSystems)
+		{
+			if ((bool)eruptParticleSystem)
+			{
+				eruptParticleSystem.Play();
+			}
+		}
+		if ((bool)eruptPhysSpawner)
+		{
+			eruptPhysSpawner.SpawnBurst();
+		}
+		if (volcanoLightTimer != null)
+		{
+			volcanoLightTimer.Invalidate();
+			volcanoLightTimer = null;
+		}
+		if ((bool)eruptLight)
+		{
+			DORVEZATimer.Reuse(ref volcanoLightTimer, 1f, delegate
+			{
+				eruptLight.intensity = 1f;
+			}, delegate(DORVEZATimer timer)
+			{
+				eruptLight.intensity = Mathf.Lerp(5f, 1f, DORVEZAEase.QuadOut(timer.Progress));
+			});
+		}
+		KASoundManager.Play(KASoundEvent.Menu_Eruption);
+		iTween.ShakePosition(camSpin, Vector3.one * 0.4f, 0.5f);
+	}
+}
