@@ -1,0 +1,78 @@
+/* Stand-in for the Unity engine: UnityEngine.AnimationCurve and Keyframe, a curve of keys evaluated by cubic Hermite interpolation. */
+using System;
+
+namespace UnityEngine {
+	[Serializable]
+	public struct Keyframe {
+		float m_Time;
+		float m_Value;
+		float m_InTangent;
+		float m_OutTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+		public Keyframe(float time, float value, float inTangent, float outTangent) {
+			m_Time = time;
+			m_Value = value;
+			m_InTangent = inTangent;
+			m_OutTangent = outTangent;
+		}
+
+		public float time { get { return m_Time; } set { m_Time = value; } }
+		public float value { get { return m_Value; } set { m_Value = value; } }
+		/* Slopes (value per unit of time) arriving at and leaving the key. */
+		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
+		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+	}
+
+	/* Outside the keys the curve holds the first or last value (Unity's default clamp wrap mode). */
+	[Serializable]
+	public class AnimationCurve {
+		Keyframe[] m_Keys;
+
+		public AnimationCurve() {
+			m_Keys = new Keyframe[0];
+		}
+
+		public AnimationCurve(params Keyframe[] keys) {
+			this.keys = keys;
+		}
+
+		/* A copy of the keys, sorted by time. */
+		public Keyframe[] keys {
+			get { return (Keyframe[])m_Keys.Clone(); }
+			set {
+				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+				Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+			}
+		}
+
+		public int length { get { return m_Keys.Length; } }
+
+		public float Evaluate(float time) {
+			int count = m_Keys.Length;
+			if (count == 0) return 0f;
+			if (count == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
+			if (time >= m_Keys[count - 1].time) return m_Keys[count - 1].value;
+
+			int i = 1;
+			while (m_Keys[i].time < time) i++;
+			Keyframe k0 = m_Keys[i - 1];
+			Keyframe k1 = m_Keys[i];
+
+			float dt = k1.time - k0.time;
+			if (dt <= 0f) return k1.value;
+			// An infinite tangent marks a stepped (constant) segment.
+			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+
+			float s = (time - k0.time) / dt;
+			float s2 = s * s;
+			float s3 = s2 * s;
+			float h00 = 2f * s3 - 3f * s2 + 1f;
+			float h10 = s3 - 2f * s2 + s;
+			float h01 = -2f * s3 + 3f * s2;
+			float h11 = s3 - s2;
+			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+		}
+	}
+}
