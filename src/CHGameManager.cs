@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DORVEZA.Analytics;
 using DORVEZA.Extensions.Transform_;
-using GLTUI = DORVEZA.UI;
+using DORVEZA.UI;
 
 [RequireComponent(typeof(KACoinRushTransitionManager))]
 [RequireComponent(typeof(KAGameOverTransitionManager))]
@@ -367,7 +367,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     GLTUI.LazySetVisible<KARestartLivesModal>(false, immediate: true);
     GLTUI.LazyGet<KATutorialScreen>((screen) =>
     {
-      screen.Hide(immediate: false);
+      screen.Hide(false);
       (screen as KATutorialScreen).tutorialUI.HideAllLabels(immediate: true);
     });
 
@@ -572,7 +572,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 			      {
               LoadMainMenu(() =>
               {
-                GLTUI.GetScreen<KAEndScreenOverlay>().Hide(immediate: true);
+                GLTUI.GetScreen<KAEndScreenOverlay>().Hide(true);
               });         
             }
             
@@ -872,12 +872,12 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
       if (GLTUI.IsScreenVisible<KATutorialScreen>())
       {
         Debug.Log("Tutorial screen visible, showing score ui with a delay");
-        GameUI.Show(1f, skipAnimation: true, showAsGame: true);
+        GameUI.Show(1f, true);
       }
       else
       {
         Debug.Log("Tutorial screen not visible, showing score ui now");
-        GameUI.Show(skipAnimation: true);
+        GameUI.Show(true);
       }
     }
   }

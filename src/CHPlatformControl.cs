@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORVEZA.Extensions.EventHandler_;
 
 public class CHPlatformControl : MonoBehaviour
 {

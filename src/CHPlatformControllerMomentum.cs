@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORVEZA.Extensions.EventHandler_;
 
 [RequireComponent(typeof(CHPlatform))]
 public class CHPlatformControllerMomentum : MonoBehaviour

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DORVEZA.Extensions.Object_;
-using DORVEZA.Extensions.Color_;
 using DORVEZA.Extensions.Transform_;
-using DORVEZA.Extensions.Vector3_;
 
 public class CHPlatformPiece : CHPiece
 {

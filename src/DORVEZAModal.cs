@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DORVEZA.Animate;
-using DORVEZA.Yields;
 
 public class DORVEZAModal : DORVEZAScreen
 {

@@ -51,12 +51,12 @@ public static class GLTUI
         }
     }
 
-    public static void LazySetVisible<T>(bool isVisible, bool skipTransition = true) where T : DORVEZAScreen
+    public static void LazySetVisible<T>(bool isVisible = true, bool immediate = true) where T : DORVEZAScreen
     {
         T screen = GLTUI.GetScreen<T>();
         if (screen != null)
         {
-            screen.SetVisible(isVisible, skipTransition);
+            screen.SetVisible(isVisible, immediate);
         }
     }
 

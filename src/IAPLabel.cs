@@ -1,6 +1,7 @@
 using DORVEZA;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 [RequireComponent(typeof(Text))]
 public class IAPLabel : MonoBehaviour

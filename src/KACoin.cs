@@ -1,8 +1,6 @@
 using System.Collections;
 using DORVEZA.Extensions.Transform_;
 using DORVEZA;
-using DORVEZA.Extensions.Vector3_;
-using DORVEZA.Extensions.Vector2_;
 using UnityEngine;
 
 public class KACoin : KACollectable

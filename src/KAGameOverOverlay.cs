@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 using System;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using DORVEZA;
 using DORVEZA.Extensions.GameObject_;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 [RequireComponent(typeof(Animator))]
 public class KAHatUnlockAnimationController : MonoBehaviour, ICanvasRaycastFilter

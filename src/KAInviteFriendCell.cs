@@ -1,5 +1,4 @@
 using DORVEZA;
-using DORVEZA.Social;
 
 using UnityEngine;
 

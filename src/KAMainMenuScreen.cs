@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Advertisements;
-using UnityEngine.Cloud.Analytics;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DORVEZA.Leaderboard;
-using Logging;
 
 public class KANoFBLeaderboardModal : DORVEZAModal
 {

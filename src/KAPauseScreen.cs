@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using DORVEZA;
 using DORVEZA.UI;
 
@@ -9,7 +10,7 @@ public class KAPauseScreen : DORVEZAScreen
 
 	public Text tipLabel;
 
-	void Awake()
+	protected override void OnAwake()
 	{
 		DORVEZAGameEventManager.GamePaused += OnPause;
 		DORVEZAGameEventManager.GameUnpaused += OnUnpause;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using TouchScript.Gestures;
-using TouchScript.Gestures.UI;
 using DORVEZA;
 using DORVEZA.UI;
 

@@ -44,7 +44,7 @@ public class KATutorialScreen : DORVEZAScreen, IKATutorialResponder {
 
     #region Overrides
 
-    private void Awake() {
+    protected override void OnAwake() {
         KAGameStateManager.OnGameStateChange += HandleOnGameStateChange;
         DORVEZAGameEventManager.GamePaused += HandleGamePaused;
 

@@ -34,7 +34,7 @@ public class Transformer : MonoBehaviour {
 	
 	public float EasedProgress{
 		get{
-			return QuasaNia.Ease(ease, Progress);
+			return DORVEZAEase.Ease(ease, Progress);
 		}
 	}
 	

@@ -6,6 +6,7 @@
 using UnityEngine;
 using DORVEZA;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 [RequireComponent(typeof(Text))]
 public class UITextFitter : MonoBehaviour {

@@ -35,6 +35,10 @@ namespace UnityEngine {
 			Log(string.Format(format, args));
 		}
 
+		public static void LogFormat(Object context, string format, params object[] args) {
+			Log(string.Format(format, args));
+		}
+
 		public static void LogWarning(object message) {
 			Write(LogType.Warning, message == null ? "Null" : message.ToString());
 		}

@@ -1,0 +1,34 @@
+/*
+ * Debug logging that takes any number of values and logs them joined by spaces; Break also logs
+ * as an error and pauses the editor (Debug.Break), BreakIf only when its condition holds.
+ */
+using System.Linq;
+using UnityEngine;
+
+public static class DORVEZADebug {
+	public static void Log(params object[] values) {
+		Debug.Log(Join(values));
+	}
+
+	public static void LogError(params object[] values) {
+		Debug.LogError(Join(values));
+	}
+
+	public static void Break(params object[] values) {
+		Debug.LogError(Join(values));
+		Debug.Break();
+	}
+
+	public static void BreakIf(bool condition, params object[] values) {
+		if (condition) {
+			Break(values);
+		}
+	}
+
+	static string Join(object[] values) {
+		if (values == null) {
+			return "null";
+		}
+		return string.Join(" ", values.Select(value => value == null ? "null" : value.ToString()));
+	}
+}

@@ -1,0 +1,119 @@
+/* Stand-in for the device's native side (not rebuilt): its local notification centre and its share sheet.
+ * Notifications are kept in memory with the app's badge number; the host opens one with
+ * LocalNotifications.Open, which sends OnLocalNotification("key=value&...") to every live script, as the
+ * native bridge does, and raises Opened. The share sheet logs what it was handed, keeps the last one,
+ * and answers "not completed" (nobody is there to pick an app). */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace NativeDevice {
+
+	public class ScheduledNotification {
+		public string Id;
+		public string Message;
+		public DateTime FireDate;
+		public string Action;
+		public string Sound;
+		public int BadgeNumber;
+		public Dictionary<string, string> UserInfo = new Dictionary<string, string>();
+
+		/// The user info as the native bridge hands it over: "key=value&key=value".
+		public string UserInfoString {
+			get { return string.Join("&", UserInfo.Select(pair => pair.Key + "=" + pair.Value)); }
+		}
+
+		public override string ToString() {
+			return "'" + Id + "' at " + FireDate.ToString("u") + ": " + Message;
+		}
+	}
+
+	public static class LocalNotifications {
+		static readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
+
+		/// Raised when the host opens a notification, after the scripts got OnLocalNotification.
+		public static event Action<ScheduledNotification> Opened;
+
+		/// Whether the game asked the device for permission to notify.
+		public static bool Registered { get; private set; }
+
+		/// The number on the app icon.
+		public static int BadgeNumber { get; set; }
+
+		public static IReadOnlyList<ScheduledNotification> Scheduled {
+			get { return scheduled; }
+		}
+
+		public static void RegisterForNotifications() {
+			Registered = true;
+			Debug.Log("Device: registered for local notifications");
+		}
+
+		public static void Schedule(ScheduledNotification notification) {
+			scheduled.Add(notification);
+			Debug.Log("Device: notification scheduled " + notification);
+		}
+
+		/// Cancels every scheduled notification with this id.
+		public static void Cancel(string id) {
+			scheduled.RemoveAll(n => n.Id == id);
+		}
+
+		public static void CancelAll() {
+			scheduled.Clear();
+		}
+
+		/// Host: the player taps the scheduled notification with this id; answers false when there is none.
+		public static bool Open(string id) {
+			ScheduledNotification notification = scheduled.FirstOrDefault(n => n.Id == id);
+			if (notification == null) {
+				return false;
+			}
+			Open(notification);
+			return true;
+		}
+
+		/// Host: the player taps this notification (it leaves the schedule).
+		public static void Open(ScheduledNotification notification) {
+			scheduled.Remove(notification);
+			Debug.Log("Device: notification opened " + notification);
+			Engine.SendToAll("OnLocalNotification", notification.UserInfoString);
+			Opened?.Invoke(notification);
+		}
+
+		/// Host or tests: back to a fresh install.
+		public static void Clear() {
+			scheduled.Clear();
+			BadgeNumber = 0;
+			Registered = false;
+		}
+	}
+
+	public class SharedItem {
+		public string Text;
+		public string Subject;
+		public Vector2 Point;
+	}
+
+	public static class NativeShare {
+		/// The last thing handed to the share sheet (null before any).
+		public static SharedItem Last { get; private set; }
+
+		public static int Count { get; private set; }
+
+		public static void ShareText(string text, string subject, Vector2 point, Action<bool, string> callback) {
+			Last = new SharedItem { Text = text, Subject = subject, Point = point };
+			Count++;
+			Debug.Log("Device: share sheet for '" + subject + "': " + text);
+			if (callback != null) {
+				callback(false, null);
+			}
+		}
+
+		public static void Clear() {
+			Last = null;
+			Count = 0;
+		}
+	}
+}

@@ -1,0 +1,129 @@
+/* Stand-in for the Unity engine: the 3D colliders. Each keeps its shape in local space and gives
+ * its world bounds from the transform; Physics.Raycast tests rays against them (box: its
+ * axis-aligned world bounds, sphere: a true sphere). They give no collision response. */
+using System;
+
+namespace UnityEngine {
+
+	public class Collider : Component {
+		bool isEnabled = true;
+
+		public bool enabled {
+			get { return isEnabled; }
+			set { isEnabled = value; }
+		}
+
+		public bool isTrigger { get; set; }
+
+		/// The Rigidbody on this object or the nearest parent that has one.
+		public Rigidbody attachedRigidbody {
+			get {
+				for (Transform t = transform; t != null; t = t.parent) {
+					Rigidbody body = t.gameObject.GetComponent<Rigidbody>();
+					if (!Object.IsNull(body)) {
+						return body;
+					}
+				}
+				return null;
+			}
+		}
+
+		public virtual Bounds bounds {
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		// Distance along the ray to where it enters the shape, with the surface normal there.
+		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) {
+			distance = 0f;
+			normal = Vector3.zero;
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds {
+			get {
+				Vector3 half = size * 0.5f;
+				Bounds world = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				for (int i = 0; i < 8; i++) {
+					Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
+					world.Encapsulate(transform.TransformPoint(center + corner));
+				}
+				return world;
+			}
+		}
+
+		// Slab test on the world bounds; a ray that starts inside does not hit.
+		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal) {
+			Bounds box = bounds;
+			Vector3 lo = box.min, hi = box.max, o = ray.origin, d = ray.direction;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			normal = Vector3.zero;
+			distance = 0f;
+			for (int axis = 0; axis < 3; axis++) {
+				if (Mathf.Abs(d[axis]) < 1e-9f) {
+					if (o[axis] < lo[axis] || o[axis] > hi[axis]) {
+						return false;
+					}
+					continue;
+				}
+				float t1 = (lo[axis] - o[axis]) / d[axis], t2 = (hi[axis] - o[axis]) / d[axis];
+				if (t1 > t2) {
+					float swap = t1;
+					t1 = t2;
+					t2 = swap;
+				}
+				if (t1 > near) {
+					near = t1;
+					normal = Vector3.zero;
+					normal[axis] = d[axis] > 0f ? -1f : 1f;
+				}
+				far = Mathf.Min(far, t2);
+			}
+			if (near > far || near < 0f) {
+				return false;
+			}
+			distance = near;
+			return true;
+		}
+	}
+
+	public class SphereCollider : Collider {
+		public Vector3 center { get; set; } = Vector3.zero;
+		public float radius { get; set; } = 0.5f;
+
+		float WorldRadius {
+			get {
+				Vector3 s = transform.lossyScale;
+				return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			}
+		}
+
+		public override Bounds bounds {
+			get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); }
+		}
+
+		// Ray against the sphere; a ray that starts inside does not hit.
+		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal) {
+			Vector3 c = transform.TransformPoint(center);
+			float r = WorldRadius;
+			Vector3 toOrigin = ray.origin - c;
+			float b = Vector3.Dot(toOrigin, ray.direction);
+			float disc = b * b - (toOrigin.sqrMagnitude - r * r);
+			distance = 0f;
+			normal = Vector3.zero;
+			if (disc < 0f || toOrigin.sqrMagnitude < r * r) {
+				return false;
+			}
+			distance = -b - Mathf.Sqrt(disc);
+			if (distance < 0f) {
+				return false;
+			}
+			normal = (ray.GetPoint(distance) - c).normalized;
+			return true;
+		}
+	}
+}

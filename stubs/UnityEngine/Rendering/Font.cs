@@ -1,0 +1,14 @@
+/* Stand-in for the Unity engine: Font, a named asset with nothing behind it (no glyphs are
+ * rasterised). */
+
+namespace UnityEngine {
+
+	public class Font : Object {
+		public Font() {
+		}
+
+		public Font(string name) {
+			this.name = name;
+		}
+	}
+}

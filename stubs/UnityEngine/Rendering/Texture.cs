@@ -1,0 +1,220 @@
+/* Stand-in for the Unity engine: textures. Texture2D and RenderTexture hold a real pixel array
+ * (bottom row first, as in Unity); nothing is uploaded or drawn. ReadPixels copies from
+ * RenderTexture.active. */
+using System;
+
+namespace UnityEngine {
+
+	public enum TextureFormat {
+		Alpha8 = 1,
+		ARGB4444 = 2,
+		RGB24 = 3,
+		RGBA32 = 4,
+		ARGB32 = 5,
+		RGB565 = 7,
+		RGBA4444 = 13,
+		BGRA32 = 14
+	}
+
+	public enum TextureWrapMode {
+		Repeat = 0,
+		Clamp = 1
+	}
+
+	public enum FilterMode {
+		Point = 0,
+		Bilinear = 1,
+		Trilinear = 2
+	}
+
+	public class Texture : Object {
+		internal int pixelWidth;
+		internal int pixelHeight;
+		internal Color[] pixels = new Color[0];
+
+		public virtual int width {
+			get { return pixelWidth; }
+			set { throw new NotSupportedException("Texture.width can not be set"); }
+		}
+
+		public virtual int height {
+			get { return pixelHeight; }
+			set { throw new NotSupportedException("Texture.height can not be set"); }
+		}
+
+		public TextureWrapMode wrapMode { get; set; }
+
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+
+		internal void Allocate(int w, int h) {
+			pixelWidth = Math.Max(0, w);
+			pixelHeight = Math.Max(0, h);
+			pixels = new Color[pixelWidth * pixelHeight];
+		}
+
+		internal override void CopyFrom(Object original) {
+			pixels = (Color[])((Texture)original).pixels.Clone();
+		}
+
+		// Copies a block of pixels from one texture to another, clipped to both.
+		internal static void CopyBlock(Texture from, int fromX, int fromY, int w, int h, Texture to, int toX, int toY) {
+			for (int y = 0; y < h; y++) {
+				int sy = fromY + y, dy = toY + y;
+				if (sy < 0 || sy >= from.pixelHeight || dy < 0 || dy >= to.pixelHeight) {
+					continue;
+				}
+				for (int x = 0; x < w; x++) {
+					int sx = fromX + x, dx = toX + x;
+					if (sx < 0 || sx >= from.pixelWidth || dx < 0 || dx >= to.pixelWidth) {
+						continue;
+					}
+					to.pixels[dy * to.pixelWidth + dx] = from.pixels[sy * from.pixelWidth + sx];
+				}
+			}
+		}
+	}
+
+	public class Texture2D : Texture {
+		// A blank placeholder (Resources): one transparent pixel.
+		Texture2D() : this(1, 1) {
+		}
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) {
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) {
+			Allocate(width, height);
+			this.format = format;
+		}
+
+		public TextureFormat format { get; private set; }
+
+		int Wrap(int v, int size) {
+			if (wrapMode == TextureWrapMode.Clamp) {
+				return Math.Min(Math.Max(v, 0), size - 1);
+			}
+			int m = v % size;
+			return m < 0 ? m + size : m;
+		}
+
+		public Color GetPixel(int x, int y) {
+			if (pixelWidth == 0 || pixelHeight == 0) {
+				return Color.clear;
+			}
+			return pixels[Wrap(y, pixelHeight) * pixelWidth + Wrap(x, pixelWidth)];
+		}
+
+		public void SetPixel(int x, int y, Color color) {
+			if (x < 0 || y < 0 || x >= pixelWidth || y >= pixelHeight) {
+				return;
+			}
+			pixels[y * pixelWidth + x] = color;
+		}
+
+		public Color[] GetPixels() {
+			return (Color[])pixels.Clone();
+		}
+
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) {
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++) {
+				for (int i = 0; i < blockWidth; i++) {
+					block[j * blockWidth + i] = GetPixel(x + i, y + j);
+				}
+			}
+			return block;
+		}
+
+		public void SetPixels(Color[] colors) {
+			if (colors.Length < pixels.Length) {
+				throw new ArgumentException("Array size must be at least width*height");
+			}
+			Array.Copy(colors, pixels, pixels.Length);
+		}
+
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) {
+			if (colors.Length < blockWidth * blockHeight) {
+				throw new ArgumentException("Array size must be at least blockWidth*blockHeight");
+			}
+			for (int j = 0; j < blockHeight; j++) {
+				for (int i = 0; i < blockWidth; i++) {
+					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+				}
+			}
+		}
+
+		public Color32[] GetPixels32() {
+			Color32[] result = new Color32[pixels.Length];
+			for (int i = 0; i < pixels.Length; i++) {
+				result[i] = pixels[i];
+			}
+			return result;
+		}
+
+		public void SetPixels32(Color32[] colors) {
+			if (colors.Length < pixels.Length) {
+				throw new ArgumentException("Array size must be at least width*height");
+			}
+			for (int i = 0; i < pixels.Length; i++) {
+				pixels[i] = colors[i];
+			}
+		}
+
+		public void Apply() {
+			Apply(true, false);
+		}
+
+		public void Apply(bool updateMipmaps) {
+			Apply(updateMipmaps, false);
+		}
+
+		// Nothing is uploaded: the pixel array is the texture.
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) {
+		}
+
+		// Copies from RenderTexture.active (the screen, when none is active, has no pixels here).
+		public void ReadPixels(Rect source, int destX, int destY) {
+			RenderTexture active = RenderTexture.active;
+			if (active == null) {
+				return;
+			}
+			CopyBlock(active, (int)source.x, (int)source.y, (int)source.width, (int)source.height, this, destX, destY);
+		}
+	}
+
+	public class RenderTexture : Texture {
+		static RenderTexture activeTexture;
+
+		static RenderTexture() {
+			Engine.Resetting += () => activeTexture = null;
+		}
+
+		RenderTexture() : this(256, 256, 24) {
+		}
+
+		public RenderTexture(int width, int height, int depth) {
+			Allocate(width, height);
+			this.depth = depth;
+		}
+
+		public static RenderTexture active {
+			get { return activeTexture; }
+			set { activeTexture = value; }
+		}
+
+		public override int width {
+			get { return pixelWidth; }
+			set { Allocate(value, pixelHeight); }
+		}
+
+		public override int height {
+			get { return pixelHeight; }
+			set { Allocate(pixelWidth, value); }
+		}
+
+		public int depth { get; set; }
+	}
+}
