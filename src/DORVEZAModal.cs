@@ -14,6 +14,7 @@ public class DORVEZAModal : DORVEZAScreen
 	public Image modalWrapper;
 	
 	private static int modalDisplayCount = 0;
+	private bool countedAsDisplayed = false;
 
 	public static bool ModalDisplayed {
 		get {
@@ -41,14 +42,14 @@ public class DORVEZAModal : DORVEZAScreen
 		GLTUI.SetScreenEventsEnabled( false, this );
 		OnModalShow();		
 		
-		modalDisplayCount++;
+		if (!countedAsDisplayed) { countedAsDisplayed = true; modalDisplayCount++; }
 	}
 	
 	protected override void OnHide(){
 		GLTUI.SetScreenEventsEnabled( true, this );
 		OnModalHide();
 
-		modalDisplayCount--;
+		if (countedAsDisplayed) { countedAsDisplayed = false; modalDisplayCount--; }
 	}	
 
 	public static void Present(){

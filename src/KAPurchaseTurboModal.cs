@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DORVEZA;
 using DORVEZA.Analytics;
+using Util = DORVEZA.Analytics.Util;
 using DORVEZA.UI;
 
 public class KAPurchaseTurboModal : DORVEZAModal

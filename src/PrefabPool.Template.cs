@@ -23,7 +23,7 @@ public class PrefabPool<T> : IEnumerable, IPrefabPool, IEnumerable<T> where T : 
 	private bool isStatic = false; // If true, PrefabPool will NEVER destroy objects
 
 	public PrefabPool(T prefab, 
-		              int capacity, 
+		              int capacity = 10, 
 					  bool lazyInit  = false, 
 					  int lazyPreloadCount = 0, 
 					  Transform customParent = null,
