@@ -368,7 +368,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     GLTUI.LazyGet<KATutorialScreen>((screen) =>
     {
       screen.Hide(false);
-      (screen as KATutorialScreen).tutorialUI.HideAllLabels(immediate: true);
+      (screen as KATutorialScreen).tutorialUI.HideAllLabels(true);
     });
 
     //Reset the Game Speed so that 'tut drop' does not wait, when game plays tut after watching rewarded video.
@@ -396,7 +396,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     this.ball.OnGameRestart();
 
     KATutorialManager.Reset();
-    KATutorialManager.Setup(pauseGame: true);
+    KATutorialManager.Setup(skipToShapeMatch: true);
   }
 
   void GameOver()
@@ -695,7 +695,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
     ball.inputController.Disable();
 
-    ball.SetVisible(visible: false, droppable: false);
+    ball.SetVisible(false, false);
     ball.transform.SetY(-20, worldSpace: true);
 
     platform.SetVisible(false);
@@ -712,7 +712,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   {
     OnIntroFinished -= HandleOnIntroFinished;
 
-    platform.LowerPlatformPieces();
+    platform.LowerPlatformPieces(1f);
     platform.SetVisible(true);
     ball.transform.SetY(-20, worldSpace: true);
 
@@ -722,7 +722,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     }
     else
     {
-      KATutorialManager.Setup(pauseGame: false);
+      KATutorialManager.Setup(skipToShapeMatch: false);
     }
   }
 
@@ -1509,7 +1509,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     if (AliveShapeCount <= 2)
     {
       // Lava. Since we know the death condition here!
-      if(deathType == KADeathType.Lava)
+      if(deathType == KADeathType.HitLava)
       {
         KAStats.SessionEndAction = KANO.Analytics.DeathByLava;
       }

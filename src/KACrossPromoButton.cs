@@ -23,7 +23,7 @@ public class KACrossPromoButton : MonoBehaviour
     {
         DORVEZA.FBook.FBAnalytics.LogEvent(
             "CrossPromo",
-            dictionary: DORVEZACollection.Dictionary<string, object>(
+            parameters: DORVEZACollection.Dictionary<string, object>(
                 "app", "seahero"
                 )
             );

@@ -211,7 +211,7 @@ public class KAOutOfLivesModal : DORVEZAModal
 		KALifeManager.GetFreeLife();
 
 		var segmentationData =  
-			new Event(DORVEZA.Advertisement.Keys.AdWatched, eventCount: 1);
+			new Event(DORVEZA.Advertisement.Keys.AdWatched, count: 1);
 		Manager.LogEvent(segmentationData, GetSegmentationData());
 
 		if (KALifeManager.HasAllLives)

@@ -7,5 +7,6 @@ public enum KAShapeEyeState{
 	Default,
 	God,
 	Dead,
-	None
+	None,
+	Anticipation
 }

@@ -432,7 +432,7 @@ public class KATutorialManager : Singleton<KATutorialManager>
 
 	private void OnPlatformControlsComplete()
 	{
-		tutorialUI.platformUIController.FadeInstructions(0.5f, 0f, null);
+		tutorialUI.platformUIController.FadeInstructions(0.5f, 0f);
 		tutorialUI.platformUIController.StopSwipeEffectLoop(null);
 		tutorialUI.platformUIController.StopTapEffectLoop(null);
 

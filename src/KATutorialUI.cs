@@ -124,23 +124,23 @@ public class KATutorialUI {
 
         goLabel.SetVisible(false);
 
-        if (currentTutorialStage == (int)KATutorialStage.UpSwipe) {
+        if (currentTutorialStage == (int)KATutorialStage.PlatformControl) {
 
             platformUIController.Show();
         }
 
         // match to go
-        matchToGo.SetVisible(currentTutorialStage == (int)KATutorialStage.MatchToGo);
+        matchToGo.SetVisible(currentTutorialStage == (int)KATutorialStage.ShapeMatch);
 
         // fire
-        if (currentTutorialStage < (int)KATutorialStage.Fire) {
+        if (currentTutorialStage < (int)KATutorialStage.FireAvoid) {
 
             fireWarningLabel.SetVisible(false);
             fireInstructionLabel.SetVisible(false);
         }
 
         // tilt
-        if (currentTutorialStage < (int)KATutorialStage.Tilt) {
+        if (currentTutorialStage < (int)KATutorialStage.CoinCollect) {
 
             tiltInstructionLabel.SetVisible(false);
             tiltVisual.SetVisible(false);
@@ -149,12 +149,12 @@ public class KATutorialUI {
         // learn to play
         if(KATutorialManager.IsFullTutorial) {
 
-            skipTutorialButton.SetVisible(currentTutorialStage <= (int)KATutorialStage.MatchToGo);
+            skipTutorialButton.SetVisible(currentTutorialStage <= (int)KATutorialStage.ShapeMatch);
             learnToPlayButton.SetVisible(false);
         } else {
 
             skipTutorialButton.SetVisible(false);
-            learnToPlayButton.SetVisible(currentTutorialStage == (int)KATutorialStage.MatchToGo);
+            learnToPlayButton.SetVisible(currentTutorialStage == (int)KATutorialStage.ShapeMatch);
         }
     }
     #endregion

@@ -65,7 +65,7 @@ public class KAiAdBanner : iAdBanner
     }
 
     // BannerVisibilityChanged event is called after the banner view changes visibility
-    protected void OnBannerVisibilityChanged(bool isVisible)
+    protected override void OnBannerVisibilityChanged(bool isVisible)
     {
         m_image.sprite = (isVisible) ? editorBannerSprite : null;
     }

@@ -123,6 +123,10 @@ namespace UnityEngine {
 		}
 
 		public static void CaptureScreenshot(string filename) {
+			CaptureScreenshot(filename, 1);
+		}
+
+		public static void CaptureScreenshot(string filename, int superSize) {
 			Debug.Log("Application.CaptureScreenshot: " + filename + " (nothing is drawn here)");
 		}
 	}

@@ -10,7 +10,9 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keptOnLoad;
 		internal bool isAsset;
-		bool active = true;
+		// Types whose required components are being added, so that two that require each other end.
+		readonly HashSet<Type> addingTypes = new HashSet<Type>();
+		bool activeFlag = true;
 		Transform ownTransform;
 
 		public GameObject() : this("New Game Object") {
@@ -46,12 +48,12 @@ namespace UnityEngine {
 		public int layer { get; set; }
 
 		public bool activeSelf {
-			get { return active; }
+			get { return activeFlag; }
 		}
 
 		public bool activeInHierarchy {
 			get {
-				if (destroyed || !active) {
+				if (destroyed || !activeFlag) {
 					return false;
 				}
 				Transform parent = ownTransform.parent;
@@ -59,16 +61,21 @@ namespace UnityEngine {
 			}
 		}
 
+		public bool active {
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
 		public bool CompareTag(string tag) {
 			return this.tag == tag;
 		}
 
 		public void SetActive(bool value) {
-			if (active == value) {
+			if (activeFlag == value) {
 				return;
 			}
 			List<GameObject> before = Engine.ActiveSubtree(this);
-			active = value;
+			activeFlag = value;
 			Engine.ActivationChanged(this, before);
 		}
 
@@ -91,12 +98,17 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent(Type componentType) {
-			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 }) {
-					if (needed != null && GetComponent(needed) == null) {
-						AddComponent(needed);
+			addingTypes.Add(componentType);
+			try {
+				foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
+					foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 }) {
+						if (needed != null && !needed.IsAbstract && !addingTypes.Contains(needed) && GetComponent(needed) == null) {
+							AddComponent(needed);
+						}
 					}
 				}
+			} finally {
+				addingTypes.Remove(componentType);
 			}
 			if (typeof(Transform).IsAssignableFrom(componentType)) {
 				if (componentType == typeof(RectTransform) && !(ownTransform is RectTransform)) {

@@ -1,0 +1,179 @@
+/*
+ * What the editor would have put into each scene: a GameObject holding a component, with the
+ * serialized fields that the code reads filled with blank parts. A component field gets a child
+ * object holding that component (a prefab asset where the field names a prefab), an asset field a
+ * blank placeholder (the game's art is not here), a curve a straight 0-to-1 curve, an array or
+ * list an empty one and a serializable class a fresh instance, as Unity deserializes them.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class Parts {
+	const int Depth = 3;
+	static readonly List<Component> shared = new List<Component>();
+
+	/// Makes component the one that every later field of its type in this scene points at (the
+	/// scene's one platform, ball or manager); Forget ends that when the scene is built.
+	public static T Share<T>(T component) where T : Component {
+		shared.Add(component);
+		return component;
+	}
+
+	public static void Forget() {
+		shared.Clear();
+	}
+
+	/// A new object named name under parent (a root when parent is null) holding T, filled; preset
+	/// sets the fields that the scene fills otherwise before the blanks go in.
+	public static T Add<T>(string name, Transform parent = null, Action<T> preset = null) where T : Component {
+		return (T)Add(typeof(T), name, parent, Depth, component => preset?.Invoke((T)component));
+	}
+
+	/// A new root holding T whose object and component fields all name prefabs (a pool keeper).
+	public static T AddPrefabKeeper<T>(string name) where T : Component {
+		T keeper = Node(name).AddComponent<T>();
+		Fill(keeper, Depth, true);
+		return keeper;
+	}
+
+	/// A new empty object under parent.
+	public static GameObject Node(string name, Transform parent = null) {
+		GameObject go = new GameObject(name);
+		if (parent != null) {
+			go.transform.SetParent(parent, false);
+		}
+		return go;
+	}
+
+	static Component Add(Type type, string name, Transform parent, int depth, Action<Component> preset = null) {
+		GameObject go = Node(name, parent);
+		Component component = go.AddComponent(type);
+		preset?.Invoke(component);
+		foreach (Component part in go.GetComponents<Component>()) {
+			if (part.GetType().Assembly != typeof(GameObject).Assembly) {
+				Fill(part, depth);
+			}
+		}
+		return component;
+	}
+
+	/// Fills the empty serialized fields of component (and of the components it gets) with blank parts.
+	public static void Fill(Component component, int depth = Depth, bool prefabs = false) {
+		Fill(component, component, depth, prefabs);
+	}
+
+	static void Fill(object target, Component owner, int depth, bool prefabs) {
+		for (Type t = target.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly && t != typeof(object); t = t.BaseType) {
+			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (field.IsInitOnly || field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) {
+					continue;
+				}
+				object value = field.GetValue(target);
+				if (value != null && !(value is UnityEngine.Object o && o == null)) {
+					continue;
+				}
+				object part = Part(field, owner, depth, prefabs);
+				if (part != null) {
+					field.SetValue(target, part);
+				}
+			}
+		}
+	}
+
+	static object Part(FieldInfo field, Component owner, int depth, bool prefabs) {
+		Type type = field.FieldType;
+		string name = field.Name;
+		bool prefab = prefabs || IsPrefab(name);
+		if (type == typeof(GameObject)) {
+			return prefab ? Engine.Prefab(Node(name)) : Node(name, owner.transform);
+		}
+		if (typeof(Transform).IsAssignableFrom(type)) {
+			GameObject go = type == typeof(RectTransform) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+			go.transform.SetParent(owner.transform, false);
+			return go.transform;
+		}
+		if (Concrete.TryGetValue(type, out Type concrete)) {
+			type = concrete;
+		}
+		if (typeof(Component).IsAssignableFrom(type)) {
+			Component known = shared.Find(c => c != null && type.IsInstanceOfType(c));
+			if (known != null) {
+				return known;
+			}
+			if (type.IsAbstract || depth <= 0 || typeof(DORVEZAScreen).IsAssignableFrom(type) || type.IsAssignableFrom(owner.GetType())) {
+				return null;
+			}
+			Component part = Add(type, name, prefab ? null : owner.transform, depth - 1);
+			return prefab ? Engine.Prefab(part) : part;
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type)) {
+			return type.IsAbstract ? null : Resources.Load(name, type);
+		}
+		if (type == typeof(AnimationCurve)) {
+			return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+		}
+		if (type.IsArray) {
+			return Array.CreateInstance(type.GetElementType(), 0);
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+			return Activator.CreateInstance(type);
+		}
+		if (type.IsClass && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null) {
+			object instance = Activator.CreateInstance(type);
+			Fill(instance, owner, depth - 1, prefabs);
+			return instance;
+		}
+		return null;
+	}
+
+	// The component or asset the editor would have dropped into a field of an abstract engine type.
+	static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> {
+		{ typeof(Renderer), typeof(MeshRenderer) },
+		{ typeof(Collider), typeof(BoxCollider) },
+		{ typeof(Collider2D), typeof(BoxCollider2D) },
+		{ typeof(UnityEngine.UI.Graphic), typeof(UnityEngine.UI.Image) },
+		{ typeof(Texture), typeof(Texture2D) }
+	};
+
+	/// Gives an object a body: a cube mesh, a renderer and a box collider.
+	public static void Solid(GameObject go) {
+		Shown(go, PrimitiveType.Cube);
+		go.AddComponent<BoxCollider>();
+	}
+
+	/// Gives an object the mesh of a primitive shape and a renderer.
+	public static void Shown(GameObject go, PrimitiveType shape) {
+		GameObject primitive = GameObject.CreatePrimitive(shape);
+		go.AddComponent<MeshFilter>().sharedMesh = primitive.GetComponent<MeshFilter>().sharedMesh;
+		go.AddComponent<MeshRenderer>();
+		UnityEngine.Object.DestroyImmediate(primitive);
+	}
+
+	/// A flat square grid on XZ over -0.5..0.5 with cells + 1 vertices a side, row by row (the
+	/// surface the liquids ripple).
+	public static Mesh GridMesh(int cells) {
+		int side = cells + 1;
+		Vector3[] vertices = new Vector3[side * side];
+		for (int i = 0; i < vertices.Length; i++) {
+			vertices[i] = new Vector3((float)(i % side) / cells - 0.5f, 0f, (float)(i / side) / cells - 0.5f);
+		}
+		int[] triangles = new int[cells * cells * 6];
+		for (int cell = 0, t = 0; cell < cells * cells; cell++, t += 6) {
+			int corner = cell / cells * side + cell % cells;
+			triangles[t] = corner;
+			triangles[t + 1] = corner + side;
+			triangles[t + 2] = corner + 1;
+			triangles[t + 3] = corner + 1;
+			triangles[t + 4] = corner + side;
+			triangles[t + 5] = corner + side + 1;
+		}
+		return new Mesh { vertices = vertices, triangles = triangles };
+	}
+
+	static bool IsPrefab(string fieldName) {
+		return fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+	}
+}

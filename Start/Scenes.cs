@@ -1,0 +1,151 @@
+/*
+ * The build's scenes, as the editor would have laid them out: the entry scene (index 0), the
+ * loading screen, the game scene, the coin rush and one scene for each screen. Each is built from
+ * the game's classes that it holds; Parts fills what their fields read. The screens that the game
+ * only ever looks up are preloaded by the loading screen; the others are loaded when presented.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes {
+	public const int Entry = 0;
+	public const int LoadingScreen = 1;
+	public const int Main = 2;
+	public const int CoinRush = 3;
+
+	static readonly List<DORVEZAScreenInformation> preloaded = new List<DORVEZAScreenInformation>();
+	static int nextIndex;
+
+	/// Registers every scene with the engine.
+	public static void Register() {
+		preloaded.Clear();
+		nextIndex = CoinRush + 1;
+		Engine.RegisterScene(Entry, "Entry", () => Parts.Add<KALoadingEntryScreen>("KALoadingEntryScreen"));
+		Engine.RegisterScene(LoadingScreen, "LoadingScreen", BuildLoadingScreen);
+		Engine.RegisterScene(Main, "Main", BuildMain);
+		Engine.RegisterScene(CoinRush, "CoinRush", BuildCoinRush);
+
+		Screen<KAMainMenuScreen>("MainMenu", true, WireMainMenu);
+		Screen<KAGameUIScreen>("GameUI", true);
+		Screen<KAGameUIOverlayScreen>("GameUIOverlay", true);
+		Screen<KAPauseScreen>(KANO.Screen.Pause, true);
+		Screen<KATutorialScreen>("TutorialScreen", true);
+		Screen<KACountdownScreen>("CountdownScreen", true);
+		Screen<KAColorOverlayScreen>("ColorOverlay", true);
+		Screen<KAGameOverOverlay>("GameOverOverlay", true);
+		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
+
+		Screen<KALeaderboardScreen>("LeaderboardScreen", false);
+		Screen<KAQuitGameModal>("QuitGameModal", false);
+		Screen<KASelectLanguageModal>("SelectLanguageModal", false);
+		Screen<KASettingsScreen>(KANO.Screen.Settings, false);
+		Screen<KAOutOfLivesModal>(KANO.Screen.OutOfLives, false);
+		Screen<KANotificationSettingsModal>("NotificationSettingsModal", false);
+		Screen<KANoFBLeaderboardModal>("NoFBLeaderboardModal", false);
+		Screen<KAPurchaseTurboModal>("PurchaseTurboModal", false);
+		Screen<KARestartLivesModal>("RestartLivesModal", false);
+		Screen<KAErrorModal>("ErrorModal", false);
+		Screen<KAHeartRewardModal>("HeartRewardModal", false);
+	}
+
+	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
+	static void Screen<T>(string sceneName, bool preload, Action<T> wire = null) where T : DORVEZAScreen {
+		int index = nextIndex++;
+		Engine.RegisterScene(index, sceneName, () => {
+			T screen = Parts.Add<T>(sceneName);
+			screen.keepAliveAcrossScenes = true;
+			if (screen.canvas != null && screen.canvas.GetComponent<GraphicRaycaster>() == null) {
+				screen.canvas.gameObject.AddComponent<GraphicRaycaster>();
+			}
+			if (wire != null) {
+				wire(screen);
+			}
+		});
+		if (preload) {
+			preloaded.Add(new DORVEZAScreenInformation { scene = index, screenTypeName = typeof(T).FullName });
+		}
+	}
+
+	static void BuildLoadingScreen() {
+		KALoadingScreen loading = Parts.Add<KALoadingScreen>("LoadingScreen");
+		loading.scene = Main;
+		DORVEZAScreenLoader loader = Parts.Add<DORVEZAScreenLoader>("ScreenLoader");
+		loader.screens.AddRange(preloaded);
+		Parts.Add<KASoundManager>("SoundManager");
+		BuildPrefabManager();
+	}
+
+	// The game world: the camera, the platform of four pieces in CHMatchType order over its lava,
+	// the ball with its five shapes, the game manager and the managers the round reaches. The one
+	// platform, ball and manager are shared by every field that names them.
+	static void BuildMain() {
+		CHGameCamera camera = Parts.Share(Parts.Add<CHGameCamera>("Main Camera"));
+		camera.tag = "MainCamera";
+		camera.gameObject.AddComponent<Camera>();
+		Parts.Add<KALoadingComplete>("LoadingComplete");
+
+		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => {
+			lava.gameObject.AddComponent<MeshFilter>().sharedMesh = Parts.GridMesh(lava.res);
+			lava.gameObject.AddComponent<MeshRenderer>();
+		}));
+		CHPlatform platform = Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
+			p.gameObject.AddComponent<PlatformWheelMomentum>();
+			p.gameObject.AddComponent<KAPlatformMomentumController>();
+			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
+				p.platformPieces.Add(Parts.Add<CHPlatformPiece>("Piece" + colour, p.transform, piece => {
+					piece.type = colour;
+					Parts.Solid(piece.gameObject);
+				}));
+			}
+		}));
+		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
+			b.gameObject.AddComponent<KABounceShapeInputController>();
+			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
+			Parts.Shown(b.speedOrb, PrimitiveType.Sphere);
+			b.shapes.Add(Shape<CHShapeYellow>(b, CHMatchType.Yellow));
+			b.shapes.Add(Shape<CHShapeRed>(b, CHMatchType.Red));
+			b.shapes.Add(Shape<CHShapeGreen>(b, CHMatchType.Green));
+			b.shapes.Add(Shape<CHShapeBlue>(b, CHMatchType.Blue));
+			b.shapes.Add(Shape<CHFireBall>(b, CHMatchType.Fire));
+		}));
+
+		Parts.Share(Parts.Add<CHGameBackground>("Background", null, background => Parts.Shown(background.gameObject, PrimitiveType.Quad)));
+		KACoinSpawner coins = Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
+			KACoinFormation formation = Parts.Add<KACoinFormation>("Formation", spawner.transform);
+			formation.coinPositions.AddRange(new[] { new Vector3(-1f, 3f, 0f), new Vector3(0f, 3.5f, 0f), new Vector3(1f, 3f, 0f) });
+			spawner.formations.Add(formation);
+		}));
+		Parts.Share(Parts.Add<KAMaskManager>("MaskManager"));
+		Parts.Share(Parts.Add<KATutorialManager>("TutorialManager"));
+		CHGameManager game = Parts.Add<CHGameManager>("GameManager");
+		game.autoPlay.enabled = false;
+		Parts.Forget();
+	}
+
+	static T Shape<T>(CHBounceShape ball, CHMatchType type) where T : CHShape {
+		return Parts.Add<T>(typeof(T).Name, ball.transform, shape => {
+			shape.type = type;
+			Parts.Solid(shape.gameObject);
+		});
+	}
+
+	// Every effect PrefabManager pools is a prefab; the named emitters OmniEmitterManager finds
+	// live under it, kept across levels with it.
+	static void BuildPrefabManager() {
+		PrefabManager prefabs = Parts.AddPrefabKeeper<PrefabManager>("PrefabManager");
+		string[] effects = { "PerfectBounceEffect", "FireballImpactEffect", "SplashEffect", "HeartRestoreEffect", "CoinCollectEffect", "CoinBurnEffect", "CoinDespawnEffect" };
+		foreach (string effect in effects) {
+			Parts.Add<OmniEmitterPoint>(effect, prefabs.transform).gameObject.AddComponent<ParticleSystem>();
+		}
+	}
+
+	static void BuildCoinRush() {
+	}
+
+	// The play button answers with the menu's OnPressPlay, as its onClick was set in the editor.
+	static void WireMainMenu(KAMainMenuScreen menu) {
+		menu.playButton.gameObject.AddComponent<Button>().onClick.AddListener(() => menu.OnPressPlay());
+	}
+}
