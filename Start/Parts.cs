@@ -8,8 +8,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Parts {
 	const int Depth = 3;
@@ -138,17 +141,59 @@ public static class Parts {
 		{ typeof(Texture), typeof(Texture2D) }
 	};
 
+	/// The buttons the editor wired to the component's handlers (OnXPressed, OnXClicked, OnPressX):
+	/// each an object named XButton, the one of that name already there or a new one among the
+	/// screen's contents, whose onClick calls the handler with its default arguments.
+	public static void Buttons(MonoBehaviour owner) {
+		foreach (MethodInfo method in owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)) {
+			string name = ButtonName(method.Name);
+			if (name == null || method.ReturnType != typeof(void) || method.GetParameters().Any(p => !p.IsOptional)) {
+				continue;
+			}
+			GameObject contents = (owner as DORVEZAScreen)?.contents;
+			Transform parent = contents != null ? contents.transform : owner.transform;
+			Transform found = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase));
+			GameObject go = found != null ? found.gameObject : Node(name, parent);
+			Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+			object[] defaults = method.GetParameters().Select(p => p.DefaultValue).ToArray();
+			button.onClick.AddListener(() => {
+				try {
+					method.Invoke(owner, defaults);
+				} catch (TargetInvocationException e) {
+					ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				}
+			});
+		}
+	}
+
+	static string ButtonName(string method) {
+		string x = null;
+		foreach (string suffix in new[] { "Pressed", "Clicked" }) {
+			if (method.StartsWith("On") && method.EndsWith(suffix) && method.Length > 2 + suffix.Length) {
+				x = method.Substring(2, method.Length - 2 - suffix.Length);
+			}
+		}
+		if (method.StartsWith("OnPress") && method.Length > "OnPress".Length && x == null) {
+			x = method.Substring("OnPress".Length);
+		}
+		return x == null ? null : x.EndsWith("Button") ? x : x + "Button";
+	}
+
 	/// Gives an object a body: a cube mesh, a renderer and a box collider.
 	public static void Solid(GameObject go) {
 		Shown(go, PrimitiveType.Cube);
-		go.AddComponent<BoxCollider>();
+		if (go.GetComponent<Collider>() == null) {
+			go.AddComponent<BoxCollider>();
+		}
 	}
 
 	/// Gives an object the mesh of a primitive shape and a renderer.
 	public static void Shown(GameObject go, PrimitiveType shape) {
 		GameObject primitive = GameObject.CreatePrimitive(shape);
-		go.AddComponent<MeshFilter>().sharedMesh = primitive.GetComponent<MeshFilter>().sharedMesh;
-		go.AddComponent<MeshRenderer>();
+		(go.GetComponent<MeshFilter>() ?? go.AddComponent<MeshFilter>()).sharedMesh = primitive.GetComponent<MeshFilter>().sharedMesh;
+		if (go.GetComponent<MeshRenderer>() == null) {
+			go.AddComponent<MeshRenderer>();
+		}
 		UnityEngine.Object.DestroyImmediate(primitive);
 	}
 

@@ -83,7 +83,7 @@ public static class Program {
 	}
 
 	// Presses the named active object as a finger on the screen would through the event system.
-	static void Click(string name) {
+	public static void Click(string name) {
 		GameObject target = GameObject.Find(name);
 		if (target == null) {
 			Console.WriteLine("no active object named " + name);

@@ -27,7 +27,7 @@ public static class Scenes {
 		Engine.RegisterScene(Main, "Main", BuildMain);
 		Engine.RegisterScene(CoinRush, "CoinRush", BuildCoinRush);
 
-		Screen<KAMainMenuScreen>("MainMenu", true, WireMainMenu);
+		Screen<KAMainMenuScreen>("MainMenu", true);
 		Screen<KAGameUIScreen>("GameUI", true);
 		Screen<KAGameUIOverlayScreen>("GameUIOverlay", true);
 		Screen<KAPauseScreen>(KANO.Screen.Pause, true);
@@ -51,7 +51,7 @@ public static class Scenes {
 	}
 
 	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
-	static void Screen<T>(string sceneName, bool preload, Action<T> wire = null) where T : DORVEZAScreen {
+	static void Screen<T>(string sceneName, bool preload) where T : DORVEZAScreen {
 		int index = nextIndex++;
 		Engine.RegisterScene(index, sceneName, () => {
 			T screen = Parts.Add<T>(sceneName);
@@ -59,9 +59,7 @@ public static class Scenes {
 			if (screen.canvas != null && screen.canvas.GetComponent<GraphicRaycaster>() == null) {
 				screen.canvas.gameObject.AddComponent<GraphicRaycaster>();
 			}
-			if (wire != null) {
-				wire(screen);
-			}
+			Parts.Buttons(screen);
 		});
 		if (preload) {
 			preloaded.Add(new DORVEZAScreenInformation { scene = index, screenTypeName = typeof(T).FullName });
@@ -87,17 +85,9 @@ public static class Scenes {
 		Parts.Add<KALoadingComplete>("LoadingComplete");
 
 		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => {
-			lava.gameObject.AddComponent<MeshFilter>().sharedMesh = Parts.GridMesh(lava.res);
-			lava.gameObject.AddComponent<MeshRenderer>();
-		}));
-		CHPlatform platform = Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
-			p.gameObject.AddComponent<PlatformWheelMomentum>();
-			p.gameObject.AddComponent<KAPlatformMomentumController>();
-			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
-				p.platformPieces.Add(Parts.Add<CHPlatformPiece>("Piece" + colour, p.transform, piece => {
-					piece.type = colour;
-					Parts.Solid(piece.gameObject);
-				}));
+			(lava.GetComponent<MeshFilter>() ?? lava.gameObject.AddComponent<MeshFilter>()).sharedMesh = Parts.GridMesh(lava.res);
+			if (lava.GetComponent<MeshRenderer>() == null) {
+				lava.gameObject.AddComponent<MeshRenderer>();
 			}
 		}));
 		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
@@ -111,7 +101,23 @@ public static class Scenes {
 			b.shapes.Add(Shape<CHFireBall>(b, CHMatchType.Fire));
 		}));
 
-		Parts.Share(Parts.Add<CHGameBackground>("Background", null, background => Parts.Shown(background.gameObject, PrimitiveType.Quad)));
+		CHPlatform platform = Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
+			p.gameObject.AddComponent<PlatformWheelMomentum>();
+			p.gameObject.AddComponent<KAPlatformMomentumController>();
+			Parts.Share(p.gameObject.AddComponent<KAAutoPlay>()).enabled = false;
+			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
+				p.platformPieces.Add(Parts.Add<CHPlatformPiece>("Piece" + colour, p.transform, piece => {
+					piece.type = colour;
+					Parts.Solid(piece.gameObject);
+				}));
+			}
+		}));
+		Parts.Share(Parts.Add<CHGameBackground>("Background", null, background => {
+			Parts.Shown(background.gameObject, PrimitiveType.Quad);
+			foreach (Color colour in new[] { KAColor.Yellow, KAColor.Red, KAColor.Green, KAColor.Blue }) {
+				background.colorThemes.Add(new KAGameBackgroundColorTheme { top = colour, bottom = Color.Lerp(colour, Color.black, 0.5f), score = Color.white });
+			}
+		}));
 		KACoinSpawner coins = Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
 			KACoinFormation formation = Parts.Add<KACoinFormation>("Formation", spawner.transform);
 			formation.coinPositions.AddRange(new[] { new Vector3(-1f, 3f, 0f), new Vector3(0f, 3.5f, 0f), new Vector3(1f, 3f, 0f) });
@@ -119,8 +125,7 @@ public static class Scenes {
 		}));
 		Parts.Share(Parts.Add<KAMaskManager>("MaskManager"));
 		Parts.Share(Parts.Add<KATutorialManager>("TutorialManager"));
-		CHGameManager game = Parts.Add<CHGameManager>("GameManager");
-		game.autoPlay.enabled = false;
+		Parts.Buttons(Parts.Add<CHGameManager>("GameManager"));
 		Parts.Forget();
 	}
 
@@ -142,10 +147,5 @@ public static class Scenes {
 	}
 
 	static void BuildCoinRush() {
-	}
-
-	// The play button answers with the menu's OnPressPlay, as its onClick was set in the editor.
-	static void WireMainMenu(KAMainMenuScreen menu) {
-		menu.playButton.gameObject.AddComponent<Button>().onClick.AddListener(() => menu.OnPressPlay());
 	}
 }
