@@ -29,6 +29,13 @@ public static class Parts {
 		shared.Clear();
 	}
 
+	static readonly List<(Type type, Action<Component> set)> defaults = new List<(Type, Action<Component>)>();
+
+	/// What every object holding a T gets wherever the scenes make one (the prefab's own settings).
+	public static void Default<T>(Action<T> set) where T : Component {
+		defaults.Add((typeof(T), component => set((T)component)));
+	}
+
 	/// A new object named name under parent (a root when parent is null) holding T, filled; preset
 	/// sets the fields that the scene fills otherwise before the blanks go in.
 	public static T Add<T>(string name, Transform parent = null, Action<T> preset = null) where T : Component {
@@ -54,6 +61,11 @@ public static class Parts {
 	static Component Add(Type type, string name, Transform parent, int depth, Action<Component> preset = null) {
 		GameObject go = Node(name, parent);
 		Component component = go.AddComponent(type);
+		foreach ((Type type, Action<Component> set) entry in defaults) {
+			if (entry.type.IsInstanceOfType(component)) {
+				entry.set(component);
+			}
+		}
 		preset?.Invoke(component);
 		foreach (Component part in go.GetComponents<Component>()) {
 			if (part.GetType().Assembly != typeof(GameObject).Assembly) {

@@ -16,6 +16,10 @@ public static class Scenes {
 	public const int CoinRush = 3;
 
 	static readonly List<DORVEZAScreenInformation> preloaded = new List<DORVEZAScreenInformation>();
+
+	static Scenes() {
+		Defaults();
+	}
 	static int nextIndex;
 
 	/// Registers every scene with the engine.
@@ -48,6 +52,17 @@ public static class Scenes {
 		Screen<KARestartLivesModal>("RestartLivesModal", false);
 		Screen<KAErrorModal>("ErrorModal", false);
 		Screen<KAHeartRewardModal>("HeartRewardModal", false);
+	}
+
+	// The settings the game's prefabs carry: a widget shows a label, a mask moves between places
+	// over the platform.
+	static void Defaults() {
+		Parts.Default<DORVEZA.UI.GLUIWidget>(widget => {
+			if (widget.GetComponent<Graphic>() == null) {
+				widget.gameObject.AddComponent<Text>();
+			}
+		});
+		Parts.Default<KAMovingCollectable>(mask => mask.moveLocations.AddRange(new[] { new Vector2(-1.5f, 4f), new Vector2(0f, 5f), new Vector2(1.5f, 4f), new Vector2(0f, 3f) }));
 	}
 
 	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
@@ -125,7 +140,9 @@ public static class Scenes {
 		}));
 		Parts.Share(Parts.Add<KAMaskManager>("MaskManager"));
 		Parts.Share(Parts.Add<KATutorialManager>("TutorialManager"));
-		Parts.Buttons(Parts.Add<CHGameManager>("GameManager"));
+		Parts.Buttons(Parts.Add<CHGameManager>("GameManager", null, game => {
+			game.movingTargetMask = Engine.Prefab(Parts.Add<KAMovingCollectable>("MovingTargetMask"));
+		}));
 		Parts.Forget();
 	}
 

@@ -339,11 +339,13 @@ public class CHLiquid: CHMonoBehaviour
 			for ( int iCol = 0; iCol < res; iCol++ )
 			{
 				int index = iCol + iRow * res;
+				// The anchor map has res + 1 anchors a row.
+				int anchor = iCol + iRow * ( res + 1 );
 				// Sets each anchor's Y to the secondary buffer, which after the flip holds the
 				// heights from before this step, then passes newVertices to the anchor by
 				// reference.
-				vertMap.Anchors[index].Y += SecondaryBuffer [ index ] - vertMap.Anchors[index].Y;
-				vertMap.Anchors[index].UpdateVertices(ref newVertices);
+				vertMap.Anchors[anchor].Y += SecondaryBuffer [ index ] - vertMap.Anchors[anchor].Y;
+				vertMap.Anchors[anchor].UpdateVertices(ref newVertices);
 			}
 		}
 
