@@ -94,7 +94,8 @@ public static class Scenes {
 	// the ball with its five shapes, the game manager and the managers the round reaches. The one
 	// platform, ball and manager are shared by every field that names them.
 	static void BuildMain() {
-		CHGameCamera camera = Parts.Share(Parts.Add<CHGameCamera>("Main Camera"));
+		Transform wrapper = Parts.Node("GameWrapper").transform;
+		CHGameCamera camera = Parts.Share(Parts.Add<CHGameCamera>("Main Camera", wrapper, c => c.gameWrapper = wrapper));
 		camera.tag = "MainCamera";
 		camera.gameObject.AddComponent<Camera>();
 		Parts.Add<KALoadingComplete>("LoadingComplete");

@@ -67,11 +67,12 @@ public static class DORVEZAMath {
 		return Mathf.Sign(value) * (magnitude - deadzone) / (1f - deadzone);
 	}
 
-	/// Whether moving from previous to current crossed threshold, in either direction. A value counts
+	/// Whether going from the first value to the second crossed threshold upwards. A value counts
 	/// as past the threshold when above it (or, with inclusive, when it reaches it), so going from
-	/// 10 to 15 with threshold 10 crosses it and going from 0 to 10 does not.
-	public static bool DidTransition(float previous, float current, float threshold, bool inclusive = false) {
-		return IsPast(previous, threshold, inclusive) != IsPast(current, threshold, inclusive);
+	/// 10 to 15 with threshold 10 crosses it, and going from 0 to 10 or from 15 to 5 does not. The
+	/// ball passes its current height first, so for it the crossing is a fall.
+	public static bool DidTransition(float from, float to, float threshold, bool inclusive = false) {
+		return !IsPast(from, threshold, inclusive) && IsPast(to, threshold, inclusive);
 	}
 
 	/// 1 when moving from previous to current went up across threshold, -1 when it went down

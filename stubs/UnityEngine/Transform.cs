@@ -52,6 +52,10 @@ namespace UnityEngine {
 			if (ReferenceEquals(newParent, parentTransform)) {
 				return;
 			}
+			if (newParent != null && newParent.IsChildOf(this)) {
+				Debug.LogError("Cannot make " + name + " a child of its own child " + newParent.name);
+				return;
+			}
 			Vector3 worldPosition = position;
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;
