@@ -164,6 +164,22 @@ public static class Scenes {
 		}
 	}
 
+	// The coin rush, loaded beside the game: everything under one root (the spawner removes it at
+	// the end), away from the game's colliders; the shape follows the tilt and collects the coins.
 	static void BuildCoinRush() {
+		Transform root = Parts.Node("CoinRush").transform;
+		root.position = new Vector3(0f, 100f, 0f);
+		Parts.Add<KARushShape>("RushShape", root, shape => {
+			shape.gameObject.AddComponent<TrackTilt>();
+			shape.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+		});
+		Parts.Add<KACoinRushSpawner>("CoinRushSpawner", root, spawner => {
+			spawner.coinPrefab = Engine.Prefab(Parts.Add<KARushCoin>("RushCoin", null, coin => {
+				CircleCollider2D trigger = coin.gameObject.AddComponent<CircleCollider2D>();
+				trigger.radius = 0.15f;
+				trigger.isTrigger = true;
+			}));
+			spawner.coinContainer = Parts.Node("Coins", root).transform;
+		});
 	}
 }
