@@ -62,6 +62,7 @@ public static class Scenes {
 				widget.gameObject.AddComponent<Text>();
 			}
 		});
+		Parts.Default<KASettingsScreen>(settings => Parts.Add<ScrollRect>("Scroll", settings.transform));
 		Parts.Default<KAMovingCollectable>(mask => mask.moveLocations.AddRange(new[] { new Vector2(-1.5f, 4f), new Vector2(0f, 5f), new Vector2(1.5f, 4f), new Vector2(0f, 3f) }));
 	}
 
@@ -87,6 +88,16 @@ public static class Scenes {
 		DORVEZAScreenLoader loader = Parts.Add<DORVEZAScreenLoader>("ScreenLoader");
 		loader.screens.AddRange(preloaded);
 		Parts.Add<KASoundManager>("SoundManager");
+		Parts.Add<DynamicObjects>("DynamicObjects");
+		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
+			GameObject background = Parts.Node("Background", share.transform);
+			Parts.Shown(background, PrimitiveType.Quad);
+			share.backgroundMeshFilter = background.GetComponent<MeshFilter>();
+			share.shapes = new List<KAMatchType>();
+			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
+				share.shapes.Add(Engine.Prefab(Parts.Add<KAMatchType>("SharedShape" + colour, null, shape => shape.type = colour)));
+			}
+		});
 		BuildPrefabManager();
 	}
 
