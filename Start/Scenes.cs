@@ -72,6 +72,7 @@ public static class Scenes {
 		Engine.RegisterScene(index, sceneName, () => {
 			T screen = Parts.Add<T>(sceneName);
 			screen.keepAliveAcrossScenes = true;
+			screen.opacity = DORVEZA.Opacity.Transparent;
 			if (screen.canvas != null && screen.canvas.GetComponent<GraphicRaycaster>() == null) {
 				screen.canvas.gameObject.AddComponent<GraphicRaycaster>();
 			}
@@ -109,7 +110,6 @@ public static class Scenes {
 		CHGameCamera camera = Parts.Share(Parts.Add<CHGameCamera>("Main Camera", wrapper, c => c.gameWrapper = wrapper));
 		camera.tag = "MainCamera";
 		camera.gameObject.AddComponent<Camera>();
-		Parts.Add<KALoadingComplete>("LoadingComplete");
 
 		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => {
 			(lava.GetComponent<MeshFilter>() ?? lava.gameObject.AddComponent<MeshFilter>()).sharedMesh = Parts.GridMesh(lava.res);
@@ -152,10 +152,33 @@ public static class Scenes {
 		}));
 		Parts.Share(Parts.Add<KAMaskManager>("MaskManager"));
 		Parts.Share(Parts.Add<KATutorialManager>("TutorialManager"));
+		Transform spin = Parts.Add<KASwipePlatform>("CamSpin").transform;
+		Parts.Add<KALoadingComplete>("LoadingComplete", null, complete => complete.camSpin = spin);
+		BuildMenuWorld(spin);
 		Parts.Buttons(Parts.Add<CHGameManager>("GameManager", null, game => {
 			game.movingTargetMask = Engine.Prefab(Parts.Add<KAMovingCollectable>("MovingTargetMask"));
 		}));
 		Parts.Forget();
+	}
+
+	// The menu's world in front of the camera: the turbo switch (bottom left of the screen, about
+	// 123 174, shown while the menu's swiped spin is turned round) and the cross-promo
+	// button (bottom right, about 517 174) answer taps through the camera's rays; the message
+	// manager sends the menu's messages.
+	static void BuildMenuWorld(Transform spin) {
+		Parts.Add<KATurboSwitch>("TurboSwitch", null, turbo => {
+			turbo.camSpin = spin;
+			turbo.tag = "TurboSwitch";
+			turbo.physicsLayer = -1;
+			turbo.gameObject.AddComponent<BoxCollider>();
+			turbo.transform.position = new Vector3(-2f, -4f, 10f);
+		});
+		Parts.Add<KACrossPromoButton>("CrossPromoButton", null, promo => {
+			promo.physicsLayer = -1;
+			promo.gameObject.AddComponent<BoxCollider>();
+			promo.transform.position = new Vector3(2f, -4f, 10f);
+		});
+		Parts.Add<KAMenuMessageManager>("MenuMessages", null, messages => messages.messengers.Add(Parts.Add<KAMenuMessenger>("Messenger", messages.transform)));
 	}
 
 	static T Shape<T>(CHBounceShape ball, CHMatchType type) where T : CHShape {
