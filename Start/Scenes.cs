@@ -158,6 +158,7 @@ public static class Scenes {
 		Parts.Buttons(Parts.Add<CHGameManager>("GameManager", null, game => {
 			game.movingTargetMask = Engine.Prefab(Parts.Add<KAMovingCollectable>("MovingTargetMask"));
 		}));
+		DebugTools.Build();
 		Parts.Forget();
 	}
 

@@ -85,9 +85,14 @@ namespace UnityEngine {
 
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) {
-				go.transform.root.gameObject.keptOnLoad = true;
+			if (go == null) {
+				return;
 			}
+			if (go.transform.parent != null) {
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.keptOnLoad = true;
 		}
 
 		// Called on a copy just made by Instantiate; engine objects copy their own state here.

@@ -1,0 +1,54 @@
+/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, and the screen info's Main Menu reboots through the first scene to the menu. */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class DebugToolTests : World {
+	// The boot's objects go with OnDestroy, taking their handlers off the game's static events.
+	public override void Dispose() {
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+			if (t.parent == null) {
+				UnityEngine.Object.DestroyImmediate(t.gameObject);
+			}
+		}
+		base.Dispose();
+	}
+
+	[Fact]
+	public void ScoreDebugPostsTheHighScoreAndScreenInfoReturnsToTheMenuThroughTheFirstScene() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		LifeManagerRestart.Now();
+		List<string> faults = new List<string>();
+		List<KAGameState> states = new List<KAGameState>();
+		Action<LogType, string> listen = (type, text) => {
+			if (type == LogType.Exception || type == LogType.Error) {
+				faults.Add(text);
+			}
+		};
+		KAGameStateManager.KAGameStateEvent changed = state => states.Add(state);
+		Engine.LogReceived += listen;
+		try {
+			Scenes.Register();
+			Engine.LoadScene(Scenes.Entry);
+			Engine.RunFrames(300);
+			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+
+			KAStats.HighScore = 42;
+			Engine.PressGuiButton("SEND");
+			Engine.Frame();
+			Assert.Equal(0, KAStats.HighScore);
+			Assert.Empty(faults);
+
+			KAGameStateManager.OnGameStateChange += changed;
+			Engine.PressGuiButton("Main Menu");
+			Engine.RunFrames(400);
+			Assert.Equal(new[] { KAGameState.Loading, KAGameState.Menu }, states);
+		} finally {
+			Engine.LogReceived -= listen;
+			KAGameStateManager.OnGameStateChange -= changed;
+		}
+	}
+}
