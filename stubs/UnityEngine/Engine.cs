@@ -164,8 +164,12 @@ namespace UnityEngine {
 			}
 		}
 
-		/// Clears every object, scene, time and input state (between tests).
+		/// Destroys every object (OnDisable and OnDestroy as at a scene's end), then clears every
+		/// scene, time and input state (between tests).
 		public static void Reset() {
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) {
+				DestroyNow(go);
+			}
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
 				foreach (Component component in go.components) {

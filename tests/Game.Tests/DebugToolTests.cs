@@ -5,16 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class DebugToolTests : World {
-	// The boot's objects go with OnDestroy, taking their handlers off the game's static events.
-	public override void Dispose() {
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) {
-			if (t.parent == null) {
-				UnityEngine.Object.DestroyImmediate(t.gameObject);
-			}
-		}
-		base.Dispose();
-	}
-
 	[Fact]
 	public void ScoreDebugPostsTheHighScoreAndScreenInfoReturnsToTheMenuThroughTheFirstScene() {
 		KAGameStateManager.SetGameState(KAGameState.Loading);
