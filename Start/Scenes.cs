@@ -32,19 +32,23 @@ public static class Scenes {
 		Engine.RegisterScene(CoinRush, "CoinRush", BuildCoinRush);
 
 		Screen<KAMainMenuScreen>("MainMenu", true);
-		Screen<KAGameUIScreen>("GameUI", true);
+		Screen<KAGameUIScreen>("GameUI", true, ui => EventButton(ui.pauseButton.gameObject, UIControllerEventKey.OnPauseButtonPressed));
 		Screen<KAGameUIOverlayScreen>("GameUIOverlay", true);
-		Screen<KAPauseScreen>(KANO.Screen.Pause, true);
+		Screen<KAPauseScreen>(KANO.Screen.Pause, true, pause => {
+			EventButton(Parts.Node("PauseResumeButton", pause.contents.transform), UIControllerEventKey.OnPauseButtonPressed);
+			EventButton(Parts.Node("PauseRestartButton", pause.contents.transform), UIControllerEventKey.OnRestartButtonPressed);
+			EventButton(Parts.Node("PauseQuitButton", pause.contents.transform), UIControllerEventKey.OnQuitButtonPressed);
+		});
 		Screen<KATutorialScreen>("TutorialScreen", true);
 		Screen<KACountdownScreen>("CountdownScreen", true);
 		Screen<KAColorOverlayScreen>("ColorOverlay", true);
 		Screen<KAGameOverOverlay>("GameOverOverlay", true);
 		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
 
-		Screen<KALeaderboardScreen>("LeaderboardScreen", false);
+		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform));
 		Screen<KAQuitGameModal>("QuitGameModal", false);
 		Screen<KASelectLanguageModal>("SelectLanguageModal", false);
-		Screen<KASettingsScreen>(KANO.Screen.Settings, false);
+		Screen<KASettingsScreen>(KANO.Screen.Settings, false, SettingsParts);
 		Screen<KAOutOfLivesModal>(KANO.Screen.OutOfLives, false);
 		Screen<KANotificationSettingsModal>("NotificationSettingsModal", false);
 		Screen<KANoFBLeaderboardModal>("NoFBLeaderboardModal", false);
@@ -54,8 +58,23 @@ public static class Scenes {
 		Screen<KAHeartRewardModal>("HeartRewardModal", false);
 	}
 
-	// The settings the game's prefabs carry: a widget shows a label, a mask moves between places
-	// over the platform.
+	// A circle the ball's collider sets off (small enough that a formation's coins do not touch).
+	static void Trigger(GameObject go, float radius) {
+		CircleCollider2D trigger = go.AddComponent<CircleCollider2D>();
+		trigger.radius = radius;
+		trigger.isTrigger = true;
+	}
+
+	// A button that raises a UIController event through its helper, as the editor hooked it.
+	static void EventButton(GameObject go, UIControllerEventKey key) {
+		UIControllerEventHelper helper = go.AddComponent<UIControllerEventHelper>();
+		helper.uiEvent = key;
+		(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(helper.Trigger);
+	}
+
+	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
+	// a widget shows a label, a coin and a mask are triggers,
+	// a mask moves between places over the platform and wears one of four masks.
 	static void Defaults() {
 		Parts.Default<DORVEZA.UI.GLUIWidget>(widget => {
 			if (widget.GetComponent<Graphic>() == null) {
@@ -63,11 +82,26 @@ public static class Scenes {
 			}
 		});
 		Parts.Default<KASettingsScreen>(settings => Parts.Add<ScrollRect>("Scroll", settings.transform));
-		Parts.Default<KAMovingCollectable>(mask => mask.moveLocations.AddRange(new[] { new Vector2(-1.5f, 4f), new Vector2(0f, 5f), new Vector2(1.5f, 4f), new Vector2(0f, 3f) }));
+		Parts.Default<KALeaderboardScreen>(leaderboard => Parts.Add<ScrollRect>("Scroll", leaderboard.transform));
+		Parts.Default<KASelectLanguageModal>(modal => modal.languageButtonPrefab = Engine.Prefab(Parts.Add<SelectLanguageButton>("LanguageChoice")).gameObject);
+		Parts.Default<KAPlayButton>(play => {
+			play.heartContainers = new List<GameObject>();
+			for (int i = 0; i < 3; i++) {
+				play.heartContainers.Add(Parts.Node("Heart" + i, play.transform));
+			}
+		});
+		Parts.Default<KACoin>(coin => Trigger(coin.gameObject, 0.2f));
+		Parts.Default<KAMovingCollectable>(mask => {
+			mask.moveLocations.AddRange(new[] { new Vector2(-1.5f, 4f), new Vector2(0f, 5f), new Vector2(1.5f, 4f), new Vector2(0f, 3f) });
+			Trigger(mask.gameObject, 0.5f);
+			for (int i = 0; i < 4; i++) {
+				mask.maskPrefabs.Add(Engine.Prefab(Parts.Add<KAMask>("Mask" + i)));
+			}
+		});
 	}
 
 	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
-	static void Screen<T>(string sceneName, bool preload) where T : DORVEZAScreen {
+	static void Screen<T>(string sceneName, bool preload, Action<T> wire = null) where T : DORVEZAScreen {
 		int index = nextIndex++;
 		Engine.RegisterScene(index, sceneName, () => {
 			T screen = Parts.Add<T>(sceneName);
@@ -77,10 +111,32 @@ public static class Scenes {
 				screen.canvas.gameObject.AddComponent<GraphicRaycaster>();
 			}
 			Parts.Buttons(screen);
+			wire?.Invoke(screen);
 		});
 		if (preload) {
 			preloaded.Add(new DORVEZAScreenInformation { scene = index, screenTypeName = typeof(T).FullName });
 		}
+	}
+
+	// The settings' switches among its contents: sound effects and music saved under their
+	// settings keys, the Facebook connection (never on here) and the tutorial's replay.
+	static void SettingsParts(KASettingsScreen settings) {
+		Transform contents = settings.contents.transform;
+		Toggle<DataToggleButtonController>("SoundEffectsToggle", contents, toggle => toggle.dataKey = KANO.Setting.SoundEffects);
+		Toggle<DataToggleButtonController>("BackgroundMusicToggle", contents, toggle => toggle.dataKey = KANO.Setting.BackgroundMusic);
+		Toggle<KAFacebookConnectToggleButtonController>("FacebookToggle", contents);
+		KATutorialReset reset = Parts.Add<KATutorialReset>("TutorialButton", contents);
+		reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.ResetTutorial);
+	}
+
+	// A toggle button drawn by ToggleButton whose value T keeps; its button's click flips it. The
+	// plain controller that ToggleButton's RequireComponent adds makes way for T.
+	static void Toggle<T>(string name, Transform parent, Action<T> set = null) where T : ToggleButtonController {
+		ToggleButton toggle = Parts.Add<ToggleButton>(name, parent);
+		UnityEngine.Object.DestroyImmediate(toggle.GetComponent<ToggleButtonController>());
+		T controller = toggle.gameObject.AddComponent<T>();
+		set?.Invoke(controller);
+		toggle.GetComponent<Button>().onClick.AddListener(toggle.OnClick);
 	}
 
 	static void BuildLoadingScreen() {
@@ -88,7 +144,12 @@ public static class Scenes {
 		loading.scene = Main;
 		DORVEZAScreenLoader loader = Parts.Add<DORVEZAScreenLoader>("ScreenLoader");
 		loader.screens.AddRange(preloaded);
-		Parts.Add<KASoundManager>("SoundManager");
+		Parts.Add<KASoundManager>("SoundManager", null, manager => {
+			manager.sounds = new List<KASound>();
+			foreach (KASoundEvent soundEvent in Enum.GetValues(typeof(KASoundEvent))) {
+				manager.sounds.Add(new KASound { name = soundEvent, sound = Resources.Load<AudioClip>("Sounds/" + soundEvent) });
+			}
+		});
 		Parts.Add<DynamicObjects>("DynamicObjects");
 		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
 			GameObject background = Parts.Node("Background", share.transform);
@@ -119,6 +180,7 @@ public static class Scenes {
 		}));
 		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
+			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
 			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
 			Parts.Shown(b.speedOrb, PrimitiveType.Sphere);
 			b.shapes.Add(Shape<CHShapeYellow>(b, CHMatchType.Yellow));
@@ -130,7 +192,6 @@ public static class Scenes {
 
 		CHPlatform platform = Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
 			p.gameObject.AddComponent<PlatformWheelMomentum>();
-			p.gameObject.AddComponent<KAPlatformMomentumController>();
 			Parts.Share(p.gameObject.AddComponent<KAAutoPlay>()).enabled = false;
 			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
 				p.platformPieces.Add(Parts.Add<CHPlatformPiece>("Piece" + colour, p.transform, piece => {
@@ -158,7 +219,15 @@ public static class Scenes {
 		Parts.Buttons(Parts.Add<CHGameManager>("GameManager", null, game => {
 			game.movingTargetMask = Engine.Prefab(Parts.Add<KAMovingCollectable>("MovingTargetMask"));
 		}));
+		KAGameMusic music = Parts.Add<KAGameMusic>("GameMusic");
+		foreach (DORVEZAAudioSource track in new[] { music.mainBackgroundMusic, music.godModeMusic }) {
+			AudioSource source = track.GetComponent<AudioSource>();
+			source.clip = Resources.Load<AudioClip>("Music/" + track.name);
+			source.loop = true;
+			source.playOnAwake = false;
+		}
 		DebugTools.Build();
+		Scenery.Build();
 		Parts.Forget();
 	}
 

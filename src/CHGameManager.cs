@@ -269,6 +269,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     UIController.OnRestartButtonPressed -= OnRestartButtonPressed;
     KAGameStateManager.OnGameStateChange -= OnGameStateChange;
     DORVEZAApplication.OnApplicationWillEnterBackground -= OnApplicationWillEnterBackground;
+    OnIntroFinished -= HandleOnIntroFinished;
   }
   //
   // -- GAME STATE CALLBACKS ---------

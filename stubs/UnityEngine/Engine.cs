@@ -190,6 +190,7 @@ namespace UnityEngine {
 			LoadedLevelName = "";
 			Time.Reset();
 			Input.Reset();
+			Random.InitState(0);
 			Resetting?.Invoke();
 		}
 

@@ -15,7 +15,7 @@ public class EngineJobTests : World {
 
 	public override void Dispose() {
 		Engine.LogReceived -= Log;
-		while (DORVEZAModal.ModalDisplayed) {
+		if (DORVEZAModal.ModalDisplayed) {
 			GLTUI.GetScreen<KAPurchaseTurboModal>().Hide(true);
 		}
 		ScreenScene.Forget();

@@ -104,7 +104,7 @@ public class ScreenTests : World {
 			modal.OnCloseClicked();
 			Assert.False(DORVEZAModal.ModalDisplayed);
 		} finally {
-			while (DORVEZAModal.ModalDisplayed) {
+			if (DORVEZAModal.ModalDisplayed) {
 				modal.Hide(true);
 			}
 		}

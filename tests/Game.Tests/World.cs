@@ -1,10 +1,15 @@
 /* Test helper: gives each test a fresh engine world and its own PlayerPrefs file, one test at a time. */
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("ByName", "Game.Tests")]
 
 public abstract class World : IDisposable {
 	protected readonly string prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -12,10 +17,20 @@ public abstract class World : IDisposable {
 	protected World() {
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
 		Engine.Reset();
+		// Modals of an earlier test went with its objects without being hidden.
+		typeof(DORVEZAModal).GetField("modalDisplayCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 	}
 
 	public virtual void Dispose() {
 		Engine.Reset();
 		File.Delete(prefsPath);
+	}
+}
+
+/* Runs the test classes in the order of their names, the same order every run: the game keeps
+ * static state that a class's tests leave behind. */
+public class ByName : ITestCollectionOrderer {
+	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) {
+		return testCollections.OrderBy(collection => collection.DisplayName, StringComparer.Ordinal);
 	}
 }

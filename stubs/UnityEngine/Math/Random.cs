@@ -1,9 +1,10 @@
-/* Stand-in for the Unity engine: UnityEngine.Random, the global seedable random number source. */
+/* Stand-in for the Unity engine: UnityEngine.Random, the global seedable random number source; it starts
+ * from seed 0, so that a run of the start repeats. */
 using System;
 
 namespace UnityEngine {
 	public static class Random {
-		static System.Random generator = new System.Random();
+		static System.Random generator = new System.Random(0);
 
 		/* Restarts the sequence from seed, so runs can be repeated. */
 		public static void InitState(int seed) {

@@ -57,6 +57,9 @@ namespace UnityEngine {
 		float since;
 		[NonSerialized]
 		bool seenActive;
+		// Unscaled time at which the last one-shot ends.
+		[NonSerialized]
+		float oneShotEnd;
 
 		static AudioSource() {
 			Engine.FixedStep += SyncAll;
@@ -140,7 +143,7 @@ namespace UnityEngine {
 			get {
 				Sync();
 				CheckFinished();
-				return playing && !paused && clipValue != null;
+				return playing && !paused && clipValue != null || Now < oneShotEnd;
 			}
 		}
 
@@ -185,6 +188,8 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip clip, float volumeScale) {
 			if (clip == null) {
 				Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+			} else if (isActiveAndEnabled) {
+				oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));
 			}
 		}
 
@@ -203,6 +208,7 @@ namespace UnityEngine {
 		}
 
 		public void Stop() {
+			oneShotEnd = 0f;
 			playing = false;
 			paused = false;
 			offset = 0f;

@@ -1,0 +1,312 @@
+/* The end of a round and what hangs on it, in the started game: the end screen with the round's score and a beaten high
+ * score saved, play again spending a life (the error modal without one, no ad being ready), a hat unlocked at its points
+ * and kept across a restart, the coin rush at its trigger score and back with its coins, turbo mode doubling the score
+ * step and the game speed, and share handing the score text to the share sheet while the rendered image stays on the
+ * polaroid. */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using NativeDevice;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class GameOverTests : World {
+	public GameOverTests() {
+		ForgetDestroyedListeners();
+		ForgetPrefabPools();
+		ScreenScene.Forget();
+		LifeManagerRestart.Now();
+		NativeShare.Clear();
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		UnityEngine.Random.InitState(7);
+		CHGameManager.PerfectBounceCount = 0;
+		CHGameManager.RestartedFromEndScreen = false;
+		SetAutoPlayOverride(false);
+		if (KATurboManager.TurboMode) {
+			KATurboManager.TriggerTurboModeDeactivated();
+		}
+		// A returning player: the tutorial was done in an earlier session.
+		KATutorial.Enabled = false;
+	}
+
+	public override void Dispose() {
+		SetAutoPlayOverride(false);
+		if (KATurboManager.TurboMode) {
+			KATurboManager.TriggerTurboModeDeactivated();
+		}
+		if (GLTUI.IsScreenLoaded<KAErrorModal>() && GLTUI.GetScreen<KAErrorModal>().IsVisible) {
+			GLTUI.GetScreen<KAErrorModal>().Hide(true);
+		}
+		ScreenScene.Forget();
+		base.Dispose();
+		LifeManagerRestart.Now();
+	}
+
+	/// A script that subscribes to a static event after its Awake and does not unsubscribe in OnDestroy (the tutorial
+	/// manager's OnPlatformPieceLost in the fire-avoid stage) leaves its handler behind when an earlier test's world
+	/// is destroyed; a new run of the app has none. Drops the handlers of destroyed scripts.
+	static void ForgetDestroyedListeners() {
+		foreach (Type type in typeof(CHGameManager).Assembly.GetTypes()) {
+			if (type.ContainsGenericParameters) {
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!typeof(Delegate).IsAssignableFrom(field.FieldType) || field.IsInitOnly || !(field.GetValue(null) is Delegate handlers)) {
+					continue;
+				}
+				Delegate kept = null;
+				foreach (Delegate handler in handlers.GetInvocationList()) {
+					if (!(handler.Target is UnityEngine.Object script) || script != null) {
+						kept = Delegate.Combine(kept, handler);
+					}
+				}
+				field.SetValue(null, kept);
+			}
+		}
+	}
+
+	/// PrefabManager's pools are static, built once per run of the app from that run's objects; a new run has none.
+	static void ForgetPrefabPools() {
+		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
+			field.SetValue(null, null);
+		}
+	}
+
+	/// Lets the game play itself (the debug auto play that still scores) from the ball's present shape on, or stops it.
+	static void AutoPlay(bool on) {
+		if (CHGameManager.IsAutoPlayOverride != on) {
+			CHGameManager.ToggleAutoPlayOverride();
+		}
+		if (on) {
+			Turn(CHGameManager.Ball.CurrentShape.type);
+		}
+	}
+
+	static void SetAutoPlayOverride(bool on) {
+		typeof(CHGameManager).GetField("AutoPlayOverride", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, on);
+	}
+
+	static void RunUntil(Func<bool> done, int frames) {
+		for (int i = 0; i < frames && !done(); i++) {
+			Engine.Frame();
+		}
+		Assert.True(done(), "not reached within " + frames + " frames");
+	}
+
+	/// Boots to the menu, presses play and, when the ball drops for its first match, turns the platform's piece of
+	/// the ball's colour under it as the player would; returns once that bounce has ended the opening match.
+	static void StartRound() {
+		Boot();
+		Play();
+	}
+
+	static void Boot() {
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+	}
+
+	static void Play() {
+		Program.Click("playButton");
+		RunUntil(() => KATutorialManager.TutorialStage == KATutorialStage.ShapeMatch, 300);
+		Turn(CHGameManager.Ball.CurrentShape.type);
+		RunUntil(() => !KATutorialManager.IsTutorialRunning, 300);
+	}
+
+	static void Turn(CHMatchType type) {
+		CHPlatform platform = CHGameManager.Platform;
+		platform.SetPlatformAngle(platform.GetPieceWithType(type).pieceIndex * 90, false);
+	}
+
+	/// Ends the round as losing the last piece does, and waits for the end screen to show and settle.
+	static KAEndScreenOverlay EndRound() {
+		CHGameManager.TriggerGameOverSegue();
+		RunUntil(() => GLTUI.IsScreenVisible<KAEndScreenOverlay>(), 400);
+		KAEndScreenOverlay end = GLTUI.GetScreen<KAEndScreenOverlay>();
+		RunUntil(() => !end.endScreenAnimationController.IsAnimating, 200);
+		return end;
+	}
+
+	static int Score() {
+		object manager = typeof(CHGameManager).GetField("scoreManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CHGameManager.Instance);
+		return ((CHScoreManager)manager).Score;
+	}
+
+	/// Presses the screen's button of that name as a finger does (several screens have a PlayButton).
+	static void Press(DORVEZAScreen screen, string name) {
+		foreach (Transform t in screen.GetComponentsInChildren<Transform>(true)) {
+			if (t.name == name) {
+				foreach (IPointerClickHandler handler in t.GetComponents<IPointerClickHandler>()) {
+					handler.OnPointerClick(new PointerEventData(null));
+				}
+				return;
+			}
+		}
+		Assert.Fail(screen.name + " has no " + name);
+	}
+
+	[Fact]
+	public void RoundPlayedToItsEndShowsTheEndScreenWithItsScoreAndSavesTheBeatenHighScore() {
+		KAStats.HighScore = 1;
+		StartRound();
+		AutoPlay(true);
+		RunUntil(() => Score() > 1, 600);
+		AutoPlay(false);
+		RunUntil(() => GLTUI.IsScreenVisible<KAEndScreenOverlay>(), 1500);
+		Engine.RunFrames(240);
+
+		int score = Score();
+		KAEndScreenOverlay end = GLTUI.GetScreen<KAEndScreenOverlay>();
+		Assert.Equal(score, KAStats.CurrentScore);
+		Assert.Equal(score.ToString(), GLTUI.GetScreen<KAGameOverOverlay>().scoreLabel.text);
+		Assert.True(KAStats.BeatHighscore);
+		Assert.Equal("NEW HIGH SCORE", end.scoreLabel.text);
+		Assert.False(end.topScoreObject.activeSelf);
+		Assert.Equal(score, PlayerPrefs.GetInt(KANO.Stat.HighScore));
+	}
+
+	[Fact]
+	public void PlayAgainFromTheEndScreenSpendsALifeAndWithoutOneShowsTheErrorModal() {
+		KAStats.HighScore = 5;
+		StartRound();
+		KAEndScreenOverlay end = EndRound();
+		Assert.False(KAStats.BeatHighscore);
+		Assert.True(end.topScoreObject.activeSelf);
+		Assert.Equal(5, KAStats.HighScore);
+
+		while (KALifeManager.UseLife()) {
+		}
+		Press(end, "PlayButton");
+		Engine.RunFrames(5);
+		KAErrorModal error = GLTUI.GetScreen<KAErrorModal>();
+		Assert.True(error.IsVisible && end.IsVisible);
+		Assert.Equal(0, KALifeManager.Count);
+		Press(error, "CloseButton");
+		Assert.False(error.IsVisible || DORVEZAModal.ModalDisplayed);
+
+		KALifeManager.GetLifeRefill();
+		Press(end, "PlayButton");
+		Assert.Equal(2, KALifeManager.Count);
+		Assert.Equal(DORVEZA.Analytics.GameSession.SessionStartRestart, KAStats.SessionStartAction);
+		RunUntil(() => !end.IsVisible, 300);
+		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
+		Assert.Equal(0, Score());
+	}
+
+	[Fact]
+	public void HatUnlocksWhenTheRoundReachesItsPointsAndStaysUnlockedAcrossARestart() {
+		KAHatUnlockData viking = KAHatUnlockManager.hatUnlockData[0];
+		StartRound();
+		CHGameManager.AddPoints(viking.score);
+		KAHatUnlockAnimationController hats = EndRound().endScreenAnimationController.hatUnlockAnimationController;
+		RunUntil(() => hats.m_animator.GetCurrentAnimatorStateInfo(0).IsName("HatReveal"), 120);
+		Assert.Equal(viking.score.ToString(), hats.unlockNumberLabel.text);
+		Assert.False(viking.IsUnlocked);
+
+		hats.OnRevealVisible(); // the reveal animation's event, which the engine stand-in does not send
+		Assert.True(viking.IsUnlocked);
+		Assert.True(hats.m_animator.GetCurrentAnimatorStateInfo(0).IsName("HatUnlock"));
+		Assert.Same(viking, KAHatUnlockManager.GetBestUnlockedForType(viking.type));
+
+		string copy = prefsPath + ".copy";
+		File.Copy(prefsPath, copy);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", copy);
+		try {
+			HatManagerRestart();
+			Assert.NotSame(viking, KAHatUnlockManager.hatUnlockData[0]);
+			Assert.True(KAHatUnlockManager.hatUnlockData[0].IsUnlocked);
+			Assert.Equal("fez", KAHatUnlockManager.GetNextUnlockableHatData().name);
+		} finally {
+			File.Delete(copy);
+		}
+	}
+
+	/// KAHatUnlockManager builds its hat list in its static initialisation, which a restart of the app runs again.
+	static void HatManagerRestart() {
+		DynamicMethod method = new DynamicMethod("RestartHatUnlockManager", null, Type.EmptyTypes, typeof(KAHatUnlockManager), true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Call, typeof(KAHatUnlockManager).TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		((Action)method.CreateDelegate(typeof(Action)))();
+	}
+
+	[Fact]
+	public void CoinRushStartsAtItsTriggerScoreAndReturnsToTheRoundWithTheRushCoinsAdded() {
+		List<KAGameState> states = new List<KAGameState>();
+		int scoreBack = -1;
+		KAGameStateManager.KAGameStateEvent listener = state => {
+			states.Add(state);
+			if (state == KAGameState.Game && CHGameManager.Exists) {
+				scoreBack = Score();
+			}
+		};
+		StartRound();
+		KAGameStateManager.OnGameStateChange += listener;
+		try {
+			int trigger = KACoinRushManager.GetCoinRushTriggerScore(CHGameManager.CompletedCoinRushCount);
+			CHGameManager.AddPoints(trigger - 1);
+			AutoPlay(true);
+			RunUntil(() => KAGameStateManager.GameState == KAGameState.CoinRush, 600);
+			int scoreAtRush = Score();
+			Assert.InRange(scoreAtRush, trigger, trigger + 8);
+			Assert.NotNull(GameObject.Find("RushShape"));
+			Assert.False(CHGameManager.Ball.gameObject.activeSelf || CHGameManager.Platform.gameObject.activeSelf);
+
+			RunUntil(() => KAGameStateManager.GameState == KAGameState.Game, 900);
+			Engine.Frame();
+			Assert.Equal(new[] { KAGameState.CoinRush, KAGameState.MoonReached, KAGameState.Game }, states);
+			Assert.InRange(KACoinRushManager.RushCoinsCollected, 1, 100);
+			Assert.Equal(scoreAtRush + KACoinRushManager.RushCoinsCollected, scoreBack);
+			Assert.Equal(1, CHGameManager.CompletedCoinRushCount);
+			Assert.Null(GameObject.Find("RushShape"));
+			Assert.True(CHGameManager.Platform.gameObject.activeSelf);
+		} finally {
+			KAGameStateManager.OnGameStateChange -= listener;
+		}
+	}
+
+	[Fact]
+	public void TurboSwitchedOnInTheMenuDoublesTheRoundsScoreStepAndGameSpeed() {
+		KASettings.UnlockFullGame(); // turbo needs the full game, which cannot be bought here
+		Boot();
+		Engine.Touch(100f, 700f);
+		Engine.Frame();
+		Engine.Drag(420f, 700f);
+		Engine.Frame();
+		Engine.Release();
+		Engine.RunFrames(60);
+		Engine.Touch(123f, 174f);
+		Engine.Frame();
+		Engine.Release();
+		RunUntil(() => KATurboManager.TurboMode, 120);
+
+		Play();
+		Assert.Equal(2, CHGameManager.ScoreMultiplierTurboAffected);
+		int before = Score();
+		CHGameManager.AddPoints(1);
+		Assert.Equal(before + 2, Score());
+		Assert.Equal(2f, CHGameManager.GameSpeed());
+	}
+
+	[Fact]
+	public void ShareHandsTheScoreTextToTheShareSheetWhileTheImageRenderedOnceStaysOnThePolaroid() {
+		StartRound();
+		CHGameManager.AddPoints(12);
+		KAPolaroid polaroid = EndRound().polaroidAnimationController.polaroid;
+		RunUntil(() => polaroid.photo.texture != null, 300);
+		Camera renderCamera = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>().renderCamera;
+		Assert.NotNull(renderCamera.GetComponent<RenderOnceCamera>());
+		Assert.False(renderCamera.enabled);
+		Assert.Same(KAShareImageSceneManager.ShareTexture, polaroid.photo.texture);
+		Assert.True(polaroid.photo.enabled);
+		Assert.Equal(640, KAShareImageSceneManager.ShareTexture.width);
+
+		Press(GLTUI.GetScreen<KAGameOverOverlay>(), "ShareButton");
+		Assert.Equal(1, NativeShare.Count);
+		Assert.Equal("I just scored 12 on KANO!", NativeShare.Last.Text);
+		Assert.Equal("KANO", NativeShare.Last.Subject);
+	}
+}

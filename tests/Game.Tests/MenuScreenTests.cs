@@ -1,0 +1,277 @@
+/* The menu's screens from the start: the settings (effects and music toggles saved and followed, the Facebook toggle that stays off, the language choice, the tutorial's replay), notification settings offered when out of lives while the sound fades out, the leaderboard and no-Facebook modal, the score reported at a round's end, score thresholds, and sound events and music in a round. */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using NativeDevice;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuScreenTests : World {
+	readonly List<string> logs = new List<string>();
+
+	public MenuScreenTests() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		LifeManagerRestart.Now();
+		LocalNotifications.Clear();
+		Language.SwitchLanguage("EN");
+		// A game scene ended during a round's intro leaves its manager on this static event (see CHGameManager.OnDestroy),
+		// and a modal destroyed while shown stays counted: neither outlives a real restart.
+		typeof(CHGameManager).GetField("OnIntroFinished", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(DORVEZAModal).GetField("modalDisplayCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		Engine.LogReceived += Log;
+	}
+
+	public override void Dispose() {
+		Engine.LogReceived -= Log;
+		foreach (DORVEZAModal modal in UnityEngine.Object.FindObjectsOfType<DORVEZAModal>()) {
+			if (modal.IsVisible) {
+				modal.Hide(true);
+			}
+		}
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		base.Dispose();
+		LifeManagerRestart.Now();
+		LocalNotifications.Clear();
+		Language.SwitchLanguage("EN");
+	}
+
+	void Log(LogType type, string text) {
+		logs.Add(type + ": " + text);
+	}
+
+	static void Boot() {
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+	}
+
+	/// A player who has played and finished the tutorial.
+	static void TutorialDone() {
+		KATutorial.Enabled = false;
+		KASettings.FirstPlay = false;
+	}
+
+	static void Click(string name) {
+		Program.Click(name);
+		Engine.Frame();
+	}
+
+	static T Screen<T>() where T : DORVEZAScreen {
+		return GLTUI.IsScreenLoaded<T>() ? GLTUI.GetScreen<T>() : null;
+	}
+
+	/// The value saved under key, as the game reads it after a restart.
+	bool SavedBool(string key) {
+		string copy = prefsPath + ".copy";
+		File.Copy(prefsPath, copy);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", copy);
+		try {
+			return DORVEZABasicData.GetBool(key, true);
+		} finally {
+			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
+			File.Delete(copy);
+		}
+	}
+
+	[Fact]
+	public void SettingsTogglesSaveEffectsAndMusicTheSoundManagerFollowsAndFacebookStaysOff() {
+		Boot();
+		Click("SettingsButton");
+		Engine.RunFrames(5);
+		KASettingsScreen settings = Screen<KASettingsScreen>();
+		Assert.True(settings.IsVisible);
+		Assert.False(Screen<KAMainMenuScreen>().IsVisible);
+		ToggleButton effects = GameObject.Find("SoundEffectsToggle").GetComponent<ToggleButton>();
+		AudioSource source = new GameObject("source").AddComponent<AudioSource>();
+		Assert.Same(effects.onState, effects.Image.sprite);
+
+		Click("SoundEffectsToggle");
+		Click("BackgroundMusicToggle");
+		Assert.False(KASettings.SoundEffects || KASettings.BackgroundMusic);
+		Assert.False(SavedBool(KANO.Setting.SoundEffects) || SavedBool(KANO.Setting.BackgroundMusic));
+		Assert.Same(effects.offState, effects.Image.sprite);
+		KASoundManager.Play(KASoundEvent.Menu_Button, source);
+		Assert.False(source.isPlaying);
+
+		Click("SoundEffectsToggle");
+		Assert.True(SavedBool(KANO.Setting.SoundEffects));
+		Assert.Same(effects.onState, effects.Image.sprite);
+		KASoundManager.Play(KASoundEvent.Menu_Button, source);
+		Assert.True(source.isPlaying);
+
+		ToggleButton facebook = GameObject.Find("FacebookToggle").GetComponent<ToggleButton>();
+		Click("FacebookToggle");
+		Assert.Same(facebook.offState, facebook.Image.sprite);
+		Assert.False(facebook.GetComponent<ToggleButtonController>().IsOn);
+
+		Click("CloseButton");
+		Assert.False(settings.IsVisible || DORVEZAModal.ModalDisplayed);
+		Assert.True(Screen<KAMainMenuScreen>().IsVisible);
+	}
+
+	[Fact]
+	public void LanguageChosenInTheSettingsSwitchesTheSheetsAndMarksTheChoice() {
+		Boot();
+		Click("SettingsButton");
+		Engine.RunFrames(5);
+		Click("LanguageButton");
+		Engine.RunFrames(5);
+		Assert.True(Screen<KASelectLanguageModal>().IsVisible);
+		SelectLanguageButton[] choices = Screen<KASelectLanguageModal>().GetComponentsInChildren<SelectLanguageButton>();
+		Assert.Equal(new[] { "EN", "FR" }, choices.Select(choice => choice.Language).OrderBy(l => l));
+		SelectLanguageButton english = choices.Single(choice => choice.Language == "EN");
+		SelectLanguageButton french = choices.Single(choice => choice.Language == "FR");
+		Assert.True(english.backgroundImage.enabled);
+
+		french.uibutton.OnPointerClick(new PointerEventData(null));
+		Assert.Equal(LanguageCode.FR, Language.CurrentLanguage());
+		Assert.Equal("Parfait", Language.Get("PERFECT_TITLE", "GAMEPLAY"));
+		Assert.True(french.backgroundImage.enabled);
+		Assert.False(english.backgroundImage.enabled);
+	}
+
+	[Fact]
+	public void TutorialReplayedFromTheSettingsRunsAgainOnTheNextPlay() {
+		TutorialDone();
+		Boot();
+		Click("SettingsButton");
+		Engine.RunFrames(5);
+		Click("TutorialButton");
+		Assert.True(KATutorial.Enabled && KATutorial.Message_AvoidFireball && KATutorial.Message_TiltToCollect);
+		Click("CloseButton");
+
+		Click("playButton");
+		Engine.RunFrames(400);
+		Assert.True(Screen<KATutorialScreen>().IsVisible);
+	}
+
+	[Fact]
+	public void OutOfLivesFadesTheSoundOutAndOffersNotificationsThatRegisterWithTheDevice() {
+		KALifeManager.UseLife();
+		KALifeManager.UseLife();
+		KALifeManager.UseLife();
+		Boot();
+		Click("playButton");
+		Engine.RunFrames(3);
+		KAOutOfLivesModal outOfLives = Screen<KAOutOfLivesModal>();
+		Assert.True(outOfLives.IsVisible);
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+		Assert.InRange(AudioListener.volume, 0.1f, 0.9f);
+		Assert.False(KANotificationSettingsModal.HasBeenDisplayed);
+
+		Engine.RunFrames(80);
+		Assert.Equal(0f, AudioListener.volume);
+		KANotificationSettingsModal notifications = Screen<KANotificationSettingsModal>();
+		Assert.True(notifications.IsVisible && KANotificationSettingsModal.HasBeenDisplayed);
+		Assert.False(DORVEZA.Notify.Manager.NotificationsEnabled);
+
+		Click("NotificationEnableButton");
+		Assert.True(DORVEZA.Notify.Manager.NotificationsEnabled);
+
+		notifications.OnCloseClicked();
+		outOfLives.OnCloseClicked();
+		Engine.RunFrames(3);
+		Assert.InRange(AudioListener.volume, 0.1f, 0.9f);
+		Engine.RunFrames(80);
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.False(DORVEZAModal.ModalDisplayed);
+	}
+
+	[Fact]
+	public void LeaderboardShowsOverTheMenuWithNoFriendsAndTheNoFacebookModalCloses() {
+		Boot();
+		Click("LeaderboardButton");
+		Engine.RunFrames(5);
+		KALeaderboardScreen leaderboard = Screen<KALeaderboardScreen>();
+		KAMainMenuScreen menu = Screen<KAMainMenuScreen>();
+		Assert.True(leaderboard.IsVisible && DORVEZAModal.ModalDisplayed);
+		Assert.False(menu.IsVisible);
+		Assert.Empty(leaderboard.listContainer.GetComponentsInChildren<DORVEZA.UI.GLUIWidget>());
+		Assert.Equal(0, leaderboard.GetComponentInChildren<KAFriendsList>().list.transform.childCount);
+		Assert.DoesNotContain(logs, line => line.StartsWith("Exception"));
+
+		Click("CloseButton");
+		Assert.False(leaderboard.IsVisible || DORVEZAModal.ModalDisplayed);
+		Assert.True(menu.IsVisible && menu.GraphicsRaycaster.enabled);
+
+		KANoFBLeaderboardModal.Present();
+		Engine.RunFrames(5);
+		KANoFBLeaderboardModal noFacebook = Screen<KANoFBLeaderboardModal>();
+		Assert.True(noFacebook.IsVisible && DORVEZAModal.ModalDisplayed);
+		Assert.False(menu.GraphicsRaycaster.enabled);
+		Click("FBConnectButton");
+		Assert.True(noFacebook.IsVisible);
+		Click("CloseButton");
+		Assert.False(noFacebook.IsVisible || DORVEZAModal.ModalDisplayed);
+		Assert.True(menu.GraphicsRaycaster.enabled);
+	}
+
+	[Fact]
+	public void RoundEndReportsTheBestScoreWhichTheUnsignedPlayerCannotPost() {
+		TutorialDone();
+		KAStats.HighScore = 42;
+		Boot();
+		Click("playButton");
+		Engine.RunFrames(150);
+		// The player keeps spinning the platform a quarter turn, so the ball lands on wrong pieces till none is left.
+		for (int spins = 0; spins < 20 && !logs.Any(line => line.Contains("report score")); spins++) {
+			Engine.Touch(320f, 500f);
+			Engine.RunFrames(3);
+			Engine.Drag(520f, 500f);
+			Engine.RunFrames(3);
+			Engine.Release();
+			Engine.RunFrames(60);
+		}
+		Assert.Contains("Log: Social.ReportScore(42, 'LEADERBOARD_ID_CLASSIC'): not signed in, not reported", logs);
+		Assert.Contains("Log: GooglePlay report score '42', success: False", logs);
+		Assert.Equal(42, KAStats.HighScore);
+	}
+
+	[Fact]
+	public void ScoreThresholdFiresOnceWhenTheScoreGoesPastIt() {
+		List<int> fired = new List<int>();
+		KAScoreThresholdSet thresholds = new KAScoreThresholdSet();
+		thresholds.Add(new DORVEZAPlayerScoreThreshold(10, "Friend", threshold => fired.Add(threshold.Score)));
+		thresholds.Add(new DORVEZAScoreThreshold(20, threshold => fired.Add(threshold.Score)));
+
+		thresholds.Check(5, 10);
+		Assert.Empty(fired);
+		thresholds.Check(10, 11);
+		Assert.Equal(new[] { 10 }, fired);
+		thresholds.Check(11, 30);
+		thresholds.Check(0, 30);
+		Assert.Equal(new[] { 10, 20 }, fired);
+	}
+
+	[Fact]
+	public void RoundPlaysSoundEventsUnlessEffectsAreOffAndItsMusicStopsWhenTurnedOff() {
+		TutorialDone();
+		Boot();
+		AudioSource effects = KASoundManager.Instance.audioSource;
+		DORVEZAAudioSource music = KAGameMusic.Instance.mainBackgroundMusic;
+		Assert.False(music.IsPlaying);
+
+		Click("playButton");
+		Assert.True(effects.isPlaying);
+		Assert.True(music.IsPlaying);
+		Engine.RunFrames(90);
+		Assert.False(effects.isPlaying);
+
+		DORVEZABasicData.SetBool(KANO.Setting.BackgroundMusic, false);
+		Assert.False(music.IsPlaying);
+		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, false);
+		Click("GamePauseButton");
+		Assert.False(effects.isPlaying);
+		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, true);
+		Click("GamePauseButton");
+		Assert.True(effects.isPlaying);
+	}
+}

@@ -1,0 +1,319 @@
+/* The boot and the round through the start's scenes (issues 7 and 8): entry -> LoadingScreen -> Main -> Menu with the
+ * screens loaded; the out-of-lives modal's purchases failing unpaid; in a round, bounces on the shape's colour scoring and a
+ * perfect one raising the multiplier, bounces on other colours ending the round with the death recorded, a drag's momentum
+ * snapping to a piece, a coin collected and one burnt by a fireball, a mask collected reviving a piece, pause with the
+ * resume countdown, and restart from pause spending a life. */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RoundTests : World {
+	int bounces;
+
+	public RoundTests() {
+		ScreenScene.Forget();
+		LifeManagerRestart.Now();
+		ForgetPrefabPools();
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		CHGameManager.PerfectBounceCount = 0;
+		CountlyManager.Clear();
+		UnityEngine.Random.InitState(7);
+		CHGameManager.OnShapeBounced += CountBounce;
+	}
+
+	/// The timers stop first: a time flow under way (the mask's) would hold off the next test's pause.
+	public override void Dispose() {
+		CHGameManager.OnShapeBounced -= CountBounce;
+		DORVEZATimerManager.RemoveAllTimers();
+		base.Dispose();
+		ScreenScene.Forget();
+		LifeManagerRestart.Now();
+	}
+
+	void CountBounce() {
+		bounces++;
+	}
+
+	/// Test helper: PrefabManager's pools are static, built once per run of the app from the objects
+	/// of that run; an app started anew has none, so each test starts without them.
+	static void ForgetPrefabPools() {
+		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
+			field.SetValue(null, null);
+		}
+	}
+
+	static void Boot() {
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+	}
+
+	static void RunUntil(Func<bool> done, int frames) {
+		for (int i = 0; i < frames && !done(); i++) {
+			Engine.Frame();
+		}
+		Assert.True(done(), "not reached within " + frames + " frames");
+	}
+
+	/// Boots with the tutorial marked done as the game saves it, presses play and turns the platform
+	/// to the shape the short match stage asks for; returns once the round runs.
+	void StartRound() {
+		KATutorial.Enabled = false;
+		Boot();
+		Program.Click("playButton");
+		RunUntil(() => KATutorialManager.TutorialStage == KATutorialStage.ShapeMatch, 300);
+		Turn(CHGameManager.Ball.CurrentShape.type);
+		RunUntil(() => !KATutorialManager.IsTutorialRunning, 200);
+	}
+
+	/// Turns the platform so that the piece of that colour faces the ball, off its centre by offset degrees.
+	static void Turn(CHMatchType type, float offset = 0f) {
+		CHPlatform platform = CHGameManager.Platform;
+		platform.SetPlatformAngle(platform.GetPieceWithType(type).pieceIndex * 90 + offset, false);
+	}
+
+	/// Runs the round with the platform turned under each new shape (a fireball to a fallen piece) until done.
+	static void PlayUntil(Func<bool> done, int frames) {
+		for (int i = 0; i < frames && !done(); i++) {
+			CHShape shape = CHGameManager.Ball.CurrentShape;
+			CHPlatformPiece front = CHGameManager.Platform.CurrentPlatformPiece;
+			if (shape.IsFireball ? front.IsRaised : shape.type != front.type) {
+				Turn(shape.IsFireball ? CHGameManager.Platform.platformPieces.First(p => !p.IsRaised).type : shape.type);
+			}
+			Engine.Frame();
+		}
+		Assert.True(done(), "not reached within " + frames + " frames");
+	}
+
+	/// Turns the platform to a raised piece of another colour than the shape's and runs until that piece is lost.
+	static void LoseAPiece() {
+		CHBounceShape ball = CHGameManager.Ball;
+		Turn(CHGameManager.Platform.platformPieces.First(p => p.IsRaised && p.type != ball.CurrentShape.type).type);
+		int alive = ball.AliveShapeCount;
+		RunUntil(() => ball.AliveShapeCount < alive, 300);
+	}
+
+	static KACoin[] Coins() {
+		return UnityEngine.Object.FindObjectsOfType<KACoin>();
+	}
+
+	void NextBounce() {
+		int before = bounces;
+		RunUntil(() => bounces > before, 300);
+	}
+
+	static int Score {
+		get { return int.Parse(GLTUI.GetScreen<KAGameUIScreen>().scoreLabel.text); }
+	}
+
+	static Countly.Event Emitted(string key) {
+		return CountlyManager.Emitted.LastOrDefault(e => e.Key == key);
+	}
+
+	// -- The boot (issue 7) --
+
+	[Fact]
+	public void BootGoesFromTheEntryThroughTheLoadingScreenToMainAndTheMenuWithTheScreensLoaded() {
+		List<KAGameState> states = new List<KAGameState>();
+		List<string> levels = new List<string>();
+		KAGameStateManager.KAGameStateEvent listener = states.Add;
+		KAGameStateManager.OnGameStateChange += listener;
+		try {
+			Scenes.Register();
+			Engine.LoadScene(Scenes.Entry);
+			for (int i = 0; i < 300; i++) {
+				if (levels.LastOrDefault() != Application.loadedLevelName) {
+					levels.Add(Application.loadedLevelName);
+				}
+				Engine.Frame();
+			}
+		} finally {
+			KAGameStateManager.OnGameStateChange -= listener;
+		}
+		Assert.Equal(new[] { "Entry", "LoadingScreen", "Main" }, levels);
+		Assert.Equal(new[] { KAGameState.Menu }, states);
+		Assert.True(GLTUI.GetScreen<KAMainMenuScreen>().IsVisible);
+		Assert.True(GLTUI.IsScreenLoaded<KAGameUIScreen>() && GLTUI.IsScreenLoaded<KAPauseScreen>() && GLTUI.IsScreenLoaded<KACountdownScreen>());
+		Assert.False(GLTUI.GetScreen<KAGameUIScreen>().IsVisible);
+		Assert.NotNull(CHGameManager.Platform);
+	}
+
+	[Fact]
+	public void OutOfLivesPurchasesFailToTheErrorModalAndLeaveTheGameUnpaidAndTheLivesEmpty() {
+		while (KALifeManager.UseLife()) {
+		}
+		Boot();
+		foreach ((string button, string action) in new[] { ("UnlockButton", KANO.Event.OutOfLives_Premium_Failed), ("refillButton", KANO.Event.OutOfLives_Refill_Failed) }) {
+			Program.Click("playButton");
+			Engine.RunFrames(5);
+			KAOutOfLivesModal outOfLives = GLTUI.GetScreen<KAOutOfLivesModal>();
+			Assert.True(outOfLives.IsVisible);
+
+			Program.Click(button);
+			Engine.RunFrames(5);
+			KAErrorModal error = GLTUI.GetScreen<KAErrorModal>();
+			Assert.True(error.IsVisible);
+			Assert.False(outOfLives.IsVisible);
+			Assert.Equal(action, Emitted("out_of_lives_closed").Segmentation["action"]);
+			error.OnCloseClicked();
+			Engine.RunFrames(5);
+		}
+		Assert.False(KASettings.FullGame);
+		Assert.Equal(0, KALifeManager.Count);
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+	}
+
+	// -- The round (issue 8) --
+
+
+	[Fact]
+	public void BounceOnTheShapesColourScoresAndAPerfectOneRaisesTheMultiplier() {
+		StartRound();
+		Turn(CHGameManager.Ball.CurrentShape.type, 15f);
+		NextBounce();
+		Engine.RunFrames(30);
+		Assert.Equal(1, Score);
+		Assert.Equal(1, CHGameManager.ScoreMultiplier);
+
+		Turn(CHGameManager.Ball.CurrentShape.type);
+		NextBounce();
+		Engine.RunFrames(30);
+		Assert.Equal(1, CHGameManager.PerfectBounceCount);
+		Assert.Equal(2, CHGameManager.ScoreMultiplier);
+		Assert.Equal(3, Score);
+	}
+
+	[Fact]
+	public void BouncesOnOtherColoursLoseThePiecesAndEndTheRoundWithTheDeathRecorded() {
+		StartRound();
+		while (CHGameManager.Ball.AliveShapeCount > 1) {
+			LoseAPiece();
+		}
+		Assert.True(CHGameManager.IsGameOverSegueRunning());
+		Assert.Equal(KANO.Analytics.DeathByWrongPlatform, KAStats.SessionEndAction);
+		Assert.Equal(KANO.Analytics.DeathByWrongPlatform, Emitted("GameSession").Segmentation["end_action"]);
+		Assert.Equal(0, Score);
+	}
+
+	[Fact]
+	public void FastDragLeavesMomentumThatSnapsToAPieceWhenTouchedAgain() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		Engine.Touch(100f, 200f);
+		Engine.Frame();
+		Engine.Drag(250f, 200f);
+		Engine.Frame();
+		Engine.Drag(400f, 200f);
+		Engine.Frame();
+		Engine.Release();
+		Engine.RunFrames(2);
+		Assert.True(platform.SpinSpeed > 1000f);
+		float angle = platform.Angle;
+		Engine.RunFrames(10);
+		Assert.NotEqual(angle, platform.Angle);
+
+		Engine.Touch(300f, 200f);
+		Engine.RunFrames(20);
+		Assert.Equal(0f, platform.SpinSpeed);
+		Assert.Equal(platform.CurrentPlatformPiece.pieceIndex * 90f, platform.Angle, 2);
+		Engine.Release();
+	}
+
+	// Points steer the difficulty to where coin formations come (the game adds them for spins).
+	[Fact]
+	public void CoinTouchedByTheBallCountsInTheRoundsStats() {
+		StartRound();
+		CHGameManager.AddPoints(40);
+		PlayUntil(() => Coins().Length == 3, 300);
+		PlayUntil(() => Coins().Length == 2, 60);
+		CHGameManager.OnGameQuit();
+		Countly.Event session = Emitted("GameSession");
+		Assert.Equal("1", session.Segmentation["coins_collected"]);
+		Assert.Equal("0", session.Segmentation["coins_burnt"]);
+	}
+
+	[Fact]
+	public void FireballBurnsACoinInsteadOfCollectingIt() {
+		// A seed whose round brings a fireball over a coin within the frames played.
+		UnityEngine.Random.InitState(3);
+		StartRound();
+		LoseAPiece();
+		CHGameManager.AddPoints(40);
+		KACoin[] seen = new KACoin[0];
+		bool burnt = false;
+		PlayUntil(() => {
+			KACoin[] now = Coins();
+			burnt |= CHGameManager.Ball.CurrentShape.IsFireball && seen.Except(now).Any();
+			seen = now;
+			return burnt;
+		}, 600);
+		CHGameManager.OnGameQuit();
+		Countly.Event session = Emitted("GameSession");
+		Assert.Equal("1", session.Segmentation["coins_burnt"]);
+		Assert.Equal("0", session.Segmentation["coins_collected"]);
+	}
+
+	// The mask is summoned as its countdown does when it runs out.
+	[Fact]
+	public void MaskCollectedByTheBallIsWornAndRevivesTheLostPiece() {
+		StartRound();
+		LoseAPiece();
+		CHGameManager.SummonMask();
+		Engine.Frame();
+		Assert.True(KAMovingCollectable.MaskExists);
+
+		PlayUntil(() => KAMaskManager.IsEquipped, 1200);
+		Assert.True(KAMask.IsEquipped);
+		PlayUntil(() => CHGameManager.Ball.AliveShapeCount == 4, 600);
+		Assert.True(CHGameManager.Platform.platformPieces.All(p => p.IsRaised));
+	}
+
+	[Fact]
+	public void PauseStopsThePlayAndResumeRunsTheThreeCountFirst() {
+		StartRound();
+		Transform ball = CHGameManager.Ball.transform;
+		Engine.PressKey(KeyCode.Escape);
+		Engine.RunFrames(2);
+		KAPauseScreen pause = GLTUI.GetScreen<KAPauseScreen>();
+		Assert.True(pause.IsVisible && CHGameManager.IsPaused());
+		Assert.Equal(0f, Time.timeScale);
+		Vector3 held = ball.position;
+		Engine.RunFrames(30);
+		Assert.Equal(held, ball.position);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		Assert.False(pause.IsVisible);
+		Assert.True(GLTUI.GetScreen<KACountdownScreen>().IsVisible);
+		Engine.RunFrames(170);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(held, ball.position);
+		RunUntil(() => Time.timeScale == 1f, 20);
+		Assert.False(CHGameManager.IsPaused());
+		Engine.RunFrames(5);
+		Assert.NotEqual(held, ball.position);
+	}
+
+	// The pause screen's restart button raises UIController's event through its UIControllerEventHelper.
+	[Fact]
+	public void RestartFromPauseSpendsALifeAndEndsTheSessionAsARestart() {
+		StartRound();
+		int lives = KALifeManager.Count;
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		UIController.Trigger(UIControllerEventKey.OnRestartButtonPressed);
+		Engine.RunFrames(5);
+		Assert.True(GLTUI.GetScreen<KARestartLivesModal>().IsVisible);
+
+		Program.Click("RestartButton");
+		Engine.RunFrames(5);
+		Assert.Equal(lives - 1, KALifeManager.Count);
+		Assert.Equal(DORVEZA.Analytics.GameSession.SessionEndRestart, Emitted("GameSession").Segmentation["end_action"]);
+		Assert.False(GLTUI.GetScreen<KAPauseScreen>().IsVisible || CHGameManager.IsPaused());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
+	}
+}

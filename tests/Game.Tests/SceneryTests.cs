@@ -1,0 +1,74 @@
+/* The scenery as the start's game scene holds it, through the boot to the menu: the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's eruption event plays its smoke, brightens its light and fires a burst of lava spits from their pool. */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SceneryTests : World {
+	[Fact]
+	public void WindmillFollowsTheSwipedSpinLightningStrikesInTurboAndTheVolcanoErupts() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		LifeManagerRestart.Now();
+		if (KATurboManager.TurboMode) {
+			KATurboManager.TriggerTurboModeDeactivated();
+		}
+		// Faults from the scenery's own code (a menu swipe also spins the platform, whose spin count
+		// faults in the menu for reasons of its own).
+		string[] scenery = { "Lightning", "LightFlicker", "Volcano", "LavaSpit", "LavaCover", "LavaBubble", "Cloud", "Star", "KASea", "Islander", "Windmill" };
+		List<string> faults = new List<string>();
+		Action<LogType, string> listen = (type, text) => {
+			if ((type == LogType.Exception || type == LogType.Error) && scenery.Any(text.Contains)) {
+				faults.Add(text);
+			}
+		};
+		Engine.LogReceived += listen;
+		try {
+			Scenes.Register();
+			Engine.LoadScene(Scenes.Entry);
+			Engine.RunFrames(300);
+			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+
+			// A swipe across half the screen turns the menu's spin; the windmill's blades turn with it.
+			Transform spin = GameObject.Find("CamSpin").transform;
+			Transform windmill = GameObject.Find("Windmill").transform;
+			Engine.Touch(100f, 700f);
+			Engine.Frame();
+			Engine.Drag(420f, 700f);
+			Engine.Release();
+			Engine.RunFrames(60);
+			Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, spin.eulerAngles.y)) > 90f);
+			Assert.Equal(0f, Mathf.DeltaAngle(spin.eulerAngles.y, windmill.eulerAngles.z), 1);
+
+			// Turbo on in the menu: half a second later a lightning sprite shows and its light flashes.
+			KALightning lightning = GameObject.Find("Lightning0").GetComponent<KALightning>();
+			Material sea = GameObject.Find("Sea").GetComponent<Renderer>().material;
+			Assert.False(lightning.spriteRenderer.enabled);
+			KATurboManager.TriggerTurboModeActivated();
+			Assert.Equal(70f, sea.GetFloat("_WaveSpeed"));
+			Engine.RunFrames(33);
+			Assert.True(lightning.spriteRenderer.enabled);
+			Assert.True(lightning.flashLight.intensity > 0.5f);
+			KATurboManager.TriggerTurboModeDeactivated();
+			Assert.Equal(30f, sea.GetFloat("_WaveSpeed"));
+
+			// The volcano's eruption event (the animation's, sent by name).
+			KAVolcano volcano = GameObject.Find("Volcano").GetComponent<KAVolcano>();
+			volcano.SendMessage("OnErupt");
+			Engine.RunFrames(2);
+			Assert.All(volcano.eruptParticleSystems, system => Assert.True(system.isPlaying));
+			Assert.True(volcano.eruptLight.intensity > 4f);
+			KALavaSpit[] spits = UnityEngine.Object.FindObjectsOfType<KALavaSpit>();
+			Assert.Equal(5, spits.Length);
+			Assert.All(spits, spit => Assert.True(spit.GetComponent<Rigidbody>().velocity.y > 0f));
+			Assert.Empty(faults);
+		} finally {
+			Engine.LogReceived -= listen;
+			if (KATurboManager.TurboMode) {
+				KATurboManager.TriggerTurboModeDeactivated();
+			}
+		}
+	}
+}
