@@ -73,6 +73,7 @@ public static class Scenes {
 	}
 
 	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
+	// an image sequence has frames (blank art),
 	// a widget shows a label, a coin and a mask are triggers,
 	// a mask moves between places over the platform and wears one of four masks.
 	static void Defaults() {
@@ -88,6 +89,11 @@ public static class Scenes {
 			play.heartContainers = new List<GameObject>();
 			for (int i = 0; i < 3; i++) {
 				play.heartContainers.Add(Parts.Node("Heart" + i, play.transform));
+			}
+		});
+		Parts.Default<ImageSequence>(sequence => {
+			for (int i = 0; i < 4; i++) {
+				sequence.sprites.Add(Resources.Load<Sprite>(sequence.name + i));
 			}
 		});
 		Parts.Default<KACoin>(coin => Trigger(coin.gameObject, 0.2f));
