@@ -202,11 +202,16 @@ public static class Parts {
 	/// Gives an object the mesh of a primitive shape and a renderer.
 	public static void Shown(GameObject go, PrimitiveType shape) {
 		GameObject primitive = GameObject.CreatePrimitive(shape);
-		(go.GetComponent<MeshFilter>() ?? go.AddComponent<MeshFilter>()).sharedMesh = primitive.GetComponent<MeshFilter>().sharedMesh;
+		Shown(go, primitive.GetComponent<MeshFilter>().sharedMesh);
+		UnityEngine.Object.DestroyImmediate(primitive);
+	}
+
+	/// Gives an object a mesh and a renderer (those it already has, or new ones).
+	public static void Shown(GameObject go, Mesh mesh) {
+		(go.GetComponent<MeshFilter>() ?? go.AddComponent<MeshFilter>()).sharedMesh = mesh;
 		if (go.GetComponent<MeshRenderer>() == null) {
 			go.AddComponent<MeshRenderer>();
 		}
-		UnityEngine.Object.DestroyImmediate(primitive);
 	}
 
 	/// A flat square grid on XZ over -0.5..0.5 with cells + 1 vertices a side, row by row (the

@@ -178,12 +178,7 @@ public static class Scenes {
 		camera.tag = "MainCamera";
 		camera.gameObject.AddComponent<Camera>();
 
-		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => {
-			(lava.GetComponent<MeshFilter>() ?? lava.gameObject.AddComponent<MeshFilter>()).sharedMesh = Parts.GridMesh(lava.res);
-			if (lava.GetComponent<MeshRenderer>() == null) {
-				lava.gameObject.AddComponent<MeshRenderer>();
-			}
-		}));
+		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => Parts.Shown(lava.gameObject, Parts.GridMesh(lava.res))));
 		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
