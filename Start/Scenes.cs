@@ -178,7 +178,7 @@ public static class Scenes {
 		camera.tag = "MainCamera";
 		camera.gameObject.AddComponent<Camera>();
 
-		CHLiquid liquid = Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => Parts.Shown(lava.gameObject, Parts.GridMesh(lava.res))));
+		Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => Parts.Shown(lava.gameObject, Parts.GridMesh(lava.res))));
 		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
@@ -191,7 +191,7 @@ public static class Scenes {
 			b.shapes.Add(Shape<CHFireBall>(b, CHMatchType.Fire));
 		}));
 
-		CHPlatform platform = Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
+		Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
 			p.gameObject.AddComponent<PlatformWheelMomentum>();
 			Parts.Share(p.gameObject.AddComponent<KAAutoPlay>()).enabled = false;
 			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
@@ -207,7 +207,7 @@ public static class Scenes {
 				background.colorThemes.Add(new KAGameBackgroundColorTheme { top = colour, bottom = Color.Lerp(colour, Color.black, 0.5f), score = Color.white });
 			}
 		}));
-		KACoinSpawner coins = Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
+		Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
 			KACoinFormation formation = Parts.Add<KACoinFormation>("Formation", spawner.transform);
 			formation.coinPositions.AddRange(new[] { new Vector3(-1f, 3f, 0f), new Vector3(0f, 3.5f, 0f), new Vector3(1f, 3f, 0f) });
 			spawner.formations.Add(formation);
