@@ -179,7 +179,7 @@ public static class Scenes {
 		camera.gameObject.AddComponent<Camera>();
 
 		Parts.Share(Parts.Add<CHLiquid>("Lava", null, lava => Parts.Shown(lava.gameObject, Parts.GridMesh(lava.res))));
-		CHBounceShape ball = Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
+		Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
 			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
