@@ -61,9 +61,11 @@ public static class Parts {
 	static Component Add(Type type, string name, Transform parent, int depth, Action<Component> preset = null) {
 		GameObject go = Node(name, parent);
 		Component component = go.AddComponent(type);
-		foreach ((Type type, Action<Component> set) entry in defaults) {
-			if (entry.type.IsInstanceOfType(component)) {
-				entry.set(component);
+		foreach (Component required in go.GetComponents<Component>()) {
+			foreach ((Type type, Action<Component> set) entry in defaults) {
+				if (entry.type.IsInstanceOfType(required)) {
+					entry.set(required);
+				}
 			}
 		}
 		preset?.Invoke(component);

@@ -2,13 +2,15 @@
  * The start: does the host's part for the game. It registers the build's scenes, loads scene 0
  * and runs frames, driven by lines on standard input:
  *   frames N      run N frames
- *   click NAME    press and release the named object (pointer down, up, click, Button.onClick)
+ *   click NAME    press and release the named object, or the one at a path (pointer down, up,
+ *                 click, Button.onClick)
  *   gui LABEL     press the GUI button with that label on the next OnGUI
  *   touch X Y     put a finger down at a screen point
  *   drag X Y      move the finger
  *   release       lift the finger
  *   key NAME      press a key (a KeyCode name)
  *   quit          stop reading and quit
+ *   # ...         a comment
  * Each input command runs one frame after it. At the end of input it runs until the game quits or
  * a frame limit is reached.
  */

@@ -192,7 +192,8 @@ public static class Scenes {
 		}));
 
 		Parts.Share(Parts.Add<CHPlatform>("Platform", null, p => {
-			p.gameObject.AddComponent<PlatformWheelMomentum>();
+			// The platform's controls stay off in the menu; the round's setup turns them on.
+			p.gameObject.AddComponent<PlatformWheelMomentum>().enabled = false;
 			Parts.Share(p.gameObject.AddComponent<KAAutoPlay>()).enabled = false;
 			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
 				p.platformPieces.Add(Parts.Add<CHPlatformPiece>("Piece" + colour, p.transform, piece => {
@@ -214,9 +215,13 @@ public static class Scenes {
 		}));
 		Parts.Share(Parts.Add<KAMaskManager>("MaskManager"));
 		Parts.Share(Parts.Add<KATutorialManager>("TutorialManager"));
-		Transform spin = Parts.Add<KASwipePlatform>("CamSpin").transform;
+		Transform menuWorld = Parts.Add<KAGameObjectController>("MenuWorld", null, menu => {
+			menu.activeState = KAGameState.Menu;
+			menu.delay = 0f;
+		}).transform;
+		Transform spin = Parts.Add<KASwipePlatform>("CamSpin", menuWorld).transform;
 		Parts.Add<KALoadingComplete>("LoadingComplete", null, complete => complete.camSpin = spin);
-		BuildMenuWorld(spin);
+		BuildMenuWorld(menuWorld, spin);
 		Parts.Buttons(Parts.Add<CHGameManager>("GameManager", null, game => {
 			game.movingTargetMask = Engine.Prefab(Parts.Add<KAMovingCollectable>("MovingTargetMask"));
 		}));
@@ -232,19 +237,19 @@ public static class Scenes {
 		Parts.Forget();
 	}
 
-	// The menu's world in front of the camera: the turbo switch (bottom left of the screen, about
-	// 123 174, shown while the menu's swiped spin is turned round) and the cross-promo
-	// button (bottom right, about 517 174) answer taps through the camera's rays; the message
-	// manager sends the menu's messages.
-	static void BuildMenuWorld(Transform spin) {
-		Parts.Add<KATurboSwitch>("TurboSwitch", null, turbo => {
+	// The menu's world in front of the camera, active in the menu only: the swiped spin, the turbo
+	// switch (bottom left of the screen, about 123 174, shown while the spin is turned round) and
+	// the cross-promo button (bottom right, about 517 174) answer taps through the camera's rays;
+	// the message manager sends the menu's messages.
+	static void BuildMenuWorld(Transform menuWorld, Transform spin) {
+		Parts.Add<KATurboSwitch>("TurboSwitch", menuWorld, turbo => {
 			turbo.camSpin = spin;
 			turbo.tag = "TurboSwitch";
 			turbo.physicsLayer = -1;
 			turbo.gameObject.AddComponent<BoxCollider>();
 			turbo.transform.position = new Vector3(-2f, -4f, 10f);
 		});
-		Parts.Add<KACrossPromoButton>("CrossPromoButton", null, promo => {
+		Parts.Add<KACrossPromoButton>("CrossPromoButton", menuWorld, promo => {
 			promo.physicsLayer = -1;
 			promo.gameObject.AddComponent<BoxCollider>();
 			promo.transform.position = new Vector3(2f, -4f, 10f);

@@ -201,6 +201,8 @@ public class RoundTests : World {
 	[Fact]
 	public void FastDragLeavesMomentumThatSnapsToAPieceWhenTouchedAgain() {
 		StartRound();
+		// The menu's swiped view and its buttons are put away for the round: the drag is the platform's alone.
+		Assert.Null(GameObject.Find("CamSpin"));
 		CHPlatform platform = CHGameManager.Platform;
 		Engine.Touch(100f, 200f);
 		Engine.Frame();

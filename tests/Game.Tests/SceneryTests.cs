@@ -15,12 +15,9 @@ public class SceneryTests : World {
 		if (KATurboManager.TurboMode) {
 			KATurboManager.TriggerTurboModeDeactivated();
 		}
-		// Faults from the scenery's own code (a menu swipe also spins the platform, whose spin count
-		// faults in the menu for reasons of its own).
-		string[] scenery = { "Lightning", "LightFlicker", "Volcano", "LavaSpit", "LavaCover", "LavaBubble", "Cloud", "Star", "KASea", "Islander", "Windmill" };
 		List<string> faults = new List<string>();
 		Action<LogType, string> listen = (type, text) => {
-			if ((type == LogType.Exception || type == LogType.Error) && scenery.Any(text.Contains)) {
+			if (type == LogType.Exception || type == LogType.Error) {
 				faults.Add(text);
 			}
 		};
@@ -31,9 +28,11 @@ public class SceneryTests : World {
 			Engine.RunFrames(300);
 			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 
-			// A swipe across half the screen turns the menu's spin; the windmill's blades turn with it.
+			// A swipe across half the screen turns the menu's spin, and not the game's platform, whose
+			// controls wait for a round; the windmill's blades turn with the spin.
 			Transform spin = GameObject.Find("CamSpin").transform;
 			Transform windmill = GameObject.Find("Windmill").transform;
+			float platformAngle = CHGameManager.Platform.Angle;
 			Engine.Touch(100f, 700f);
 			Engine.Frame();
 			Engine.Drag(420f, 700f);
@@ -41,6 +40,7 @@ public class SceneryTests : World {
 			Engine.RunFrames(60);
 			Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, spin.eulerAngles.y)) > 90f);
 			Assert.Equal(0f, Mathf.DeltaAngle(spin.eulerAngles.y, windmill.eulerAngles.z), 1);
+			Assert.Equal(platformAngle, CHGameManager.Platform.Angle);
 
 			// Turbo on in the menu: half a second later a lightning sprite shows and its light flashes.
 			KALightning lightning = GameObject.Find("Lightning0").GetComponent<KALightning>();
