@@ -5,9 +5,9 @@
  *   click NAME    press and release the named object, or the one at a path (pointer down, up,
  *                 click, Button.onClick)
  *   gui LABEL     press the GUI button with that label on the next OnGUI
- *   touch X Y     put a finger down at a screen point
+ *   touch X Y     put a finger down at a screen point (a second one while one is down)
  *   drag X Y      move the finger
- *   release       lift the finger
+ *   release       lift the fingers
  *   key NAME      press a key (a KeyCode name)
  *   quit          stop reading and quit
  *   # ...         a comment

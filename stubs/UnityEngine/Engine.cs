@@ -114,17 +114,17 @@ namespace UnityEngine {
 			Screen.dpi = dpi;
 		}
 
-		/// Puts a finger down at a screen point.
+		/// Puts a finger down at a screen point (a second finger while one is down).
 		public static void Touch(float x, float y) {
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
 		}
 
-		/// Moves the finger to a screen point.
+		/// Moves the first finger to a screen point.
 		public static void Drag(float x, float y) {
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Moved);
 		}
 
-		/// Lifts the finger.
+		/// Lifts the fingers.
 		public static void Release() {
 			Input.Release();
 		}

@@ -1,6 +1,7 @@
-/* Stand-in for the Unity engine: Input as the host sets it. One finger at most: the touch also
- * drives the mouse (button 0 and mousePosition), as on the device. A touch that began or moved
- * becomes stationary on the next frame; an ended one is gone on the next frame. */
+/* Stand-in for the Unity engine: Input as the host sets it. The first finger also drives the mouse
+ * (button 0 and mousePosition), as on the device; a finger put down while it is down is a second
+ * one, and a release lifts them all. A touch that began or moved becomes stationary on the next
+ * frame; an ended one is gone on the next frame. */
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -86,15 +87,29 @@ namespace UnityEngine {
 
 		// The host's side: a finger put down, moved or lifted, a key pressed, the device tilted.
 		internal static void SetTouch(Vector2 position, TouchPhase phase) {
+			if (phase == TouchPhase.Began && touches.Count > 0 && touches[0].phase != TouchPhase.Ended) {
+				touches.Add(new Touch { fingerId = touches.Count, position = position, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase });
+				return;
+			}
 			Vector2 delta = touches.Count > 0 && phase != TouchPhase.Began ? position - touches[0].position : Vector2.zero;
-			touches.Clear();
-			touches.Add(new Touch { fingerId = 0, position = position, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase });
+			Touch first = new Touch { fingerId = 0, position = position, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
+			if (phase == TouchPhase.Began || touches.Count == 0) {
+				touches.Clear();
+				touches.Add(first);
+			} else {
+				touches[0] = first;
+			}
 			mousePosition = position;
 		}
 
 		internal static void Release() {
 			if (touches.Count > 0) {
 				SetTouch(touches[0].position, TouchPhase.Ended);
+			}
+			for (int i = 1; i < touches.Count; i++) {
+				Touch touch = touches[i];
+				touch.phase = TouchPhase.Ended;
+				touches[i] = touch;
 			}
 		}
 

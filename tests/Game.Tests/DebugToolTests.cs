@@ -1,4 +1,4 @@
-/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, and the screen info's Main Menu reboots through the first scene to the menu. */
+/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, the screen info's Main Menu reboots through the first scene to the menu, and two fingers on the screen make the scene changer load the loading screen. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +6,7 @@ using Xunit;
 
 public class DebugToolTests : World {
 	[Fact]
-	public void ScoreDebugPostsTheHighScoreAndScreenInfoReturnsToTheMenuThroughTheFirstScene() {
+	public void ScoreDebugPostsTheHighScoreScreenInfoReturnsToTheMenuAndTwoFingersChangeTheScene() {
 		KAGameStateManager.SetGameState(KAGameState.Loading);
 		GLTUI.SetClearScreensOnSceneChange(true);
 		GLTUI.ClearScreens();
@@ -36,6 +36,14 @@ public class DebugToolTests : World {
 			Engine.PressGuiButton("Main Menu");
 			Engine.RunFrames(400);
 			Assert.Equal(new[] { KAGameState.Loading, KAGameState.Menu }, states);
+
+			Engine.Touch(100f, 500f);
+			Engine.Frame();
+			Assert.Equal("Main", Application.loadedLevelName);
+			Engine.Touch(500f, 500f);
+			Engine.Frame();
+			Engine.Release();
+			Assert.Equal("LoadingScreen", Application.loadedLevelName);
 		} finally {
 			Engine.LogReceived -= listen;
 			KAGameStateManager.OnGameStateChange -= changed;
