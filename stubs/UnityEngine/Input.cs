@@ -103,12 +103,11 @@ namespace UnityEngine {
 		}
 
 		internal static void Release() {
-			if (touches.Count > 0) {
-				SetTouch(touches[0].position, TouchPhase.Ended);
-			}
-			for (int i = 1; i < touches.Count; i++) {
+			for (int i = 0; i < touches.Count; i++) {
 				Touch touch = touches[i];
 				touch.phase = TouchPhase.Ended;
+				touch.deltaPosition = Vector2.zero;
+				touch.deltaTime = Time.unscaledDeltaTime;
 				touches[i] = touch;
 			}
 		}

@@ -1,7 +1,6 @@
 /* The scenery as the start's game scene holds it, through the boot to the menu: the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's eruption event plays its smoke, brightens its light and fires a burst of lava spits from their pool. */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
