@@ -1,7 +1,8 @@
 /* Stand-in for the Unity engine: the headless player loop and the host's handle on it. The host
  * registers the build's scenes, loads one and runs frames; each frame advances time by a fixed
  * step and sends Start, FixedUpdate, Update, LateUpdate and OnGUI, runs coroutines and Invoke,
- * then destroys what Destroy marked and loads a scene that was asked for. */
+ * moves the animators' clips on after Update, then destroys what Destroy marked and loads a scene
+ * that was asked for. */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -216,6 +217,13 @@ namespace UnityEngine {
 				}
 			}
 			RunCoroutines(Phase.Update);
+			foreach (GameObject go in LiveObjects()) {
+				foreach (Animator animator in go.components.OfType<Animator>().ToArray()) {
+					if (animator.isActiveAndEnabled && !Object.IsNull(animator)) {
+						animator.Advance();
+					}
+				}
+			}
 			SendToEnabled("LateUpdate");
 			foreach (AsyncOperation operation in operations.ToArray()) {
 				if (operation.Advance()) {
@@ -300,6 +308,9 @@ namespace UnityEngine {
 				return;
 			}
 			component.awakened = true;
+			if (component is Animator animator && animator.enabled) {
+				animator.Restart();
+			}
 			if (component is MonoBehaviour mb) {
 				Messages.Send(mb, "Awake");
 				if (mb.enabled && mb.gameObject.activeInHierarchy && !Object.IsNull(mb)) {
@@ -321,6 +332,9 @@ namespace UnityEngine {
 					if (!(component is MonoBehaviour mb) || Object.IsNull(mb)) {
 						if (now && buildDepth == 0) {
 							component.awakened = true;
+							if (component is Animator animator && animator.enabled) {
+								animator.Restart();
+							}
 						}
 						continue;
 					}
@@ -343,6 +357,9 @@ namespace UnityEngine {
 		}
 
 		internal static void EnabledChanged(Behaviour behaviour) {
+			if (behaviour is Animator animator && animator.isActiveAndEnabled) {
+				animator.Restart();
+			}
 			if (!(behaviour is MonoBehaviour mb) || !mb.awakened || mb.gameObject == null || !mb.gameObject.activeInHierarchy) {
 				return;
 			}
