@@ -4,7 +4,8 @@
  *   frames N      run N frames
  *   click NAME    press and release the named object, or the one at a path (pointer down, up,
  *                 click, Button.onClick)
- *   gui LABEL     press the GUI button with that label on the next OnGUI
+ *   gui LABEL     press the GUI button with that label on the next OnGUI (OBJECT/LABEL: the
+ *                 one drawn by a script on the object so named); says so if none answered
  *   touch X Y     put a finger down at a screen point (a second one while one is down)
  *   drag X Y      move the finger
  *   release       lift the fingers
@@ -56,7 +57,11 @@ public static class Program {
 			break;
 		case "gui":
 			Engine.PressGuiButton(argument);
-			break;
+			Engine.Frame();
+			if (Engine.UnansweredGuiPresses.Contains(argument)) {
+				Console.WriteLine("no GUI button labelled " + argument);
+			}
+			return true;
 		case "touch":
 			Engine.Touch(Coordinate(argument, 0), Coordinate(argument, 1));
 			break;

@@ -32,6 +32,7 @@ namespace UnityEngine {
 		static readonly HashSet<string> guiPresses = new HashSet<string>();
 		static int buildDepth;
 		static Scene pendingLoad;
+		static MonoBehaviour receiver;
 
 		/// Game time that one frame advances (unscaled), in seconds.
 		public static float FrameStep { get; set; } = 1f / 60f;
@@ -140,13 +141,17 @@ namespace UnityEngine {
 			Input.acceleration = acceleration;
 		}
 
-		/// Presses the GUI button with that label: its next GUI.Button call answers true.
+		/// Presses the GUI button with that label: its next GUI.Button call answers true. A label
+		/// written as OBJECT/LABEL is pressed only in the OnGUI of a script on the object so named.
 		public static void PressGuiButton(string label) {
 			guiPresses.Add(label);
 		}
 
+		/// The labels pressed for the last frame's OnGUI that no button answered.
+		public static readonly HashSet<string> UnansweredGuiPresses = new HashSet<string>();
+
 		internal static bool TakeGuiPress(string label) {
-			return label != null && guiPresses.Remove(label);
+			return label != null && (guiPresses.Remove(label) || receiver != null && guiPresses.Remove(receiver.name + "/" + label));
 		}
 
 		/// Runs count frames of the player loop.
@@ -184,6 +189,7 @@ namespace UnityEngine {
 			operations.Clear();
 			scenes.Clear();
 			guiPresses.Clear();
+			UnansweredGuiPresses.Clear();
 			buildDepth = 0;
 			pendingLoad = null;
 			QuitRequested = false;
@@ -231,6 +237,8 @@ namespace UnityEngine {
 				}
 			}
 			SendToEnabled("OnGUI");
+			UnansweredGuiPresses.Clear();
+			UnansweredGuiPresses.UnionWith(guiPresses);
 			guiPresses.Clear();
 			RunCoroutines(Phase.EndOfFrame);
 			foreach (PendingDestroy pending in pendingDestroys.ToArray()) {
@@ -250,9 +258,11 @@ namespace UnityEngine {
 		static void SendToEnabled(string message) {
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
 				if (mb.started && mb.isActiveAndEnabled && !Object.IsNull(mb)) {
+					receiver = mb;
 					Messages.Send(mb, message);
 				}
 			}
+			receiver = null;
 		}
 
 		static void RunCoroutines(Phase phase) {
