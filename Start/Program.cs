@@ -1,6 +1,7 @@
 /*
- * The start: does the host's part for the game. It registers the build's scenes, loads scene 0
- * and runs frames, driven by lines on standard input:
+ * The start: does the host's part for the game. It registers the build's scenes and the game's
+ * test scenes, loads scene 0 (or the scene named by its one optional argument) and runs frames,
+ * driven by lines on standard input:
  *   frames N      run N frames
  *   click NAME    press and release the named object, or the one at a path (pointer down, up,
  *                 click, Button.onClick)
@@ -26,7 +27,8 @@ public static class Program {
 
 	public static int Main(string[] args) {
 		Scenes.Register();
-		Engine.LoadScene(0);
+		TestScenes.Register();
+		Engine.LoadScene(args.Length > 0 ? args[0] : (object)Scenes.Entry);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
 			if (!Run(line.Trim())) {
