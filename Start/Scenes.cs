@@ -171,7 +171,8 @@ public static class Scenes {
 
 	// The game world: the camera, the platform of four pieces in CHMatchType order over its lava,
 	// the ball with its five shapes, the game manager and the managers the round reaches. The one
-	// platform, ball and manager are shared by every field that names them.
+	// platform, ball and manager are shared by every field that names them. The ball's collider
+	// circle is drawn by a sprite, tagged as physics for the physics debug to hide.
 	static void BuildMain() {
 		Transform wrapper = Parts.Node("GameWrapper").transform;
 		CHGameCamera camera = Parts.Share(Parts.Add<CHGameCamera>("Main Camera", wrapper, c => c.gameWrapper = wrapper));
@@ -182,6 +183,8 @@ public static class Scenes {
 		Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+			b.tag = "Physics";
+			b.gameObject.AddComponent<SpriteRenderer>();
 			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
 			Parts.Shown(b.speedOrb, PrimitiveType.Sphere);
 			b.shapes.Add(Shape<CHShapeYellow>(b, CHMatchType.Yellow));

@@ -1,13 +1,17 @@
 /*
- * Debug logging that takes any number of values and logs them joined by spaces; Break also logs
- * as an error and pauses the editor (Debug.Break), BreakIf only when its condition holds.
+ * Debug logging that takes any number of values and logs them joined by spaces; each log is also
+ * a variable for the debug variable viewer (DORVEZA.Dbg.Variable), the first value its key and the
+ * others its value. Break also logs as an error and pauses the editor (Debug.Break), BreakIf only
+ * when its condition holds.
  */
 using System.Linq;
+using DORVEZA.Dbg;
 using UnityEngine;
 
 public static class DORVEZADebug {
 	public static void Log(params object[] values) {
 		Debug.Log(Join(values));
+		Variable.Log(Join(values.Take(1).ToArray()), Join(values.Skip(1).ToArray()));
 	}
 
 	public static void LogError(params object[] values) {
