@@ -11,6 +11,7 @@
  *   drag X Y      move the finger
  *   release       lift the fingers
  *   key NAME      press a key (a KeyCode name)
+ *   hierarchy FILE  write every object's components to FILE (the game's hierarchy dump)
  *   quit          stop reading and quit
  *   # ...         a comment
  * Each input command runs one frame after it. At the end of input it runs until the game quits or
@@ -75,6 +76,9 @@ public static class Program {
 			break;
 		case "key":
 			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+			break;
+		case "hierarchy":
+			DORVEZAHierachyState.WriteAllComponentsToFile(argument);
 			break;
 		case "quit":
 			Application.Quit();

@@ -9,7 +9,11 @@ using DORVEZA.Extensions.GameObject_;
 public static class DORVEZAHierachyState {
 	
 	public static IEnumerable<GameObject> SceneRoots () {
-		yield return null;
+		foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) {
+			if (go.transform.parent == null) {
+				yield return go;
+			}
+		}
 	}
 	
 	public static IEnumerable<Transform> AllSceneObjects () {

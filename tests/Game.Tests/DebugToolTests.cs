@@ -1,4 +1,4 @@
-/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, the screen info's Main Menu reboots through the first scene to the menu, and two fingers on the screen make the scene changer load the loading screen. */
+/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, the screen info's Main Menu reboots through the first scene to the menu, and two fingers on the screen make the scene changer load the loading screen. The game's debug logs page in the variable viewer, each console's buttons answer under its own name, the physics debug hides the ball's collider sprite and the hierarchy dump lists every object's components. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,5 +48,40 @@ public class DebugToolTests : World {
 			Engine.LogReceived -= listen;
 			KAGameStateManager.OnGameStateChange -= changed;
 		}
+	}
+
+	[Fact]
+	public void DebugLogsPageInTheViewerConsolesAnswerByNamePhysicsIsHiddenAndTheHierarchyIsDumped() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		LifeManagerRestart.Now();
+		DORVEZA.Dbg.Variable.logs.Clear();
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+
+		Engine.Touch(100f, 700f);
+		Engine.Frame();
+		Engine.Drag(420f, 700f);
+		Engine.Release();
+		Engine.RunFrames(30);
+		Assert.Contains(DORVEZA.Dbg.Variable.logs, log => log.Contains("Raw:"));
+		int count = DORVEZA.Dbg.Variable.logs.Count;
+		Engine.PressGuiButton("DebugVariableViewer/>");
+		Engine.Frame();
+		Engine.PressGuiButton("DebugVariableViewer/" + (count > 1 ? 2 : 1) + " / " + count);
+		Engine.Frame();
+		Assert.Empty(Engine.UnansweredGuiPresses);
+
+		KAStats.HighScore = 42;
+		Engine.PressGuiButton("FBAPIConsole/POST");
+		Engine.PressGuiButton("FBAPIConsole/SEND");
+		Engine.Frame();
+		Assert.Equal(DORVEZA.Network.HTTPMethod.POST, UnityEngine.Object.FindObjectOfType<DORVEZA.FBook.FBAPIConsole>().httpMethod);
+		Assert.Equal(42, KAStats.HighScore);
+
+		Assert.False(GameObject.Find("Ball").GetComponent<SpriteRenderer>().enabled);
+		Assert.Contains("Ball<CHBounceShape>.enabled = True", DORVEZAHierachyState.GetAllComponents());
 	}
 }
