@@ -9,6 +9,7 @@
  *   drag X Y      move the finger
  *   release       lift the fingers
  *   key NAME      press a key (a KeyCode name)
+ *   notification  the player opens the last notification scheduled on the device
  *   quit          stop reading and quit
  *   # ...         a comment
  * Each input command runs one frame after it. At the end of input it runs until the game quits or
@@ -16,6 +17,7 @@
  */
 using System;
 using System.Globalization;
+using NativeDevice;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -68,6 +70,13 @@ public static class Program {
 			break;
 		case "key":
 			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+			break;
+		case "notification":
+			if (LocalNotifications.Scheduled.Count == 0) {
+				Console.WriteLine("no notification scheduled");
+				return true;
+			}
+			LocalNotifications.Open(LocalNotifications.Scheduled[LocalNotifications.Scheduled.Count - 1]);
 			break;
 		case "quit":
 			Application.Quit();

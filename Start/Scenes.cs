@@ -157,6 +157,7 @@ public static class Scenes {
 			}
 		});
 		Parts.Add<DynamicObjects>("DynamicObjects");
+		Parts.Add<KANotificationResponder>("NotificationResponder");
 		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
 			GameObject background = Parts.Node("Background", share.transform);
 			Parts.Shown(background, PrimitiveType.Quad);

@@ -206,6 +206,10 @@ public static class KALifeManager
 		}
 		else if(DORVEZA.Notify.Manager.NotificationsEnabled)
 		{		
+			KANotification.RemoveLifeRecoveryNotifications();
+			KANotification.RegisterLivesRecovered();
+			KANotification.RegisterReminderNotification();
+			KANotification.RegisterFutureReminderNotification();
 			Debug.Log("RegisterLifeNotifications - Registered");
 		}
 		else

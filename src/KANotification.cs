@@ -185,6 +185,9 @@ public static class KANotification
 	*/
 	public static void OnNotification(Dictionary<string, string> userInfoDictionary)
 	{
+		string notificationKey = userInfoDictionary[kNotificationKey];
+		Debug.Log ("OnNotification: " + notificationKey + " fired at " + userInfoDictionary[kFireDate]);
+		KANotificationHandler.Process(notificationKey, userInfoDictionary);
 	}
 
 }

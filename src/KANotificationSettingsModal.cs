@@ -56,6 +56,11 @@ public class KANotificationSettingsModal : DORVEZAModal
 	
 	void CheckReturnNotificationStatus()
 	{
+		if (enablePressed && DORVEZA.Notify.Manager.NotificationsEnabled && enabledCallback != null)
+		{
+			enabledCallback();
+			enabledCallback = null;
+		}
 	}
 
 	public static void Present(NotificationsEnabledCallback callback = null)

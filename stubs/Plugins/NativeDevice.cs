@@ -1,8 +1,10 @@
 /* Stand-in for the device's native side (not rebuilt): its local notification centre and its share sheet.
- * Notifications are kept in memory with the app's badge number; the host opens one with
- * LocalNotifications.Open, which sends OnLocalNotification("key=value&...") to every live script, as the
- * native bridge does, and raises Opened. The share sheet logs what it was handed, keeps the last one,
- * and answers "not completed" (nobody is there to pick an app). */
+ * Notifications are kept in memory with the app's badge number; scheduling, cancelling and badge changes
+ * print. The first request for permission shows the device's alert, which takes the app to the background
+ * and back (OnApplicationPause true, then false, to every live script); the player allows. The host opens
+ * a notification with LocalNotifications.Open, which sends OnLocalNotification("key=value&...") to every
+ * live script, as the native bridge does, and raises Opened. The share sheet logs what it was handed,
+ * keeps the last one, and answers "not completed" (nobody is there to pick an app). */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,16 +40,32 @@ namespace NativeDevice {
 		/// Whether the game asked the device for permission to notify.
 		public static bool Registered { get; private set; }
 
+		static int badgeNumber;
+
 		/// The number on the app icon.
-		public static int BadgeNumber { get; set; }
+		public static int BadgeNumber {
+			get { return badgeNumber; }
+			set {
+				if (value != badgeNumber) {
+					Debug.Log("Device: badge number " + value);
+				}
+				badgeNumber = value;
+			}
+		}
 
 		public static IReadOnlyList<ScheduledNotification> Scheduled {
 			get { return scheduled; }
 		}
 
 		public static void RegisterForNotifications() {
+			if (Registered) {
+				return;
+			}
+			Debug.Log("Device: asks the player to allow notifications");
+			Engine.SendToAll("OnApplicationPause", true);
 			Registered = true;
 			Debug.Log("Device: registered for local notifications");
+			Engine.SendToAll("OnApplicationPause", false);
 		}
 
 		public static void Schedule(ScheduledNotification notification) {
@@ -57,10 +75,12 @@ namespace NativeDevice {
 
 		/// Cancels every scheduled notification with this id.
 		public static void Cancel(string id) {
-			scheduled.RemoveAll(n => n.Id == id);
+			int count = scheduled.RemoveAll(n => n.Id == id);
+			Debug.Log("Device: " + count + " notification(s) '" + id + "' cancelled");
 		}
 
 		public static void CancelAll() {
+			Debug.Log("Device: all " + scheduled.Count + " notification(s) cancelled");
 			scheduled.Clear();
 		}
 
@@ -85,7 +105,7 @@ namespace NativeDevice {
 		/// Host or tests: back to a fresh install.
 		public static void Clear() {
 			scheduled.Clear();
-			BadgeNumber = 0;
+			badgeNumber = 0;
 			Registered = false;
 		}
 	}

@@ -154,7 +154,7 @@ public class MenuScreenTests : World {
 	}
 
 	[Fact]
-	public void OutOfLivesFadesTheSoundOutAndOffersNotificationsThatRegisterWithTheDevice() {
+	public void OutOfLivesFadesTheSoundOutAndOffersNotificationsThatAreScheduledAndOpened() {
 		KALifeManager.UseLife();
 		KALifeManager.UseLife();
 		KALifeManager.UseLife();
@@ -173,10 +173,14 @@ public class MenuScreenTests : World {
 		Assert.True(notifications.IsVisible && KANotificationSettingsModal.HasBeenDisplayed);
 		Assert.False(DORVEZA.Notify.Manager.NotificationsEnabled);
 
+		// Allowing them on the device's alert closes the modal and schedules the lives' notifications; one opened reaches the handler.
 		Click("NotificationEnableButton");
 		Assert.True(DORVEZA.Notify.Manager.NotificationsEnabled);
+		Assert.False(notifications.IsVisible);
+		Assert.Equal(new[] { LORRITRA.Notification.LivesRecovered, LORRITRA.Notification.Reminder, LORRITRA.Notification.ReminderNextDay }, LocalNotifications.Scheduled.Select(n => n.Id));
+		LocalNotifications.Open(LORRITRA.Notification.Reminder);
+		Assert.Contains(logs, line => line.StartsWith("Log: OnNotification: Reminder"));
 
-		notifications.OnCloseClicked();
 		outOfLives.OnCloseClicked();
 		Engine.RunFrames(3);
 		Assert.InRange(AudioListener.volume, 0.1f, 0.9f);
