@@ -45,7 +45,8 @@ public static class Scenes {
 		Screen<KAGameOverOverlay>("GameOverOverlay", true);
 		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
 
-		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform));
+		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform,
+			friends => friends.friendCellTemplate = Engine.Prefab(Parts.Add<KAFriendsListCell>("FriendCell")).gameObject));
 		Screen<KAQuitGameModal>("QuitGameModal", false);
 		Screen<KASelectLanguageModal>("SelectLanguageModal", false);
 		Screen<KASettingsScreen>(KANO.Screen.Settings, false, SettingsParts);

@@ -1395,6 +1395,21 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
   void LoadFriendScores()
   {
+    DORVEZA.Social.Game.DORVEZASocialGame.AuthenticateAndLoadFriends(success =>
+    {
+      if (!success)
+        return;
+
+      DORVEZA.Social.Game.DORVEZASocialGame.GetFriendLeaderboardScores(
+        KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC",
+        userScores =>
+      {
+        foreach (DORVEZA.Social.Game.DORVEZAUserScore userScore in userScores)
+          scoreManager.AddUserScore(userScore);
+
+        Debug.Log("LoadFriendScores - " + userScores.Count + " friend score thresholds");
+      });
+    });
   }
 
   //

@@ -1,4 +1,5 @@
 using DORVEZA;
+using DORVEZA.Social.Game;
 
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +20,13 @@ public class KAFriendsList : MonoBehaviour {
     public void Setup() {
 
         ClearLeaderboard();
+        DORVEZASocialGame.AuthenticateAndLoadFriends(success => {
+
+            if (success) {
+                BuildLeaderboard();
+            }
+        });
+        StartCoroutine(ResetScrollPositionNextFrame());
     }
 
     IEnumerator ResetScrollPositionNextFrame() {
@@ -30,6 +38,15 @@ public class KAFriendsList : MonoBehaviour {
     #region Leaderboard
     void BuildLeaderboard() {
 
+        DORVEZASocialGame.GetFriendLeaderboardScores(KATurboManager.TurboMode ? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC", userScores => {
+
+            foreach (DORVEZAUserScore userScore in userScores) {
+
+                GameObject cell = Object.Instantiate(friendCellTemplate) as GameObject;
+                cell.transform.SetParent(list.transform, false);
+                cell.GetComponent<KAFriendsListCell>().SetRank(userScore.score.rank);
+            }
+        });
     }
     #endregion
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DORVEZA.UI;
+using DORVEZA.Social.Game;
 using UnityEngine.UI;
 
 public class KALeaderboardScreen : DORVEZAModal
@@ -33,6 +34,7 @@ public class KALeaderboardScreen : DORVEZAModal
 	{
 		ClearLeaderboard();
 		AddLeaderboardEntries();
+		GetComponentInChildren<KAFriendsList>().Setup();
 	}
 
 	void ClearLeaderboard()
@@ -50,6 +52,34 @@ public class KALeaderboardScreen : DORVEZAModal
 
 		var currentRank = 0;
 		var ties = 0;
+
+		DORVEZASocialGame.AuthenticateAndLoadFriends(success => {
+			if (!success)
+				return;
+
+			var leaderboard = DORVEZASocialGame.CreateFriendLeaderboard(KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC");
+			leaderboard.LoadScores(loaded => {
+				// The scores come best first; equal scores share a rank, and the next lower score skips the places they took
+				foreach (var score in leaderboard.scores) {
+					if (score.value < maxScore) {
+						currentRank += 1 + ties;
+						ties = 0;
+						maxScore = (int)score.value;
+					} else {
+						ties++;
+					}
+
+					var isCurrentPlayer = score.userID == Social.localUser.id;
+					var user = isCurrentPlayer? Social.localUser : DORVEZASocialGame.GetUserById(Social.localUser.friends, score.userID);
+					var entry = new GameObject("LeaderboardEntry", typeof(Text)).AddComponent<GLUIWidget>();
+					entry.transform.SetParent(listContainer.transform, false);
+					entry.Text.text = string.Format(isCurrentPlayer? "<b>{0}. {1} {2}</b>" : "{0}. {1} {2}", currentRank, user.userName, score.formattedValue);
+					if (isCurrentPlayer)
+						currentPlayer = currentRank;
+				}
+				Debug.Log(string.Format("Leaderboard '{0}': {1} entries, current player ranked {2}", leaderboard.id, leaderboard.scores.Length, currentPlayer));
+			});
+		});
 	}
 
 	public void OnGameCenterPressed()

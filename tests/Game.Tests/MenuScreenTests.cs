@@ -1,4 +1,4 @@
-/* The menu's screens from the start: the settings (effects and music toggles saved and followed, the Facebook toggle that stays off, the language choice, the tutorial's replay), notification settings offered when out of lives while the sound fades out, the leaderboard and no-Facebook modal, the score reported at a round's end, score thresholds, and sound events and music in a round. */
+/* The menu's screens from the start: the settings (effects and music toggles saved and followed, the Facebook toggle that stays off, the language choice, the tutorial's replay), notification settings offered when out of lives while the sound fades out (once allowed, the lives' notifications scheduled and opened), the leaderboard and no-Facebook modal, the score reported at a round's end and ranked among friends, score thresholds, and sound events and music in a round. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -219,12 +219,15 @@ public class MenuScreenTests : World {
 	}
 
 	[Fact]
-	public void RoundEndReportsTheBestScoreWhichTheUnsignedPlayerCannotPost() {
+	public void RoundEndReportsTheBestScoreWhichTheLeaderboardRanksAmongTheFriendsWhoseScoresWereThresholds() {
 		TutorialDone();
 		KAStats.HighScore = 42;
+		Social.AddFriend("Ann", "LEADERBOARD_ID_CLASSIC", 50);
+		Social.AddFriend("Bob", "LEADERBOARD_ID_CLASSIC", 42);
 		Boot();
 		Click("playButton");
 		Engine.RunFrames(150);
+		Assert.Contains("Log: LoadFriendScores - 2 friend score thresholds", logs);
 		// The player keeps spinning the platform a quarter turn, so the ball lands on wrong pieces till none is left.
 		for (int spins = 0; spins < 20 && !logs.Any(line => line.Contains("report score")); spins++) {
 			Engine.Touch(320f, 500f);
@@ -234,9 +237,17 @@ public class MenuScreenTests : World {
 			Engine.Release();
 			Engine.RunFrames(60);
 		}
-		Assert.Contains("Log: Social.ReportScore(42, 'LEADERBOARD_ID_CLASSIC'): not signed in, not reported", logs);
-		Assert.Contains("Log: GooglePlay report score '42', success: False", logs);
+		Assert.Contains("Log: GooglePlay report score '42', success: True", logs);
 		Assert.Equal(42, KAStats.HighScore);
+
+		Engine.RunFrames(300);
+		Click("EndScreenOverlay/contents/MenuButton");
+		Engine.RunFrames(300);
+		Click("LeaderboardButton");
+		Engine.RunFrames(5);
+		KALeaderboardScreen leaderboard = Screen<KALeaderboardScreen>();
+		Assert.Equal(new[] { "1. Ann 50", "2. Bob 42", "<b>2. Player 42</b>" }, leaderboard.listContainer.GetComponentsInChildren<Text>().Select(entry => entry.text));
+		Assert.Equal(new[] { "1", "2" }, leaderboard.GetComponentsInChildren<KAFriendsListCell>().Select(cell => cell.rankText.text));
 	}
 
 	[Fact]

@@ -1,38 +1,85 @@
-/* Stand-in for the Unity engine: the Social API (Game Center / Google Play) as a fresh install with no
- * signed-in player answers it. The local user is not signed in, Authenticate and LoadFriends answer
- * false at once, friends are empty; ReportScore and ReportProgress log what they were handed and answer
- * false; a leaderboard's LoadScores answers false and its scores stay empty. The service is never reached. */
+/* Stand-in for the Unity engine: the Social API (Game Center / Google Play) on a device with no server. Authenticate
+ * signs in the device's local player at once; its friends are the ones a test added (none otherwise). ReportScore
+ * keeps each player's best score per leaderboard while signed in, and a leaderboard's LoadScores gives back those of
+ * its board, best first with their places. Achievements are not kept: ReportProgress and ShowAchievementsUI only log. */
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 
 	public static class Social {
 		static readonly SocialPlatforms.LocalUser user = new SocialPlatforms.LocalUser();
+		static readonly Dictionary<string, List<SocialPlatforms.Score>> boards = new Dictionary<string, List<SocialPlatforms.Score>>();
+
+		static Social() {
+			Engine.Resetting += () => {
+				user.SignOut();
+				boards.Clear();
+			};
+		}
 
 		public static SocialPlatforms.ILocalUser localUser {
 			get { return user; }
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback) {
-			Debug.Log("Social.ReportScore(" + score + ", '" + board + "'): not signed in, not reported");
+			if (!user.authenticated) {
+				Debug.Log("Social.ReportScore(" + score + ", '" + board + "'): not signed in, not reported");
+			} else {
+				Keep(user.id, board, score);
+				Debug.Log("Social.ReportScore(" + score + ", '" + board + "'): reported by " + user.userName);
+			}
 			if (callback != null) {
-				callback(false);
+				callback(user.authenticated);
 			}
 		}
 
+		/// Tests: a friend of the local player who has this score on the board.
+		public static void AddFriend(string userName, string board, long score) {
+			SocialPlatforms.UserProfile friend = new SocialPlatforms.UserProfile(userName);
+			user.friendList.Add(friend);
+			Keep(friend.id, board, score);
+		}
+
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
-			Debug.Log("Social.ReportProgress('" + achievementID + "', " + progress + "): not signed in, not reported");
+			Debug.Log("Social.ReportProgress('" + achievementID + "', " + progress + "): achievements are not kept, not reported");
 			if (callback != null) {
 				callback(false);
 			}
 		}
 
 		public static void ShowAchievementsUI() {
-			Debug.Log("Social.ShowAchievementsUI: not signed in, nothing shown");
+			Debug.Log("Social.ShowAchievementsUI: no achievements here, nothing shown");
 		}
 
 		public static SocialPlatforms.ILeaderboard CreateLeaderboard() {
 			return new SocialPlatforms.Leaderboard();
+		}
+
+		/// Keeps the player's score on the board when it beats the one kept.
+		static void Keep(string userID, string board, long value) {
+			if (!boards.ContainsKey(board)) {
+				boards[board] = new List<SocialPlatforms.Score>();
+			}
+			SocialPlatforms.Score kept = boards[board].Find(score => score.userID == userID);
+			if (kept == null) {
+				boards[board].Add(new SocialPlatforms.Score(board, userID, value));
+			} else if (value > kept.value) {
+				kept.value = value;
+			}
+		}
+
+		/// The board's scores, best first, each with its place.
+		internal static SocialPlatforms.IScore[] Scores(string board) {
+			if (!boards.ContainsKey(board)) {
+				return new SocialPlatforms.IScore[0];
+			}
+			List<SocialPlatforms.Score> best = boards[board].OrderByDescending(score => score.value).ToList();
+			for (int i = 0; i < best.Count; i++) {
+				best[i].rank = i + 1;
+			}
+			return best.ToArray();
 		}
 	}
 }
@@ -104,14 +151,17 @@ namespace UnityEngine.SocialPlatforms {
 		IScore[] scores { get; }
 	}
 
-	/// The device's player: never signed in here.
+	/// The device's player, signed in by Authenticate.
 	class LocalUser : ILocalUser {
+		internal readonly List<IUserProfile> friendList = new List<IUserProfile>();
+		bool signedIn;
+
 		public string userName {
-			get { return ""; }
+			get { return "Player"; }
 		}
 
 		public string id {
-			get { return ""; }
+			get { return "local"; }
 		}
 
 		public bool isFriend {
@@ -119,15 +169,15 @@ namespace UnityEngine.SocialPlatforms {
 		}
 
 		public UserState state {
-			get { return UserState.Offline; }
+			get { return signedIn ? UserState.Online : UserState.Offline; }
 		}
 
 		public IUserProfile[] friends {
-			get { return new IUserProfile[0]; }
+			get { return friendList.ToArray(); }
 		}
 
 		public bool authenticated {
-			get { return false; }
+			get { return signedIn; }
 		}
 
 		public bool underage {
@@ -135,25 +185,82 @@ namespace UnityEngine.SocialPlatforms {
 		}
 
 		public void Authenticate(Action<bool> callback) {
-			Debug.Log("Social: local user authentication failed (no social platform)");
+			signedIn = true;
+			Debug.Log("Social: local player '" + userName + "' signed in");
 			if (callback != null) {
-				callback(false);
+				callback(true);
 			}
 		}
 
 		public void LoadFriends(Action<bool> callback) {
 			if (callback != null) {
-				callback(false);
+				callback(signedIn);
 			}
 		}
 
+		internal void SignOut() {
+			signedIn = false;
+			friendList.Clear();
+		}
+
 		public override string ToString() {
-			return "LocalUser '" + userName + "' (not authenticated)";
+			return "LocalUser '" + userName + "' (" + (signedIn ? "signed in" : "not signed in") + ")";
 		}
 	}
 
-	/// A leaderboard that never loads: the service is not reached.
+	/// Another player: a friend of the local one.
+	class UserProfile : IUserProfile {
+		public UserProfile(string name) {
+			userName = name;
+		}
+
+		public string userName { get; }
+
+		public string id {
+			get { return "friend:" + userName; }
+		}
+
+		public bool isFriend {
+			get { return true; }
+		}
+
+		public UserState state {
+			get { return UserState.Offline; }
+		}
+
+		public override string ToString() {
+			return "UserProfile '" + userName + "'";
+		}
+	}
+
+	/// One player's best score on one leaderboard.
+	class Score : IScore {
+		public Score(string board, string user, long score) {
+			leaderboardID = board;
+			userID = user;
+			value = score;
+			date = DateTime.Now;
+		}
+
+		public string leaderboardID { get; set; }
+		public long value { get; set; }
+		public DateTime date { get; }
+		public string userID { get; }
+		public int rank { get; internal set; }
+
+		public string formattedValue {
+			get { return value.ToString(); }
+		}
+
+		public void ReportScore(Action<bool> callback) {
+			Social.ReportScore(value, leaderboardID, callback);
+		}
+	}
+
+	/// A leaderboard: LoadScores gives back the board's kept scores to a signed-in player.
 	class Leaderboard : ILeaderboard {
+		IScore[] loaded = new IScore[0];
+
 		public string id { get; set; } = "";
 		public UserScope userScope { get; set; } = UserScope.Global;
 		public Range range { get; set; } = new Range(1, 10);
@@ -164,17 +271,23 @@ namespace UnityEngine.SocialPlatforms {
 		}
 
 		public IScore localUserScore {
-			get { return null; }
+			get { return loaded.FirstOrDefault(score => score.userID == Social.localUser.id); }
 		}
 
 		public IScore[] scores {
-			get { return new IScore[0]; }
+			get { return loaded; }
 		}
 
 		public void LoadScores(Action<bool> callback) {
-			Debug.Log("Social: loading scores of '" + id + "' failed (not signed in)");
+			bool signedIn = Social.localUser.authenticated;
+			if (signedIn) {
+				loaded = Social.Scores(id);
+				Debug.Log("Social: loaded " + loaded.Length + " score(s) of '" + id + "'");
+			} else {
+				Debug.Log("Social: loading scores of '" + id + "' failed (not signed in)");
+			}
 			if (callback != null) {
-				callback(false);
+				callback(signedIn);
 			}
 		}
 
