@@ -12,6 +12,7 @@
  *   release       lift the fingers
  *   key NAME      press a key (a KeyCode name)
  *   hierarchy FILE  write every object's components to FILE (the game's hierarchy dump)
+ *   notification  the player opens the last notification scheduled on the device
  *   quit          stop reading and quit
  *   # ...         a comment
  * Each input command runs one frame after it. At the end of input it runs until the game quits or
@@ -19,6 +20,7 @@
  */
 using System;
 using System.Globalization;
+using NativeDevice;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -79,6 +81,13 @@ public static class Program {
 			break;
 		case "hierarchy":
 			DORVEZAHierachyState.WriteAllComponentsToFile(argument);
+			break;
+		case "notification":
+			if (LocalNotifications.Scheduled.Count == 0) {
+				Console.WriteLine("no notification scheduled");
+				return true;
+			}
+			LocalNotifications.Open(LocalNotifications.Scheduled[LocalNotifications.Scheduled.Count - 1]);
 			break;
 		case "quit":
 			Application.Quit();
