@@ -14,7 +14,6 @@ public class DORVEZAModal : DORVEZAScreen
 	public Image modalWrapper;
 	
 	private static int modalDisplayCount = 0;
-	private bool countedAsDisplayed = false;
 
 	public static bool ModalDisplayed {
 		get {
@@ -42,14 +41,14 @@ public class DORVEZAModal : DORVEZAScreen
 		GLTUI.SetScreenEventsEnabled( false, this );
 		OnModalShow();		
 		
-		if (!countedAsDisplayed) { countedAsDisplayed = true; modalDisplayCount++; }
+		modalDisplayCount++;
 	}
 	
 	protected override void OnHide(){
 		GLTUI.SetScreenEventsEnabled( true, this );
 		OnModalHide();
 
-		if (countedAsDisplayed) { countedAsDisplayed = false; modalDisplayCount--; }
+		modalDisplayCount--;
 	}	
 
 	public static void Present(){

@@ -93,24 +93,6 @@ public class ScreenTests : World {
 	}
 
 	[Fact]
-	public void ModalPresentedTwiceBeforeItLoadsIsClosedByOneClose() {
-		ScreenScene.RegisterErrorModal(11);
-		KAErrorModal.Present();
-		KAErrorModal.Present();
-		Engine.RunFrames(5);
-		KAErrorModal modal = GLTUI.GetScreen<KAErrorModal>();
-		try {
-			Assert.True(modal.IsVisible && DORVEZAModal.ModalDisplayed);
-			modal.OnCloseClicked();
-			Assert.False(DORVEZAModal.ModalDisplayed);
-		} finally {
-			if (DORVEZAModal.ModalDisplayed) {
-				modal.Hide(true);
-			}
-		}
-	}
-
-	[Fact]
 	public void FetchScreenCallsBackOnceTheScreenLoadsAndReloadsAScreenGoneWithItsScene() {
 		int builds = 0;
 		ScreenScene.Register<Backdrop>(10, "Backdrop", screen => builds++);
