@@ -183,7 +183,7 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
 
     public void SetValue(int x, int y, float value)
     {
-        SetCellValue(GetCellIndex(x, y), value);
+        AddCellValue(GetCellIndex(x, y), value);
     }
 
     public void SetValuesInRadius(Vector2 position, float radius, float value)
