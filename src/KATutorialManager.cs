@@ -157,7 +157,6 @@ public class KATutorialManager : Singleton<KATutorialManager>
 		CHGameManager.OnShapeChanged -= HandleOnShapeChanged;
 		CHGameManager.OnPlatformPieceChanged -= HandleOnPlatformActivePieceChanged;
 		CHGameManager.OnPlatformSpinStop -= HandleOnPlatformSpinStop;
-		CHGameManager.OnPlatformPieceLost -= HandleOnPlatformPieceLost;
 	}
 
 	public static event DORVEZAScreen.ScreenVisibilityChangedCallback OnTutorialScreenVisiblityChanged;
