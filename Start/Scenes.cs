@@ -35,11 +35,12 @@ public static class Scenes {
 		Screen<KAGameUIScreen>("GameUI", true, ui => EventButton(ui.pauseButton.gameObject, UIControllerEventKey.OnPauseButtonPressed));
 		Screen<KAGameUIOverlayScreen>("GameUIOverlay", true);
 		Screen<KAPauseScreen>(KANO.Screen.Pause, true, pause => {
+			Hidden(pause);
 			EventButton(Parts.Node("PauseResumeButton", pause.contents.transform), UIControllerEventKey.OnPauseButtonPressed);
 			EventButton(Parts.Node("PauseRestartButton", pause.contents.transform), UIControllerEventKey.OnRestartButtonPressed);
 			EventButton(Parts.Node("PauseQuitButton", pause.contents.transform), UIControllerEventKey.OnQuitButtonPressed);
 		});
-		Screen<KATutorialScreen>("TutorialScreen", true);
+		Screen<KATutorialScreen>("TutorialScreen", true, Hidden);
 		Screen<KACountdownScreen>("CountdownScreen", true);
 		Screen<KAColorOverlayScreen>("ColorOverlay", true);
 		Screen<KAGameOverOverlay>("GameOverOverlay", true);
@@ -63,6 +64,16 @@ public static class Scenes {
 		CircleCollider2D trigger = go.AddComponent<CircleCollider2D>();
 		trigger.radius = radius;
 		trigger.isTrigger = true;
+	}
+
+	// A screen whose own Awake takes the place of DORVEZAScreen's: the editor saved it with its
+	// contents, canvas, camera and raycaster off, and it is kept across levels as that Awake would.
+	static void Hidden(DORVEZAScreen screen) {
+		screen.contents.SetActive(false);
+		screen.canvas.enabled = false;
+		screen.canvas.GetComponent<GraphicRaycaster>().enabled = false;
+		screen.UICamera.enabled = false;
+		UnityEngine.Object.DontDestroyOnLoad(screen);
 	}
 
 	// A button that raises a UIController event through its helper, as the editor hooked it.

@@ -10,7 +10,7 @@ public class KAPauseScreen : DORVEZAScreen
 
 	public Text tipLabel;
 
-	protected override void OnAwake()
+	void Awake()
 	{
 		DORVEZAGameEventManager.GamePaused += OnPause;
 		DORVEZAGameEventManager.GameUnpaused += OnUnpause;

@@ -44,7 +44,7 @@ public class KATutorialScreen : DORVEZAScreen, IKATutorialResponder {
 
     #region Overrides
 
-    protected override void OnAwake() {
+    private void Awake() {
         KAGameStateManager.OnGameStateChange += HandleOnGameStateChange;
         DORVEZAGameEventManager.GamePaused += HandleGamePaused;
 
