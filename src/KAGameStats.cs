@@ -58,7 +58,7 @@ public class KAGameStats : ISegmentable
 	}
 
 	/// <summary>
-	/// All the counters by key, or only the keys asked for.
+	/// All the counters by key.
 	/// </summary>
 	public IDictionary GetSegmentationData(params string[] filterKeys)
 	{
@@ -77,16 +77,6 @@ public class KAGameStats : ISegmentable
 		data.Add("perfect_chain_max", perfectChainMax);
 		data.Add("spin_count_max", spinCountMax);
 		data.Add("bounce_chain_max", bounceChainMax);
-
-		if (filterKeys == null || filterKeys.Length == 0) {
-			return data;
-		}
-		Dictionary<string, object> filtered = new Dictionary<string, object>();
-		foreach (string key in filterKeys) {
-			if (data.ContainsKey(key)) {
-				filtered[key] = data[key];
-			}
-		}
-		return filtered;
+		return data;
 	}
 }
