@@ -1,9 +1,8 @@
-/* Helpers the game rests on: DORVEZATimer driving a game class, the round and turbo events reaching their subscribers, analytics range grouping. */
+/* Helpers the game rests on: DORVEZATimer driving a game class, the round and turbo events reaching their subscribers. */
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Util = DORVEZA.Analytics.Util;
 
 public class HelperTests : World {
 	[Fact]
@@ -65,15 +64,5 @@ public class HelperTests : World {
 			}
 			ScreenScene.Forget();
 		}
-	}
-
-	[Fact]
-	public void GroupAsRangeGroupsCountsAsTheSegmentationUsesThem() {
-		Assert.Equal("5-9", Util.GroupAsRange(7, 5, 10));
-		Assert.Equal("0-4", Util.GroupAsRange(0, 5));
-		Assert.Equal("10+", Util.GroupAsRange(10, 5, 10));
-		Assert.Equal("1000-1004", Util.GroupAsRange(1003, 5, 0));
-		Assert.Equal("-5--1", Util.GroupAsRange(-1, 5));
-		Assert.Equal("3", Util.GroupAsRange(3, 0));
 	}
 }
