@@ -1,7 +1,7 @@
 /*
  * Keeps the coin-rush layouts and the rush's score rules. A layout is the dark pixels of one pattern
  * texture (KACoinRushTextureConverter), inlined as x,y,x,y,... grid points; the layouts ship in
- * Resources/CoinRushLayouts.txt beside the scripts, one layout a line, its numbers comma separated.
+ * Resources/CoinRushLayouts.txt of the game's data, one layout a line, its numbers comma separated.
  * Also counts the rush coins collected in the current rush, which the round adds to its score.
  */
 using System;
@@ -41,13 +41,12 @@ public static class KACoinRushManager {
 	public static void Preload() {
 		layouts = new List<int[]>();
 
-		string path = FindDataFile();
-		if (path == null) {
-			Debug.LogWarning("KACoinRushManager: no Resources/" + dataFileName + " found; a rush has no coins");
+		if (!File.Exists(DataFile)) {
+			Debug.LogWarning("KACoinRushManager: no " + DataFile + " found; a rush has no coins");
 			return;
 		}
 
-		foreach (string line in File.ReadAllLines(path)) {
+		foreach (string line in File.ReadAllLines(DataFile)) {
 			layouts.Add(line.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
 				.Select(number => int.Parse(number.Trim()))
 				.ToArray());
@@ -56,32 +55,15 @@ public static class KACoinRushManager {
 
 	/// Writes the layouts to the data file (over the one there is) and uses them from now on.
 	public static void SaveData(List<int[]> data) {
-		string path = FindDataFile();
-		if (path == null) {
-			path = Path.Combine(Application.dataPath, "Resources", dataFileName);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-		}
-
-		File.WriteAllLines(path, data.Select(layout => string.Join(",", layout)));
+		Directory.CreateDirectory(Path.GetDirectoryName(DataFile));
+		File.WriteAllLines(DataFile, data.Select(layout => string.Join(",", layout)));
 		layouts = new List<int[]>(data);
 
-		Debug.Log("KACoinRushManager: saved " + data.Count + " layouts to " + path);
+		Debug.Log("KACoinRushManager: saved " + data.Count + " layouts to " + DataFile);
 	}
 
-	/// The data file in src/Resources or Resources, looking up from the program's folder and then
-	/// from the working folder; null when there is none.
-	static string FindDataFile() {
-		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() }) {
-			for (DirectoryInfo folder = new DirectoryInfo(start); folder != null; folder = folder.Parent) {
-				foreach (string candidate in new[] {
-					Path.Combine(folder.FullName, "src", "Resources", dataFileName),
-					Path.Combine(folder.FullName, "Resources", dataFileName) }) {
-					if (File.Exists(candidate)) {
-						return candidate;
-					}
-				}
-			}
-		}
-		return null;
+	/// Resources/CoinRushLayouts.txt in the game's data folder.
+	static string DataFile {
+		get { return Path.Combine(Application.dataPath, "Resources", dataFileName); }
 	}
 }

@@ -1,7 +1,7 @@
 /* Stand-in for the localisation plug-in: Language, LanguageCode and LocalizationSettings. The string
  * sheets ship as plain text, one file per language in src/Resources/Languages (en.txt, fr.txt, ...: lines
- * SHEET<TAB>KEY<TAB>text), found by walking up from the program's folder or the current folder (the
- * build also copies them next to the program). The languages offered are the files present; the game
+ * SHEET<TAB>KEY<TAB>text), which the build copies to Resources/Languages of the game's data
+ * (Application.dataPath). The languages offered are the files present; the game
  * starts in English. Get answers the text of the current language, or the key itself when it is missing.
  * SwitchLanguage sends ChangedLanguage(LanguageCode) to every live script. */
 using System;
@@ -49,24 +49,14 @@ public static class Language {
 		get {
 			if (!folderSought) {
 				folderSought = true;
-				folder = FindFolder(AppContext.BaseDirectory) ?? FindFolder(Directory.GetCurrentDirectory());
-				if (folder == null) {
-					Debug.LogWarning("Language: no src/Resources/Languages folder found; keys stand for their texts");
+				folder = Path.Combine(Application.dataPath, "Resources", "Languages");
+				if (!Directory.Exists(folder) || Directory.GetFiles(folder, "*.txt").Length == 0) {
+					Debug.LogWarning("Language: no sheets in " + folder + "; keys stand for their texts");
+					folder = null;
 				}
 			}
 			return folder;
 		}
-	}
-
-	static string FindFolder(string start) {
-		for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
-			foreach (string candidate in new[] { Path.Combine(dir.FullName, "src", "Resources", "Languages"), Path.Combine(dir.FullName, "Resources", "Languages") }) {
-				if (Directory.Exists(candidate) && Directory.GetFiles(candidate, "*.txt").Length > 0) {
-					return candidate;
-				}
-			}
-		}
-		return null;
 	}
 
 	/// The names of the languages that have sheets ("EN", "FR", ...).

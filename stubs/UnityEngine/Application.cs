@@ -57,9 +57,8 @@ namespace UnityEngine {
 
 		public static bool runInBackground { get; set; }
 
-		public static string dataPath {
-			get { return Directory.GetCurrentDirectory(); }
-		}
+		/// The program's folder, where the build puts the game's data (Resources/...).
+		public static string dataPath { get; } = AppContext.BaseDirectory;
 
 		public static string persistentDataPath {
 			get { return Path.Combine(Path.GetTempPath(), "persistent"); }
