@@ -7,7 +7,8 @@
  */
 using UnityEngine;
 
-public class CHShape : CHPiece {
+public class CHShape : CHPiece
+{
 	public Material shadowMaterial;
 	public KAShapeEyes shapeEyes;
 
@@ -31,29 +32,36 @@ public class CHShape : CHPiece {
 	private DORVEZATimer impactTimer;
 	private DORVEZATimer spinTimer;
 
-	public virtual bool IsFireball {
+	public virtual bool IsFireball
+	{
 		get { return isFireball; }
 	}
 
-	public bool IsAlive {
+	public bool IsAlive
+	{
 		get { return alive; }
 	}
 
-	public virtual void Setup() {
+	public virtual void Setup()
+	{
 		startRotation = transform.localRotation;
 		CaptureRestTransform();
 	}
 
-	public void SetBounceShape(CHBounceShape newBounceShape) {
+	public void SetBounceShape(CHBounceShape newBounceShape)
+	{
 		bounceShape = newBounceShape;
 	}
 
-	public override void SetVisible(bool isVisible) {
+	public override void SetVisible(bool isVisible)
+	{
 		visible = isVisible;
-		if (bodyRenderer == null) {
+		if (bodyRenderer == null)
+		{
 			bodyRenderer = GetComponent<Renderer>();
 		}
-		if (bodyRenderer != null) {
+		if (bodyRenderer != null)
+		{
 			bodyRenderer.enabled = isVisible;
 		}
 		UpdateEyes();
@@ -61,76 +69,95 @@ public class CHShape : CHPiece {
 
 	/// A shape that dies tells its ball (which ends the round when too few are left); one that comes
 	/// back is no longer a zombie.
-	public void SetAlive(bool isAlive) {
-		if (alive == isAlive) {
+	public void SetAlive(bool isAlive)
+	{
+		if (alive == isAlive)
+		{
 			return;
 		}
 		alive = isAlive;
-		if (!alive) {
-			if (bounceShape != null) {
+		if (!alive)
+		{
+			if (bounceShape != null)
+			{
 				bounceShape.OnShapeKilled(this);
 			}
 		}
-		else {
+		else
+		{
 			SetZombie(false);
 		}
 	}
 
 	/// Records the emotion; with updateEyes the face shows it at once, otherwise the eyes are left to
 	/// the caller until the next change of visibility or god mode.
-	public void SetEmotion(CHMonsterEmotion newEmotion, bool updateEyes = false) {
+	public void SetEmotion(CHMonsterEmotion newEmotion, bool updateEyes = false)
+	{
 		emotion = newEmotion;
-		if (updateEyes) {
+		if (updateEyes)
+		{
 			UpdateEyes();
 		}
 	}
 
 	/// A zombie is a shape whose piece is lost: it keeps the dead face until it is revived or reset.
-	public void SetZombie(bool isZombie = true) {
+	public void SetZombie(bool isZombie = true)
+	{
 		zombie = isZombie;
 		UpdateEyes();
 	}
 
-	public void SetGodMode(bool isGodMode) {
+	public void SetGodMode(bool isGodMode)
+	{
 		godMode = isGodMode;
 		UpdateEyes();
 	}
 
 	/// A colour shape has nothing to do when the ball burns in the lava; the fireball overrides it.
-	public virtual void OnBurn() {
+	public virtual void OnBurn()
+	{
 	}
 
 	/// Squashes the shape flat and lets it spring back to its rest scale.
-	public void OnImpact() {
+	public void OnImpact()
+	{
 		CaptureRestTransform();
 		Transform shapeTransform = transform;
 		Vector3 restScale = restLocalScale;
-		DORVEZATimer.Reuse(ref impactTimer, ImpactDuration, (timer) => {
+		DORVEZATimer.Reuse(ref impactTimer, ImpactDuration, (timer) =>
+		{
 			shapeTransform.localScale = restScale;
-		}, (timer) => {
+		}, (timer) =>
+		{
 			float amount = ImpactSquash * timer.InverseProgress;
 			shapeTransform.localScale = Vector3.Scale(restScale, new Vector3(1f + amount, 1f - amount, 1f + amount));
 		});
 	}
 
 	/// Turns the shape once around its vertical axis and leaves it at its start rotation.
-	public void Spin() {
+	public void Spin()
+	{
 		Transform shapeTransform = transform;
 		Quaternion restRotation = startRotation;
-		DORVEZATimer.Reuse(ref spinTimer, SpinDuration, (timer) => {
+		DORVEZATimer.Reuse(ref spinTimer, SpinDuration, (timer) =>
+		{
 			shapeTransform.localRotation = restRotation;
-		}, (timer) => {
+		}, (timer) =>
+		{
 			shapeTransform.localRotation = restRotation * Quaternion.Euler(0f, 360f * DORVEZAEase.QuadOut(timer.Progress), 0f);
 		});
 	}
 
 	/// Stops its animations and puts the shape back where the ball holds it.
-	public void ResetToDeathPosition() {
+	public void ResetToDeathPosition()
+	{
 		CaptureRestTransform();
-		if (impactTimer != null) {
+		if (impactTimer != null)
+		{
 			impactTimer.Invalidate();
 		}
-		if (spinTimer != null) {
+		if (spinTimer != null)
+		{
 			spinTimer.Invalidate();
 		}
 		transform.localPosition = restLocalPosition;
@@ -139,7 +166,8 @@ public class CHShape : CHPiece {
 	}
 
 	/// A free copy of this shape at its place in the world, for the transitions to move about.
-	public GameObject CreateFacade(out CHShape facadeShape) {
+	public GameObject CreateFacade(out CHShape facadeShape)
+	{
 		GameObject facadeObject = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
 		facadeObject.name = name + " Facade";
 		facadeObject.transform.localScale = transform.lossyScale;
@@ -148,12 +176,15 @@ public class CHShape : CHPiece {
 	}
 
 	/// The collected mask sits on the shape's face until it is used.
-	public void AttachMask(KAMask mask) {
+	public void AttachMask(KAMask mask)
+	{
 		mask.ResetMaskTransform(transform);
 	}
 
-	public KASoundEvent GetSound_Jump(KAPlatformJump jumpAccuracy) {
-		switch (jumpAccuracy) {
+	public KASoundEvent GetSound_Jump(KAPlatformJump jumpAccuracy)
+	{
+		switch (jumpAccuracy)
+		{
 			case KAPlatformJump.Perfect:
 				return GetSound_JumpPerfect();
 			case KAPlatformJump.NearMiss:
@@ -163,33 +194,42 @@ public class CHShape : CHPiece {
 		}
 	}
 
-	public KASoundEvent GetSound_JumpPerfect() {
+	public KASoundEvent GetSound_JumpPerfect()
+	{
 		return KASoundEvent.Bounce_Perfect;
 	}
 
-	public KASoundEvent GetSound_LosePlatform() {
+	public KASoundEvent GetSound_LosePlatform()
+	{
 		return KASoundEvent.Platform_Lose_Piece;
 	}
 
-	private void CaptureRestTransform() {
-		if (!restCaptured) {
+	private void CaptureRestTransform()
+	{
+		if (!restCaptured)
+		{
 			restCaptured = true;
 			restLocalPosition = transform.localPosition;
 			restLocalScale = transform.localScale;
 		}
 	}
 
-	private void UpdateEyes() {
-		if (shapeEyes == null) {
+	private void UpdateEyes()
+	{
+		if (shapeEyes == null)
+		{
 			return;
 		}
-		if (!visible) {
+		if (!visible)
+		{
 			shapeEyes.SetEyeState(KAShapeEyeState.None);
 		}
-		else if (zombie || emotion == CHMonsterEmotion.Dead) {
+		else if (zombie || emotion == CHMonsterEmotion.Dead)
+		{
 			shapeEyes.SetEyeState(KAShapeEyeState.Dead);
 		}
-		else {
+		else
+		{
 			shapeEyes.SetEyeState(godMode ? KAShapeEyeState.God : KAShapeEyeState.Default);
 			shapeEyes.SetEyesVisible(true);
 		}
