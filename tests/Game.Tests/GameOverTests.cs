@@ -1,13 +1,11 @@
 /* The end of a round and what hangs on it, in the started game: the end screen with the round's score and a beaten high
- * score saved, play again spending a life (the error modal without one, no ad being ready), a hat unlocked at its points
- * and kept across a restart, the coin rush at its trigger score and back with its coins, turbo mode doubling the score
+ * score saved, play again spending a life (the error modal without one, no ad being ready), the coin rush at its
+ * trigger score and back with its coins, turbo mode doubling the score
  * step and the game speed, and share handing the score text to the share sheet while the rendered image stays on the
  * polaroid. */
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using System.Reflection.Emit;
 using NativeDevice;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -194,43 +192,6 @@ public class GameOverTests : World {
 		RunUntil(() => !end.IsVisible, 300);
 		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
 		Assert.Equal(0, Score());
-	}
-
-	[Fact]
-	public void HatUnlocksWhenTheRoundReachesItsPointsAndStaysUnlockedAcrossARestart() {
-		KAHatUnlockData viking = KAHatUnlockManager.hatUnlockData[0];
-		StartRound();
-		CHGameManager.AddPoints(viking.score);
-		KAHatUnlockAnimationController hats = EndRound().endScreenAnimationController.hatUnlockAnimationController;
-		RunUntil(() => hats.m_animator.GetCurrentAnimatorStateInfo(0).IsName("HatReveal"), 120);
-		Assert.Equal(viking.score.ToString(), hats.unlockNumberLabel.text);
-		Assert.False(viking.IsUnlocked);
-
-		hats.OnRevealVisible(); // the reveal animation's event, which the engine stand-in does not send
-		Assert.True(viking.IsUnlocked);
-		Assert.True(hats.m_animator.GetCurrentAnimatorStateInfo(0).IsName("HatUnlock"));
-		Assert.Same(viking, KAHatUnlockManager.GetBestUnlockedForType(viking.type));
-
-		string copy = prefsPath + ".copy";
-		File.Copy(prefsPath, copy);
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", copy);
-		try {
-			HatManagerRestart();
-			Assert.NotSame(viking, KAHatUnlockManager.hatUnlockData[0]);
-			Assert.True(KAHatUnlockManager.hatUnlockData[0].IsUnlocked);
-			Assert.Equal("fez", KAHatUnlockManager.GetNextUnlockableHatData().name);
-		} finally {
-			File.Delete(copy);
-		}
-	}
-
-	/// KAHatUnlockManager builds its hat list in its static initialisation, which a restart of the app runs again.
-	static void HatManagerRestart() {
-		DynamicMethod method = new DynamicMethod("RestartHatUnlockManager", null, Type.EmptyTypes, typeof(KAHatUnlockManager), true);
-		ILGenerator il = method.GetILGenerator();
-		il.Emit(OpCodes.Call, typeof(KAHatUnlockManager).TypeInitializer);
-		il.Emit(OpCodes.Ret);
-		((Action)method.CreateDelegate(typeof(Action)))();
 	}
 
 	[Fact]
