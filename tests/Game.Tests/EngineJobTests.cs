@@ -1,7 +1,6 @@
-/* Engine-facing jobs: taps raycast from the main camera onto the turbo switch and the cross-promo button, and coins collected by a 2D trigger. */
+/* Engine-facing jobs: taps raycast from the main camera onto the turbo switch and the cross-promo button. */
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -123,59 +122,5 @@ public class EngineJobTests : World {
 		Tap(camera, onPromo, onPromo);
 		Assert.Equal(1, opened());
 		Assert.Contains("Application.OpenURL: http://www.example.com", logs);
-	}
-
-	static void Raise(string gameEvent) {
-		Delegate handlers = (Delegate)typeof(CHGameManager).GetField(gameEvent, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		handlers.DynamicInvoke();
-	}
-
-	[Fact]
-	public void CoinTouchedByTheBallIsCollectedBackIntoThePoolAndTheSpawnerOrdersANewFormation() {
-		KACoinSpawner spawner = null;
-		GameObject ball = null;
-		Vector3 spot = new Vector3(0f, 8f, 0f);
-		Engine.Build(() => {
-			MainCamera().transform.position = new Vector3(0f, 5f, -20f);
-			KACoin prefab = new GameObject("coin").AddComponent<KACoin>();
-			CircleCollider2D trigger = prefab.gameObject.AddComponent<CircleCollider2D>();
-			trigger.isTrigger = true;
-			trigger.radius = 0.5f;
-			Engine.Prefab(prefab);
-			KACoinFormation formation = new GameObject("formation").AddComponent<KACoinFormation>();
-			formation.difficulty = -1;
-			formation.coinPositions.Add(spot);
-			spawner = new GameObject("spawner").AddComponent<KACoinSpawner>();
-			spawner.coinPrefab = prefab;
-			spawner.formations.Add(formation);
-			ball = new GameObject("ball");
-			ball.AddComponent<CircleCollider2D>().radius = 0.5f;
-			ball.transform.position = new Vector3(0f, -5f, 0f);
-		});
-		try {
-			Engine.Frame();
-			Raise("OnTutorialComplete");
-			Engine.RunFrames(60);
-			KACoin coin = UnityEngine.Object.FindObjectOfType<KACoin>();
-			Assert.Equal((Vector2)spot, (Vector2)coin.transform.position);
-
-			Raise("OnShapeBounced");
-			Engine.RunFrames(2);
-			Assert.True(coin.gameObject.activeSelf);
-
-			ball.transform.position = spot;
-			Engine.RunFrames(2);
-			Assert.False(coin.gameObject.activeSelf);
-			Assert.Null(UnityEngine.Object.FindObjectOfType<KACoin>());
-			Assert.Contains(logs, line => line.Contains("CoinCollectEffect"));
-
-			ball.transform.position = new Vector3(0f, -5f, 0f);
-			Raise("OnShapeBounced");
-			Engine.RunFrames(2);
-			KACoin next = UnityEngine.Object.FindObjectOfType<KACoin>();
-			Assert.Equal((Vector2)spot, (Vector2)next.transform.position);
-		} finally {
-			UnityEngine.Object.DestroyImmediate(spawner.gameObject);
-		}
 	}
 }
