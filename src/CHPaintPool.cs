@@ -408,9 +408,9 @@ public class CHPaintPool : MonoBehaviour
         DORVEZAPoint hitPoint;
         if (RaycastHit(ray, out hitPoint))
         {
-            // Integer Range excludes 12, so the radius is 9, 10 or 11 cells; Dirty is not called
-            // here.
+            // Integer Range excludes 12, so the radius is 9, 10 or 11 cells.
             imageData.FillCircle(hitPoint.x, hitPoint.y, UnityEngine.Random.Range(9, 12), color);
+            Dirty();
         }
     }
 
@@ -420,8 +420,9 @@ public class CHPaintPool : MonoBehaviour
         DORVEZAPoint hitPoint;
         if (RaycastHit(ray, out hitPoint))
         {
-            // hardImpact selects the large impact brush; Dirty is not called here.
+            // hardImpact selects the large impact brush.
             imageData.Render(hardImpact ? impactLargeBrush : impactBrush, hitPoint);
+            Dirty();
         }
     }
 
@@ -431,7 +432,7 @@ public class CHPaintPool : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the raycast paths, this marks the image dirty, so the stroke uploads at the next
+    /// Unlike RaycastBrush, this marks the image dirty, so the stroke uploads at the next
     /// LateUpdate.
     /// </summary>
     public void Brush(DORVEZAColorBrush colorBrush, int x, int y)

@@ -74,8 +74,12 @@ public class DORVEZAImageData {
 	}
 
 	/// Stamps the brush image centred on (x, y): each brush pixel is laid over the cell below it by
-	/// its alpha, so transparent brush pixels leave the image unchanged.
+	/// its alpha, so transparent brush pixels leave the image unchanged. No brush (an empty brush
+	/// set's) stamps nothing.
 	public void Render(DORVEZAColorBrush brush, int x, int y) {
+		if (brush == null) {
+			return;
+		}
 		DORVEZAImageData stamp = brush.image;
 		int left = x - stamp.width / 2;
 		int bottom = y - stamp.height / 2;
