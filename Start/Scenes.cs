@@ -234,6 +234,7 @@ public static class Scenes {
 		}
 		DebugTools.Build();
 		Scenery.Build();
+		Surfaces.Build();
 		Parts.Forget();
 	}
 

@@ -1,0 +1,99 @@
+/* The parts the start places where the editor would have, through the boot to the menu: the lava paint pool and the colour grids and meshes. */
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlacedPartsTests : World {
+	readonly List<string> faults = new List<string>();
+
+	public PlacedPartsTests() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		GLTUI.SetClearScreensOnSceneChange(true);
+		GLTUI.ClearScreens();
+		LifeManagerRestart.Now();
+		Engine.LogReceived += Listen;
+	}
+
+	public override void Dispose() {
+		Engine.LogReceived -= Listen;
+		base.Dispose();
+	}
+
+	void Listen(LogType type, string text) {
+		if (type == LogType.Exception || type == LogType.Error) {
+			faults.Add(text);
+		}
+	}
+
+	static void Boot() {
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+	}
+
+	static T Find<T>(string name) where T : Component {
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void LavaPoolFlowsAndShowsAnImpactAndItsBoilOnItsTextureAtTheNextFrame() {
+		Boot();
+		CHLava lava = Find<CHLava>("LavaPool");
+		CHPaintPool pool = lava.GetComponent<CHPaintPool>();
+		Texture2D texture = (Texture2D)pool.GetComponent<Renderer>().material.mainTexture;
+		Color[] before = texture.GetPixels();
+		Engine.RunFrames(31);
+		Assert.NotEqual(before, texture.GetPixels());
+
+		// An impact from above the pool's middle stamps its square there; a row shift moves it one row at most.
+		Assert.NotEqual(Color.white, texture.GetPixel(32, 32));
+		pool.Impact(lava.transform.position + Vector3.up * 5f);
+		Engine.Frame();
+		Assert.Equal(Color.white, texture.GetPixel(32, 32));
+
+		int white = texture.GetPixels().Count(c => c == Color.white);
+		Vector3[] flat = lava.GetComponent<MeshFilter>().sharedMesh.vertices;
+		lava.StartBoil();
+		Engine.Frame();
+		Assert.True(texture.GetPixels().Count(c => c == Color.white) > white);
+		Assert.NotEqual(flat, lava.GetComponent<MeshFilter>().sharedMesh.vertices);
+		lava.StopBoil();
+
+		// With no boil brushes the boil still splashes and paints nothing.
+		Engine.RunFrames(30);
+		lava.boilBrushes = new DORVEZABrushSet();
+		lava.boilBrushes.Setup();
+		lava.StartBoil();
+		Engine.RunFrames(30);
+		lava.StopBoil();
+		Assert.Empty(faults);
+	}
+
+	[Fact]
+	public void GridsFillUnderTheirBrushAndTheLavaMeshesColourEachTriangleAsOne() {
+		Boot();
+		foreach (string grid in new[] { "TriGrid32", "TriGridSpriteRenderer" }) {
+			Mesh mesh = GameObject.Find(grid).GetComponent<MeshFilter>().sharedMesh;
+			Assert.NotEmpty(mesh.triangles);
+			Assert.Contains(KAColor.Red, mesh.colors);
+			Assert.DoesNotContain(Color.clear, mesh.colors);
+		}
+		Mesh tangentGrid = GameObject.Find("TriGridTangentColor").GetComponent<MeshFilter>().sharedMesh;
+		Assert.Contains((Vector4)KAColor.Red, tangentGrid.tangents);
+
+		Mesh colorMesh = GameObject.Find("LavaColorMesh").GetComponent<MeshFilter>().sharedMesh;
+		Color[] colors = colorMesh.colors;
+		Assert.Equal(colorMesh.vertexCount, colors.Length);
+		for (int i = 0; i < colors.Length; i += 3) {
+			Assert.Equal(colors[i], colors[i + 1]);
+			Assert.Equal(colors[i], colors[i + 2]);
+		}
+		Engine.RunFrames(10);
+		Assert.NotEqual(colors, colorMesh.colors);
+		Assert.NotEmpty(GameObject.Find("LavaColor32Mesh").GetComponent<MeshFilter>().sharedMesh.colors32);
+		Assert.NotEmpty(GameObject.Find("LavaColorTangentMesh").GetComponent<MeshFilter>().sharedMesh.tangents);
+		Assert.Empty(faults);
+	}
+}
