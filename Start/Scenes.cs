@@ -77,6 +77,7 @@ public static class Scenes {
 	// a widget shows a label, a coin and a mask are triggers,
 	// a mask moves between places over the platform and wears one of four masks.
 	static void Defaults() {
+		Interface.Defaults();
 		Parts.Default<DORVEZA.UI.GLUIWidget>(widget => {
 			if (widget.GetComponent<Graphic>() == null) {
 				widget.gameObject.AddComponent<Text>();
@@ -118,6 +119,7 @@ public static class Scenes {
 			}
 			Parts.Buttons(screen);
 			wire?.Invoke(screen);
+			Interface.Screen(screen);
 		});
 		if (preload) {
 			preloaded.Add(new DORVEZAScreenInformation { scene = index, screenTypeName = typeof(T).FullName });
@@ -125,12 +127,14 @@ public static class Scenes {
 	}
 
 	// The settings' switches among its contents: sound effects and music saved under their
-	// settings keys, the Facebook connection (never on here) and the tutorial's replay.
+	// settings keys, the Facebook connection (never on here), a saved switch that only the full
+	// game may change and the tutorial's replay.
 	static void SettingsParts(KASettingsScreen settings) {
 		Transform contents = settings.contents.transform;
 		Toggle<DataToggleButtonController>("SoundEffectsToggle", contents, toggle => toggle.dataKey = KANO.Setting.SoundEffects);
 		Toggle<DataToggleButtonController>("BackgroundMusicToggle", contents, toggle => toggle.dataKey = KANO.Setting.BackgroundMusic);
 		Toggle<KAFacebookConnectToggleButtonController>("FacebookToggle", contents);
+		Toggle<KAFullGameDataController>("FullGameDataToggle", contents);
 		KATutorialReset reset = Parts.Add<KATutorialReset>("TutorialButton", contents);
 		reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.ResetTutorial);
 	}
@@ -157,6 +161,7 @@ public static class Scenes {
 			}
 		});
 		Parts.Add<DynamicObjects>("DynamicObjects");
+		Parts.Add<Screenshot>("Screenshot");
 		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
 			GameObject background = Parts.Node("Background", share.transform);
 			Parts.Shown(background, PrimitiveType.Quad);
@@ -235,6 +240,7 @@ public static class Scenes {
 		DebugTools.Build();
 		Scenery.Build();
 		Surfaces.Build();
+		Interface.Game();
 		Parts.Forget();
 	}
 

@@ -1,7 +1,9 @@
-/* The parts the start places where the editor would have, through the boot to the menu: the lava paint pool and the colour grids and meshes. */
+/* The parts the start places where the editor would have, through the boot to the menu: the lava paint pool, the colour grids and meshes, the premium parts in their locked form, the labels and images that follow saved data and language, the menu's tooltips and the platform pieces' helpers. */
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlacedPartsTests : World {
@@ -94,6 +96,80 @@ public class PlacedPartsTests : World {
 		Assert.NotEqual(colors, colorMesh.colors);
 		Assert.NotEmpty(GameObject.Find("LavaColor32Mesh").GetComponent<MeshFilter>().sharedMesh.colors32);
 		Assert.NotEmpty(GameObject.Find("LavaColorTangentMesh").GetComponent<MeshFilter>().sharedMesh.tangents);
+		Assert.Empty(faults);
+	}
+
+	[Fact]
+	public void PremiumPartsShowTheirLockedFormAndOfferTheFullGame() {
+		Boot();
+		KAMainMenuScreen menu = GLTUI.GetScreen<KAMainMenuScreen>();
+		Assert.False(menu.playButton.fullGameContainer.activeSelf);
+		Image banner = Find<Image>("AdBanner");
+		Assert.Equal(0.3f, banner.color.a, 3);
+		Assert.Null(banner.sprite);
+
+		// A switch that only the full game may change offers the purchase and keeps its value.
+		Program.Click("SettingsButton");
+		Engine.RunFrames(60);
+		KAFullGameDataController toggle = Find<KAFullGameDataController>("FullGameDataToggle");
+		bool wasOn = toggle.IsOn;
+		Program.Click("FullGameDataToggle");
+		Engine.RunFrames(60);
+		Assert.True(GLTUI.IsScreenVisible<KAOutOfLivesModal>());
+		Assert.Equal(wasOn, toggle.IsOn);
+		Assert.True(GLTUI.GetScreen<KAOutOfLivesModal>().unlimitedButton.gameObject.activeSelf);
+		Program.Click("OutOfLivesModal/contents/CloseButton");
+		Engine.RunFrames(60);
+
+		// The turbo purchase cycles its premium features, one on screen at a time.
+		KAPurchaseTurboModal.Present();
+		Engine.RunFrames(90);
+		KAPremiumFeatureUI[] features = Find<KAPremiumFeaturesDisplay>("PremiumFeatures").features;
+		Assert.True(features[0].text.enabled);
+		Assert.False(features[1].text.enabled);
+		Assert.Equal(features[0].textnOnScreen.localPosition, features[0].text.transform.localPosition);
+		Engine.RunFrames(180);
+		Assert.False(features[0].text.enabled);
+		Assert.True(features[1].text.enabled);
+		Assert.False(KASettings.FullGame);
+		Assert.Empty(faults);
+	}
+
+	[Fact]
+	public void LabelsShowTheSavedHighScoreAndScreensTheirLanguagesImages() {
+		KAStats.HighScore = 42;
+		Boot();
+		GLTUI.GetScreen<KAGameOverOverlay>().Show(true);
+		Engine.RunFrames(10);
+		Assert.Equal("42", Find<Text>("GameOverOverlay/bestScorePanel/HighScoreLabel").text);
+		KAPauseScreen pause = GLTUI.GetScreen<KAPauseScreen>();
+		pause.Show();
+		Engine.RunFrames(10);
+		Image title = pause.GetComponentInChildren<DORVEZALocalizedImage>(true).GetComponent<Image>();
+		Assert.Equal("Images/PauseTitle_EN", title.sprite.name);
+		Assert.Empty(faults);
+	}
+
+	[Fact]
+	public void MenuButtonsShowTheirTooltipsWhileHeldAndPlatformPiecesFallAndRise() {
+		Boot();
+		KATooltipButton tooltip = Find<KATooltipButton>("LeaderboardButton");
+		EventTrigger trigger = tooltip.GetComponent<EventTrigger>();
+		Assert.False(tooltip.tooltipLabel.enabled);
+		trigger.OnPointerDown(new PointerEventData(null));
+		Assert.True(tooltip.tooltipLabel.enabled);
+		trigger.OnPointerUp(new PointerEventData(null));
+		Assert.False(tooltip.tooltipLabel.enabled);
+
+		// The Google Play menu is for Android: hidden here.
+		Assert.False(GLTUI.GetScreen<KAMainMenuScreen>().m_GPGMenu.gameObject.activeSelf);
+
+		KAPlatformPieceHelper helper = Find<KAPlatformPieceHelper>("PieceRed");
+		helper.TriggerFallAndRiseBug();
+		Engine.RunFrames(60);
+		Assert.False(helper.PlatformPiece.IsRaised);
+		Engine.RunFrames(240);
+		Assert.True(helper.PlatformPiece.IsRaised);
 		Assert.Empty(faults);
 	}
 }
