@@ -14,7 +14,6 @@ using Xunit;
 public class GameOverTests : World {
 	public GameOverTests() {
 		ForgetDestroyedListeners();
-		ForgetPrefabPools();
 		ScreenScene.Forget();
 		LifeManagerRestart.Now();
 		NativeShare.Clear();
@@ -63,13 +62,6 @@ public class GameOverTests : World {
 				}
 				field.SetValue(null, kept);
 			}
-		}
-	}
-
-	/// PrefabManager's pools are static, built once per run of the app from that run's objects; a new run has none.
-	static void ForgetPrefabPools() {
-		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
-			field.SetValue(null, null);
 		}
 	}
 

@@ -27,15 +27,12 @@ public class MenuAndTutorialTests : World {
 		logs.Add(text);
 	}
 
-	/// Boots the start's scenes to the menu. The game state, screen lists, lives and PrefabManager's
-	/// pools are static and outlive an earlier test's world, so they are reset first.
+	/// Boots the start's scenes to the menu. The game state, screen lists and lives are static and
+	/// outlive an earlier test's world, so they are reset first.
 	static void Boot() {
 		KAGameStateManager.SetGameState(KAGameState.Loading);
 		ScreenScene.Forget();
 		LifeManagerRestart.Now();
-		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
-			field.SetValue(null, null);
-		}
 		Scenes.Register();
 		Engine.LoadScene(Scenes.Entry);
 		Engine.RunFrames(300);

@@ -16,7 +16,6 @@ public class RoundTests : World {
 	public RoundTests() {
 		ScreenScene.Forget();
 		LifeManagerRestart.Now();
-		ForgetPrefabPools();
 		KAGameStateManager.SetGameState(KAGameState.Loading);
 		CHGameManager.PerfectBounceCount = 0;
 		CountlyManager.Clear();
@@ -35,14 +34,6 @@ public class RoundTests : World {
 
 	void CountBounce() {
 		bounces++;
-	}
-
-	/// Test helper: PrefabManager's pools are static, built once per run of the app from the objects
-	/// of that run; an app started anew has none, so each test starts without them.
-	static void ForgetPrefabPools() {
-		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
-			field.SetValue(null, null);
-		}
 	}
 
 	static void Boot() {

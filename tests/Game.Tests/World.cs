@@ -19,6 +19,10 @@ public abstract class World : IDisposable {
 		Engine.Reset();
 		// Modals of an earlier test went with its objects without being hidden.
 		typeof(DORVEZAModal).GetField("modalDisplayCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+		// PrefabManager's pools are static, built once per run of the app from that run's objects; a new run has none.
+		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
+			field.SetValue(null, null);
+		}
 	}
 
 	public virtual void Dispose() {
