@@ -182,6 +182,7 @@ public static class Scenes {
 		Parts.Share(Parts.Add<CHBounceShape>("Ball", null, b => {
 			b.gameObject.AddComponent<KABounceShapeInputController>();
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+			b.gameObject.AddComponent<Rigidbody2D>();
 			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
 			Parts.Shown(b.speedOrb, PrimitiveType.Sphere);
 			b.shapes.Add(Shape<CHShapeYellow>(b, CHMatchType.Yellow));
@@ -282,6 +283,7 @@ public static class Scenes {
 		Parts.Add<KARushShape>("RushShape", root, shape => {
 			shape.gameObject.AddComponent<TrackTilt>();
 			shape.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+			shape.gameObject.AddComponent<Rigidbody2D>();
 		});
 		Parts.Add<KACoinRushSpawner>("CoinRushSpawner", root, spawner => {
 			spawner.coinPrefab = Engine.Prefab(Parts.Add<KARushCoin>("RushCoin", null, coin => {

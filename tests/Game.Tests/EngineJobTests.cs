@@ -150,6 +150,7 @@ public class EngineJobTests : World {
 			spawner.formations.Add(formation);
 			ball = new GameObject("ball");
 			ball.AddComponent<CircleCollider2D>().radius = 0.5f;
+			ball.AddComponent<Rigidbody2D>();
 			ball.transform.position = new Vector3(0f, -5f, 0f);
 		});
 		try {
@@ -162,6 +163,14 @@ public class EngineJobTests : World {
 			Raise("OnShapeBounced");
 			Engine.RunFrames(2);
 			Assert.True(coin.gameObject.activeSelf);
+
+			// A trigger without a Rigidbody2D (a mask) over the coin makes no contact with it.
+			CircleCollider2D mask = new GameObject("mask").AddComponent<CircleCollider2D>();
+			mask.isTrigger = true;
+			mask.transform.position = spot;
+			Engine.RunFrames(2);
+			Assert.True(coin.gameObject.activeSelf);
+			UnityEngine.Object.DestroyImmediate(mask.gameObject);
 
 			ball.transform.position = spot;
 			Engine.RunFrames(2);

@@ -1,6 +1,8 @@
 /* Stand-in for the Unity engine: the 2D colliders (box and circle). Their world shape comes from the
  * transform (offset and size or radius scaled by lossyScale); OverlapPoint tests a point, and the
- * physics step sends OnTriggerEnter2D/OnTriggerExit2D when trigger shapes start or stop overlapping. */
+ * physics step sends OnTriggerEnter2D/OnTriggerExit2D when trigger shapes start or stop overlapping.
+ * A Rigidbody2D marks the shapes on its object and below as a body, which a contact needs; the
+ * game moves its bodies itself, so the stand-in does not simulate them. */
 using System;
 
 namespace UnityEngine {
@@ -24,6 +26,9 @@ namespace UnityEngine {
 		public virtual bool OverlapPoint(Vector2 point) {
 			return false;
 		}
+	}
+
+	public class Rigidbody2D : Component {
 	}
 
 	public class BoxCollider2D : Collider2D {

@@ -1,7 +1,8 @@
 /* Stand-in for the Unity engine: the physics step. After each fixed step's FixedUpdate it moves
  * every live, non-kinematic Rigidbody, then finds which pairs of enabled 2D colliders (at least one
- * a trigger) overlap and sends OnTriggerEnter2D / OnTriggerExit2D to every script on both objects
- * when a pair starts / stops overlapping. No Rigidbody2D is required. */
+ * a trigger, and one of the two with a Rigidbody2D on its object or a parent) overlap and sends
+ * OnTriggerEnter2D / OnTriggerExit2D to every script on both objects when a pair starts / stops
+ * overlapping. */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +41,7 @@ namespace UnityEngine {
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders[i], b = colliders[j];
-					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && Overlap(a, b)) {
+					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && (HasBody(a) || HasBody(b)) && Overlap(a, b)) {
 						now.Add(Ordered(a, b));
 					}
 				}
@@ -55,6 +56,10 @@ namespace UnityEngine {
 			foreach ((Collider2D a, Collider2D b) in started) {
 				Notify(a, b, "OnTriggerEnter2D");
 			}
+		}
+
+		static bool HasBody(Collider2D collider) {
+			return collider.GetComponentInParent<Rigidbody2D>() != null;
 		}
 
 		static (Collider2D, Collider2D) Ordered(Collider2D a, Collider2D b) {
