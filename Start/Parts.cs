@@ -193,6 +193,16 @@ public static class Parts {
 		return x == null ? null : x.EndsWith("Button") ? x : x + "Button";
 	}
 
+	/// A clip of the editor's animator controller, length seconds long, that sends each method at
+	/// its time in the clip.
+	public static AnimationClip Clip(float length, bool looping, params (float time, string method)[] moments) {
+		return new AnimationClip {
+			length = length,
+			isLooping = looping,
+			events = moments.Select(moment => new AnimationEvent { time = moment.time, functionName = moment.method }).ToArray()
+		};
+	}
+
 	/// Gives an object a body: a cube mesh, a renderer and a box collider.
 	public static void Solid(GameObject go) {
 		Shown(go, PrimitiveType.Cube);

@@ -2,8 +2,9 @@
  * The game scene's scenery, as the editor laid it out around the platform: one root "Scenery"
  * with the storm (two lightning sprites tagged "Lightning" that the game manager flashes in god
  * mode, one of them flashing in the menu while turbo is on, a flashing sky light, a bolt that key H
- * fires, a cloud spawner), the volcano (its eruption plays its smoke, fires a burst of lava spits
- * from their pool and shakes the menu's spin), a flickering lava glow, a lava bubble that pops
+ * fires, a cloud spawner), the volcano (its looping clip erupts every ten seconds: the eruption
+ * plays its smoke, fires a burst of lava spits from their pool and shakes the menu's spin), a
+ * flickering lava glow, a lava bubble that pops
  * into a fireball, a lava cover for a platform piece, the drifting cloud ring, the stars, the sea
  * and its foam, the islanders and the windmill that turns with the menu's spin. The lava spits'
  * splash keeper is a root of its own, as a persistent instance must be.
@@ -56,6 +57,9 @@ public static class Scenery {
 		Parts.Add<KAVolcano>("Volcano", root, volcano => {
 			volcano.transform.localPosition = new Vector3(-12f, -2f, 35f);
 			Parts.Shown(volcano.gameObject, PrimitiveType.Cylinder);
+			Animator eruption = volcano.gameObject.AddComponent<Animator>();
+			eruption.defaultState = "Erupt";
+			eruption.clips["Erupt"] = Parts.Clip(10f, true, (8f, "OnErupt"));
 			volcano.camSpin = spin.gameObject;
 			volcano.eruptParticleSystems = new List<ParticleSystem>();
 			foreach (string smoke in new[] { "EruptSmoke", "EruptSparks" }) {

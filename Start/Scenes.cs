@@ -75,7 +75,9 @@ public static class Scenes {
 	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
 	// an image sequence has frames (blank art),
 	// a widget shows a label, a coin and a mask are triggers,
-	// a mask moves between places over the platform and wears one of four masks.
+	// a mask moves between places over the platform and wears one of four masks,
+	// the resume countdown's number counts down a second at a time while the game is paused,
+	// the hat unlock's clips call its controller back at their moments (state names as it plays them).
 	static void Defaults() {
 		Parts.Default<DORVEZA.UI.GLUIWidget>(widget => {
 			if (widget.GetComponent<Graphic>() == null) {
@@ -103,6 +105,19 @@ public static class Scenes {
 			for (int i = 0; i < 4; i++) {
 				mask.maskPrefabs.Add(Engine.Prefab(Parts.Add<KAMask>("Mask" + i)));
 			}
+		});
+		Parts.Default<KACountdownNumber>(number => {
+			Animator animator = number.gameObject.AddComponent<Animator>();
+			animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			animator.defaultState = "Countdown";
+			animator.clips["Countdown"] = Parts.Clip(3f, false, (1f, "DecrementCounter"), (2f, "DecrementCounter"), (3f, "DecrementCounter"));
+		});
+		Parts.Default<KAHatUnlockAnimationController>(hats => {
+			Dictionary<string, AnimationClip> clips = hats.GetComponent<Animator>().clips;
+			clips["HatReveal"] = Parts.Clip(1f, false, (0.5f, "OnRevealVisible"));
+			clips["HatUnlock"] = Parts.Clip(1.5f, false, (0.5f, "OnUnlockFullsize"), (1.5f, "OnUnlockComplete"));
+			clips["HatUnlockHide"] = Parts.Clip(0.5f, false, (0.2f, "OnUnlockHideFlash"), (0.5f, "OnUnlockHideComplete"));
+			clips["HatHide"] = Parts.Clip(0.5f, false, (0.5f, "OnHideComplete"));
 		});
 	}
 

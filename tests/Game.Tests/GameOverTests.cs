@@ -206,8 +206,7 @@ public class GameOverTests : World {
 		Assert.Equal(viking.score.ToString(), hats.unlockNumberLabel.text);
 		Assert.False(viking.IsUnlocked);
 
-		hats.OnRevealVisible(); // the reveal animation's event, which the engine stand-in does not send
-		Assert.True(viking.IsUnlocked);
+		RunUntil(() => viking.IsUnlocked, 60); // the reveal clip's event
 		Assert.True(hats.m_animator.GetCurrentAnimatorStateInfo(0).IsName("HatUnlock"));
 		Assert.Same(viking, KAHatUnlockManager.GetBestUnlockedForType(viking.type));
 

@@ -243,9 +243,8 @@ public class MenuAndTutorialTests : World {
 		Assert.True(KATutorial.Checkpoint_FireAvoid);
 	}
 
-	// Job 15. The Animator stand-in sends no animation events: where the hat animations would call
-	// the controller's event handlers (OnRevealVisible, OnUnlockComplete, OnUnlockHideComplete,
-	// OnHideComplete) the test calls them as the animation would.
+	// Job 15. The hat clips call the controller back at their moments: the reveal unlocks the hat
+	// the score reaches, the unlock and its hide reveal the next hat, the hide turns the animator off.
 	[Fact]
 	public void HatRevealUnlocksTheNextHatWhenTheScoreReachesItThenRevealsTheOneAfter() {
 		Boot();
@@ -264,26 +263,25 @@ public class MenuAndTutorialTests : World {
 			Assert.Equal(1, hats.hatParent.childCount);
 			Assert.True(hats.IsRaycastLocationValid(Vector2.zero, null));
 
-			hats.OnRevealVisible();
+			Engine.RunFrames(31);
 			Assert.True(KAHatUnlockManager.hatUnlockData[0].IsUnlocked);
 			Assert.Equal(1, unlocked);
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("HatUnlock"));
-			hats.OnUnlockComplete();
+			Engine.RunFrames(90);
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("HatUnlockHide"));
 
-			hats.OnUnlockHideComplete();
-			Engine.Frame();
+			Engine.RunFrames(31);
 			Assert.Equal("100", hats.unlockNumberLabel.text);
 			Assert.Equal(1, hats.hatParent.childCount);
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("HatReveal"));
 			Assert.False(hats.IsRaycastLocationValid(Vector2.zero, null));
-			hats.OnRevealVisible();
+			Engine.RunFrames(60);
 			Assert.False(KAHatUnlockManager.hatUnlockData[1].IsUnlocked);
 			Assert.Equal(1, unlocked);
 
 			hats.TriggerHide();
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("HatHide"));
-			hats.OnHideComplete();
+			Engine.RunFrames(31);
 			Assert.False(animator.enabled);
 		} finally {
 			KAEventManager.OnHatUnlocked -= heard;

@@ -240,7 +240,7 @@ public class RoundTests : World {
 	[Fact]
 	public void FireballBurnsACoinInsteadOfCollectingIt() {
 		// A seed whose round brings a fireball over a coin within the frames played.
-		UnityEngine.Random.InitState(3);
+		UnityEngine.Random.InitState(10);
 		StartRound();
 		LoseAPiece();
 		CHGameManager.AddPoints(40);
@@ -295,6 +295,9 @@ public class RoundTests : World {
 		Assert.Equal(held, ball.position);
 		RunUntil(() => Time.timeScale == 1f, 20);
 		Assert.False(CHGameManager.IsPaused());
+		// The countdown's clip counted down to the end: its screen is gone and the game's UI is back.
+		Assert.False(GLTUI.GetScreen<KACountdownScreen>().IsVisible);
+		Assert.True(GLTUI.GetScreen<KAGameUIScreen>().IsVisible);
 		Engine.RunFrames(5);
 		Assert.NotEqual(held, ball.position);
 	}

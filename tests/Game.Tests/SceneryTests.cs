@@ -1,4 +1,4 @@
-/* The scenery as the start's game scene holds it, through the boot to the menu: the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's eruption event plays its smoke, brightens its light and fires a burst of lava spits from their pool. */
+/* The scenery as the start's game scene holds it, through the boot to the menu: the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's looping clip erupts it, playing its smoke, brightening its light and firing a burst of lava spits from their pool. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,9 +53,11 @@ public class SceneryTests : World {
 			KATurboManager.TriggerTurboModeDeactivated();
 			Assert.Equal(30f, sea.GetFloat("_WaveSpeed"));
 
-			// The volcano's eruption event (the animation's, sent by name).
+			// The volcano's looping clip sends its eruption event.
 			KAVolcano volcano = GameObject.Find("Volcano").GetComponent<KAVolcano>();
-			volcano.SendMessage("OnErupt");
+			for (int i = 0; i < 600 && !volcano.eruptParticleSystems[0].isPlaying; i++) {
+				Engine.Frame();
+			}
 			Engine.RunFrames(2);
 			Assert.All(volcano.eruptParticleSystems, system => Assert.True(system.isPlaying));
 			Assert.True(volcano.eruptLight.intensity > 4f);
