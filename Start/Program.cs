@@ -2,8 +2,10 @@
  * The start: does the host's part for the game. It registers the build's scenes, loads scene 0
  * and runs frames, driven by lines on standard input:
  *   frames N      run N frames
- *   click NAME    press and release the named object, or the one at a path (pointer down, up,
- *                 click, Button.onClick)
+ *   click NAME    press and release the named object, or the one at a path, or the button with
+ *                 that label (pointer down, up, click, Button.onClick); not when the object's
+ *                 screen is hidden or its canvas's raycaster is off (it is blocked)
+ *   look          print each visible screen and modal, its active buttons and labels
  *   gui LABEL     press the GUI button with that label on the next OnGUI
  *   touch X Y     put a finger down at a screen point (a second one while one is down)
  *   drag X Y      move the finger
@@ -11,11 +13,13 @@
  *   key NAME      press a key (a KeyCode name)
  *   quit          stop reading and quit
  *   # ...         a comment
- * Each input command runs one frame after it. At the end of input it runs until the game quits or
+ * Each input command but frames and look runs one frame after it. At the end of input it runs until the game quits or
  * a frame limit is reached.
  */
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -54,6 +58,9 @@ public static class Program {
 		case "click":
 			Click(argument);
 			break;
+		case "look":
+			Look();
+			return true;
 		case "gui":
 			Engine.PressGuiButton(argument);
 			break;
@@ -84,11 +91,16 @@ public static class Program {
 		return float.Parse(argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[index], CultureInfo.InvariantCulture);
 	}
 
-	// Presses the named active object as a finger on the screen would through the event system.
+	// Presses the named active object (or the button with that label) as a finger on the screen
+	// would through the event system, which passes over hidden screens and switched-off raycasters.
 	public static void Click(string name) {
-		GameObject target = GameObject.Find(name);
+		GameObject target = (name.Contains("/") ? GameObject.Find(name) : Named(name)) ?? Labelled(name);
 		if (target == null) {
 			Console.WriteLine("no active object named " + name);
+			return;
+		}
+		if (Blocked(target)) {
+			Console.WriteLine(name + " is blocked: its screen is hidden or does not answer");
 			return;
 		}
 		PointerEventData pointer = new PointerEventData(null);
@@ -100,6 +112,55 @@ public static class Program {
 		}
 		foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>()) {
 			Send(() => handler.OnPointerClick(pointer));
+		}
+	}
+
+	// Whether the event system passes the object by: its screen is hidden or its screen's (else its
+	// canvas's) raycaster is off.
+	static bool Blocked(GameObject target) {
+		DORVEZAScreen screen = target.GetComponentInParent<DORVEZAScreen>();
+		if (screen != null && !screen.IsVisible) {
+			return true;
+		}
+		Canvas canvas = screen != null ? screen.canvas : target.GetComponentInParent<Canvas>();
+		GraphicRaycaster raycaster = canvas != null ? canvas.GetComponent<GraphicRaycaster>() : null;
+		return raycaster != null && !raycaster.enabled;
+	}
+
+	// The active object of that name, one that answers first.
+	static GameObject Named(string name) {
+		return Answering(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject));
+	}
+
+	// The active button with that label, one that answers first.
+	static GameObject Labelled(string label) {
+		return Answering(UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && Label(b.gameObject) == label).Select(b => b.gameObject));
+	}
+
+	static GameObject Answering(IEnumerable<GameObject> found) {
+		GameObject[] objects = found.ToArray();
+		return objects.FirstOrDefault(go => !Blocked(go)) ?? objects.FirstOrDefault();
+	}
+
+	// What a player reads on a button: its labels' text, or else the name of the picture it shows.
+	static string Label(GameObject button) {
+		string text = string.Join(" ", button.GetComponentsInChildren<Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0).Select(t => t.text));
+		Image picture = button.GetComponentsInChildren<Image>().FirstOrDefault(i => i.isActiveAndEnabled && i.sprite != null);
+		return text.Length > 0 || picture == null ? text : picture.sprite.name.Substring(picture.sprite.name.LastIndexOf('/') + 1);
+	}
+
+	// Prints what a player sees: each visible screen and modal by name (blocked while it does not
+	// answer), then its active buttons with their labels and the text of its other active labels.
+	static void Look() {
+		foreach (DORVEZAScreen screen in UnityEngine.Object.FindObjectsOfType<DORVEZAScreen>().Where(s => s.IsVisible)) {
+			Console.WriteLine((screen is DORVEZAModal ? "modal " : "screen ") + screen.name + (Blocked(screen.gameObject) ? " (blocked)" : ""));
+			foreach (Button button in screen.GetComponentsInChildren<Button>().Where(b => b.isActiveAndEnabled)) {
+				string label = Label(button.gameObject);
+				Console.WriteLine("  button " + button.name + (label.Length > 0 ? ": " + label : ""));
+			}
+			foreach (Text text in screen.GetComponentsInChildren<Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0 && t.GetComponentInParent<Button>() == null)) {
+				Console.WriteLine("  label " + text.name + ": " + text.text);
+			}
 		}
 	}
 

@@ -73,6 +73,7 @@ public static class Scenes {
 	}
 
 	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
+	// a language choice is a button showing its flag,
 	// an image sequence has frames (blank art),
 	// a widget shows a label, a coin and a mask are triggers,
 	// a mask moves between places over the platform and wears one of four masks,
@@ -86,7 +87,9 @@ public static class Scenes {
 		});
 		Parts.Default<KASettingsScreen>(settings => Parts.Add<ScrollRect>("Scroll", settings.transform));
 		Parts.Default<KALeaderboardScreen>(leaderboard => Parts.Add<ScrollRect>("Scroll", leaderboard.transform));
-		Parts.Default<KASelectLanguageModal>(modal => modal.languageButtonPrefab = Engine.Prefab(Parts.Add<SelectLanguageButton>("LanguageChoice")).gameObject);
+		Parts.Default<KASelectLanguageModal>(modal => modal.languageButtonPrefab = Engine.Prefab(Parts.Add<SelectLanguageButton>("LanguageChoice", null, choice => {
+			choice.uibutton = choice.gameObject.AddComponent<Button>();
+		})).gameObject);
 		Parts.Default<KAPlayButton>(play => {
 			play.heartContainers = new List<GameObject>();
 			for (int i = 0; i < 3; i++) {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using NativeDevice;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -122,6 +121,8 @@ public class MenuScreenTests : World {
 		Boot();
 		Click("SettingsButton");
 		Engine.RunFrames(5);
+		Click("playButton"); // the menu under the settings modal does not answer
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 		Click("LanguageButton");
 		Engine.RunFrames(5);
 		Assert.True(Screen<KASelectLanguageModal>().IsVisible);
@@ -131,7 +132,7 @@ public class MenuScreenTests : World {
 		SelectLanguageButton french = choices.Single(choice => choice.Language == "FR");
 		Assert.True(english.backgroundImage.enabled);
 
-		french.uibutton.OnPointerClick(new PointerEventData(null));
+		Click("FR"); // the choice showing the French flag
 		Assert.Equal(LanguageCode.FR, Language.CurrentLanguage());
 		Assert.Equal("Parfait", Language.Get("PERFECT_TITLE", "GAMEPLAY"));
 		Assert.True(french.backgroundImage.enabled);
