@@ -124,11 +124,13 @@ public static class Scenes {
 		});
 	}
 
-	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
+	// A screen scene: one root holding the screen and its slide in and out, its canvas answering
+	// events, kept across levels.
 	static void Screen<T>(string sceneName, bool preload, Action<T> wire = null) where T : DORVEZAScreen {
 		int index = nextIndex++;
 		Engine.RegisterScene(index, sceneName, () => {
 			T screen = Parts.Add<T>(sceneName);
+			screen.gameObject.AddComponent<DORVEZAScreenTransition>();
 			screen.keepAliveAcrossScenes = true;
 			screen.opacity = DORVEZA.Opacity.Transparent;
 			if (screen.canvas != null && screen.canvas.GetComponent<GraphicRaycaster>() == null) {

@@ -185,6 +185,7 @@ public class GameOverTests : World {
 		Assert.True(error.IsVisible && end.IsVisible);
 		Assert.Equal(0, KALifeManager.Count);
 		Press(error, "CloseButton");
+		Engine.RunFrames(20); // the modal slides out
 		Assert.False(error.IsVisible || DORVEZAModal.ModalDisplayed);
 
 		KALifeManager.GetLifeRefill();

@@ -112,6 +112,8 @@ public class MenuScreenTests : World {
 		Assert.False(facebook.GetComponent<ToggleButtonController>().IsOn);
 
 		Click("CloseButton");
+		Assert.True(settings.IsVisible && settings.Transition != null); // its transition slides it out
+		Engine.RunFrames(20);
 		Assert.False(settings.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(Screen<KAMainMenuScreen>().IsVisible);
 	}
@@ -200,6 +202,7 @@ public class MenuScreenTests : World {
 		Assert.DoesNotContain(logs, line => line.StartsWith("Exception"));
 
 		Click("CloseButton");
+		Engine.RunFrames(20); // the modal slides out
 		Assert.False(leaderboard.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(menu.IsVisible && menu.GraphicsRaycaster.enabled);
 
@@ -211,6 +214,7 @@ public class MenuScreenTests : World {
 		Click("FBConnectButton");
 		Assert.True(noFacebook.IsVisible);
 		Click("CloseButton");
+		Engine.RunFrames(20);
 		Assert.False(noFacebook.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(menu.GraphicsRaycaster.enabled);
 	}

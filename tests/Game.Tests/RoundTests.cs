@@ -277,6 +277,7 @@ public class RoundTests : World {
 	public void PauseStopsThePlayAndResumeRunsTheThreeCountFirst() {
 		StartRound();
 		Transform ball = CHGameManager.Ball.transform;
+		RunUntil(() => !GLTUI.IsScreenVisible<KATutorialScreen>(), 60); // its slide out holds off the pause
 		Engine.PressKey(KeyCode.Escape);
 		Engine.RunFrames(2);
 		KAPauseScreen pause = GLTUI.GetScreen<KAPauseScreen>();
