@@ -156,8 +156,8 @@ public static class Parts {
 	};
 
 	/// The buttons the editor wired to the component's handlers (OnXPressed, OnXClicked, OnPressX):
-	/// each an object named XButton, the one of that name already there or a new one among the
-	/// screen's contents, whose onClick calls the handler with its default arguments.
+	/// each a push button named XButton, the object of that name already there or a new one among
+	/// the screen's contents, whose onClick calls the handler with its default arguments.
 	public static void Buttons(MonoBehaviour owner) {
 		foreach (MethodInfo method in owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)) {
 			string name = ButtonName(method.Name);
@@ -168,7 +168,7 @@ public static class Parts {
 			Transform parent = contents != null ? contents.transform : owner.transform;
 			Transform found = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase));
 			GameObject go = found != null ? found.gameObject : Node(name, parent);
-			Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+			Button button = PushButton(go);
 			object[] defaults = method.GetParameters().Select(p => p.DefaultValue).ToArray();
 			button.onClick.AddListener(() => {
 				try {
@@ -178,6 +178,15 @@ public static class Parts {
 				}
 			});
 		}
+	}
+
+	/// The game's push button on an object (it sinks while pressed and plays the button sound), and
+	/// the Button it needs.
+	public static Button PushButton(GameObject go) {
+		if (go.GetComponent<KAButton>() == null) {
+			go.AddComponent<KAPushButton>();
+		}
+		return go.GetComponent<Button>();
 	}
 
 	static string ButtonName(string method) {

@@ -65,11 +65,11 @@ public static class Scenes {
 		trigger.isTrigger = true;
 	}
 
-	// A button that raises a UIController event through its helper, as the editor hooked it.
+	// A push button that raises a UIController event through its helper, as the editor hooked it.
 	static void EventButton(GameObject go, UIControllerEventKey key) {
 		UIControllerEventHelper helper = go.AddComponent<UIControllerEventHelper>();
 		helper.uiEvent = key;
-		(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(helper.Trigger);
+		Parts.PushButton(go).onClick.AddListener(helper.Trigger);
 	}
 
 	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
@@ -152,7 +152,7 @@ public static class Scenes {
 		Toggle<DataToggleButtonController>("BackgroundMusicToggle", contents, toggle => toggle.dataKey = KANO.Setting.BackgroundMusic);
 		Toggle<KAFacebookConnectToggleButtonController>("FacebookToggle", contents);
 		KATutorialReset reset = Parts.Add<KATutorialReset>("TutorialButton", contents);
-		reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.ResetTutorial);
+		Parts.PushButton(reset.gameObject).onClick.AddListener(reset.ResetTutorial);
 	}
 
 	// A toggle button drawn by ToggleButton whose value T keeps; its button's click flips it. The

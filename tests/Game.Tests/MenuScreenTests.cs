@@ -83,7 +83,9 @@ public class MenuScreenTests : World {
 	[Fact]
 	public void SettingsTogglesSaveEffectsAndMusicTheSoundManagerFollowsAndFacebookStaysOff() {
 		Boot();
-		Click("SettingsButton");
+		Assert.False(KASoundManager.Instance.audioSource.isPlaying);
+		Click("SettingsButton"); // the game's push button plays the button sound
+		Assert.True(KASoundManager.Instance.audioSource.isPlaying);
 		Engine.RunFrames(5);
 		KASettingsScreen settings = Screen<KASettingsScreen>();
 		Assert.True(settings.IsVisible);
