@@ -256,6 +256,15 @@ public static class Parts {
 		return new Mesh { vertices = vertices, triangles = triangles };
 	}
 
+	/// A quad over -0.5..0.5 whose vertices run bottom left, top left, bottom right, top right: the
+	/// order in which the game's backgrounds colour their gradient (bottom, top, bottom, top).
+	public static Mesh GradientQuad() {
+		return new Mesh {
+			vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(0.5f, 0.5f, 0f) },
+			triangles = new[] { 0, 1, 2, 2, 1, 3 }
+		};
+	}
+
 	static bool IsPrefab(string fieldName) {
 		return fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 	}

@@ -177,15 +177,17 @@ public static class Scenes {
 			}
 		});
 		Parts.Add<DynamicObjects>("DynamicObjects");
-		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
+		KAShareImageSceneManager shareImage = Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
 			GameObject background = Parts.Node("Background", share.transform);
-			Parts.Shown(background, PrimitiveType.Quad);
+			Parts.Shown(background, Parts.GradientQuad());
 			share.backgroundMeshFilter = background.GetComponent<MeshFilter>();
 			share.shapes = new List<KAMatchType>();
 			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
 				share.shapes.Add(Engine.Prefab(Parts.Add<KAMatchType>("SharedShape" + colour, null, shape => shape.type = colour)));
 			}
 		});
+		// Its camera renders into the texture that the photo is read from.
+		shareImage.renderCamera.targetTexture = shareImage.textureOutput;
 		BuildPrefabManager();
 	}
 
@@ -224,10 +226,12 @@ public static class Scenes {
 			}
 		}));
 		Parts.Share(Parts.Add<CHGameBackground>("Background", null, background => {
-			Parts.Shown(background.gameObject, PrimitiveType.Quad);
+			Parts.Shown(background.gameObject, Parts.GradientQuad());
 			foreach (Color colour in new[] { KAColor.Yellow, KAColor.Red, KAColor.Green, KAColor.Blue }) {
 				background.colorThemes.Add(new KAGameBackgroundColorTheme { top = colour, bottom = Color.Lerp(colour, Color.black, 0.5f), score = Color.white });
 			}
+			background.topColor = background.colorThemes[0].top;
+			background.bottomColor = background.colorThemes[0].bottom;
 		}));
 		Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
 			KACoinFormation formation = Parts.Add<KACoinFormation>("Formation", spawner.transform);

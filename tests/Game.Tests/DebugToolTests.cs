@@ -36,6 +36,7 @@ public class DebugToolTests : World {
 			Engine.PressGuiButton("Main Menu");
 			Engine.RunFrames(400);
 			Assert.Equal(new[] { KAGameState.Loading, KAGameState.Menu }, states);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityTracker>()); // kept, not built again
 
 			Engine.Touch(100f, 500f);
 			Engine.Frame();

@@ -297,7 +297,9 @@ public class GameOverTests : World {
 		CHGameManager.AddPoints(12);
 		KAPolaroid polaroid = EndRound().polaroidAnimationController.polaroid;
 		RunUntil(() => polaroid.photo.texture != null, 300);
-		Camera renderCamera = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>().renderCamera;
+		KAShareImageSceneManager share = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>();
+		Camera renderCamera = share.renderCamera;
+		Assert.Same(share.textureOutput, renderCamera.targetTexture);
 		Assert.NotNull(renderCamera.GetComponent<RenderOnceCamera>());
 		Assert.False(renderCamera.enabled);
 		Assert.Same(KAShareImageSceneManager.ShareTexture, polaroid.photo.texture);

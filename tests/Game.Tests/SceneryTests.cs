@@ -1,4 +1,4 @@
-/* The scenery as the start's game scene holds it, through the boot to the menu: the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's looping clip erupts it, playing its smoke, brightening its light and firing a burst of lava spits from their pool. */
+/* The scenery as the start's game scene holds it, through the boot to the menu: the background's gradient, the windmill turns with the menu's swiped spin, the lightning strikes once turbo comes on in the menu (with the sea's turbo waves), and the volcano's looping clip erupts it, playing its smoke, brightening its light and firing a burst of lava spits from their pool. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,6 +26,14 @@ public class SceneryTests : World {
 			Engine.LoadScene(Scenes.Entry);
 			Engine.RunFrames(300);
 			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+
+			// The background shows its first theme in the menu, its top colour along the top of its quad.
+			CHBackground background = UnityEngine.Object.FindObjectOfType<CHBackground>();
+			Mesh quad = background.GetComponent<MeshFilter>().mesh;
+			Assert.Equal(KAColor.Yellow, background.topColor);
+			for (int i = 0; i < 4; i++) {
+				Assert.Equal(quad.vertices[i].y > 0f ? background.topColor : background.bottomColor, quad.colors[i]);
+			}
 
 			// A swipe across half the screen turns the menu's spin, and not the game's platform, whose
 			// controls wait for a round; the windmill's blades turn with the spin.
