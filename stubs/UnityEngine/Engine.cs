@@ -378,11 +378,15 @@ namespace UnityEngine {
 				return;
 			}
 			if (target is GameObject go) {
+				// As in the engine, the hierarchy's components are all still there while they hear
+				// OnDisable and OnDestroy; then they are all gone.
 				List<Transform> subtree = Subtree(go.transform);
-				foreach (Transform t in subtree) {
-					foreach (Component component in t.gameObject.components.ToArray()) {
-						DestroyComponent(component);
-					}
+				List<Component> components = subtree.SelectMany(t => t.gameObject.components.ToArray()).ToList();
+				foreach (Component component in components) {
+					DestroyComponent(component);
+				}
+				foreach (Component component in components) {
+					component.destroyed = true;
 				}
 				foreach (Transform t in subtree) {
 					t.gameObject.destroyed = true;
@@ -400,6 +404,7 @@ namespace UnityEngine {
 			}
 			if (target is Component c) {
 				DestroyComponent(c);
+				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 				return;
 			}
@@ -421,7 +426,6 @@ namespace UnityEngine {
 				}
 				behaviours.Remove(mb);
 			}
-			component.destroyed = true;
 		}
 
 		static Scene FindScene(object scene) {

@@ -37,6 +37,7 @@ public class DebugToolTests : World {
 			Engine.RunFrames(400);
 			Assert.Equal(new[] { KAGameState.Loading, KAGameState.Menu }, states);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<ActivityTracker>()); // kept, not built again
+			Assert.Empty(faults); // the game scene's push buttons still had their Button in OnDestroy
 
 			Engine.Touch(100f, 500f);
 			Engine.Frame();
