@@ -77,17 +77,20 @@ public static class Scenes {
 		UnityEngine.Object.DontDestroyOnLoad(screen);
 	}
 
-	// A button that raises a UIController event through its helper, as the editor hooked it.
+	// A push button that raises a UIController event through its helper, as the editor hooked it.
 	static void EventButton(GameObject go, UIControllerEventKey key) {
 		UIControllerEventHelper helper = go.AddComponent<UIControllerEventHelper>();
 		helper.uiEvent = key;
-		(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(helper.Trigger);
+		Parts.PushButton(go).onClick.AddListener(helper.Trigger);
 	}
 
 	// The settings the game's prefabs carry: the play button has a heart for each of the three lives,
+	// a language choice is a button showing its flag,
 	// an image sequence has frames (blank art),
 	// a widget shows a label, a coin and a mask are triggers,
-	// a mask moves between places over the platform and wears one of four masks.
+	// a mask moves between places over the platform and wears one of four masks,
+	// the resume countdown's number counts down a second at a time while the game is paused,
+	// the hat unlock's clips call its controller back at their moments (state names as it plays them).
 	static void Defaults() {
 		Interface.Defaults();
 		Parts.Default<DORVEZA.UI.GLUIWidget>(widget => {
@@ -97,7 +100,9 @@ public static class Scenes {
 		});
 		Parts.Default<KASettingsScreen>(settings => Parts.Add<ScrollRect>("Scroll", settings.transform));
 		Parts.Default<KALeaderboardScreen>(leaderboard => Parts.Add<ScrollRect>("Scroll", leaderboard.transform));
-		Parts.Default<KASelectLanguageModal>(modal => modal.languageButtonPrefab = Engine.Prefab(Parts.Add<SelectLanguageButton>("LanguageChoice")).gameObject);
+		Parts.Default<KASelectLanguageModal>(modal => modal.languageButtonPrefab = Engine.Prefab(Parts.Add<SelectLanguageButton>("LanguageChoice", null, choice => {
+			choice.uibutton = choice.gameObject.AddComponent<Button>();
+		})).gameObject);
 		Parts.Default<KAPlayButton>(play => {
 			play.heartContainers = new List<GameObject>();
 			for (int i = 0; i < 3; i++) {
@@ -117,13 +122,28 @@ public static class Scenes {
 				mask.maskPrefabs.Add(Engine.Prefab(Parts.Add<KAMask>("Mask" + i)));
 			}
 		});
+		Parts.Default<KACountdownNumber>(number => {
+			Animator animator = number.gameObject.AddComponent<Animator>();
+			animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			animator.defaultState = "Countdown";
+			animator.clips["Countdown"] = Parts.Clip(3f, false, (1f, "DecrementCounter"), (2f, "DecrementCounter"), (3f, "DecrementCounter"));
+		});
+		Parts.Default<KAHatUnlockAnimationController>(hats => {
+			Dictionary<string, AnimationClip> clips = hats.GetComponent<Animator>().clips;
+			clips["HatReveal"] = Parts.Clip(1f, false, (0.5f, "OnRevealVisible"));
+			clips["HatUnlock"] = Parts.Clip(1.5f, false, (0.5f, "OnUnlockFullsize"), (1.5f, "OnUnlockComplete"));
+			clips["HatUnlockHide"] = Parts.Clip(0.5f, false, (0.2f, "OnUnlockHideFlash"), (0.5f, "OnUnlockHideComplete"));
+			clips["HatHide"] = Parts.Clip(0.5f, false, (0.5f, "OnHideComplete"));
+		});
 	}
 
-	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
+	// A screen scene: one root holding the screen and its slide in and out, its canvas answering
+	// events, kept across levels.
 	static void Screen<T>(string sceneName, bool preload, Action<T> wire = null) where T : DORVEZAScreen {
 		int index = nextIndex++;
 		Engine.RegisterScene(index, sceneName, () => {
 			T screen = Parts.Add<T>(sceneName);
+			screen.gameObject.AddComponent<DORVEZAScreenTransition>();
 			screen.keepAliveAcrossScenes = true;
 			screen.opacity = DORVEZA.Opacity.Transparent;
 			if (screen.canvas != null && screen.canvas.GetComponent<GraphicRaycaster>() == null) {
@@ -148,7 +168,7 @@ public static class Scenes {
 		Toggle<KAFacebookConnectToggleButtonController>("FacebookToggle", contents);
 		Toggle<KAFullGameDataController>("FullGameDataToggle", contents);
 		KATutorialReset reset = Parts.Add<KATutorialReset>("TutorialButton", contents);
-		reset.gameObject.AddComponent<Button>().onClick.AddListener(reset.ResetTutorial);
+		Parts.PushButton(reset.gameObject).onClick.AddListener(reset.ResetTutorial);
 	}
 
 	// A toggle button drawn by ToggleButton whose value T keeps; its button's click flips it. The
@@ -175,15 +195,17 @@ public static class Scenes {
 		Parts.Add<DynamicObjects>("DynamicObjects");
 		Parts.Add<KANotificationResponder>("NotificationResponder");
 		Parts.Add<Screenshot>("Screenshot");
-		Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
+		KAShareImageSceneManager shareImage = Parts.Add<KAShareImageSceneManager>("ShareImage", null, share => {
 			GameObject background = Parts.Node("Background", share.transform);
-			Parts.Shown(background, PrimitiveType.Quad);
+			Parts.Shown(background, Parts.GradientQuad());
 			share.backgroundMeshFilter = background.GetComponent<MeshFilter>();
 			share.shapes = new List<KAMatchType>();
 			foreach (CHMatchType colour in new[] { CHMatchType.Yellow, CHMatchType.Red, CHMatchType.Green, CHMatchType.Blue }) {
 				share.shapes.Add(Engine.Prefab(Parts.Add<KAMatchType>("SharedShape" + colour, null, shape => shape.type = colour)));
 			}
 		});
+		// Its camera renders into the texture that the photo is read from.
+		shareImage.renderCamera.targetTexture = shareImage.textureOutput;
 		BuildPrefabManager();
 	}
 
@@ -203,6 +225,7 @@ public static class Scenes {
 			b.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
 			b.tag = "Physics";
 			b.gameObject.AddComponent<SpriteRenderer>();
+			b.gameObject.AddComponent<Rigidbody2D>();
 			b.speedOrb = Parts.Node("SpeedOrb", b.transform);
 			Parts.Shown(b.speedOrb, PrimitiveType.Sphere);
 			b.shapes.Add(Shape<CHShapeYellow>(b, CHMatchType.Yellow));
@@ -224,10 +247,12 @@ public static class Scenes {
 			}
 		}));
 		Parts.Share(Parts.Add<CHGameBackground>("Background", null, background => {
-			Parts.Shown(background.gameObject, PrimitiveType.Quad);
+			Parts.Shown(background.gameObject, Parts.GradientQuad());
 			foreach (Color colour in new[] { KAColor.Yellow, KAColor.Red, KAColor.Green, KAColor.Blue }) {
 				background.colorThemes.Add(new KAGameBackgroundColorTheme { top = colour, bottom = Color.Lerp(colour, Color.black, 0.5f), score = Color.white });
 			}
+			background.topColor = background.colorThemes[0].top;
+			background.bottomColor = background.colorThemes[0].bottom;
 		}));
 		Parts.Share(Parts.Add<KACoinSpawner>("CoinSpawner", null, spawner => {
 			KACoinFormation formation = Parts.Add<KACoinFormation>("Formation", spawner.transform);
@@ -305,6 +330,7 @@ public static class Scenes {
 		Parts.Add<KARushShape>("RushShape", root, shape => {
 			shape.gameObject.AddComponent<TrackTilt>();
 			shape.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+			shape.gameObject.AddComponent<Rigidbody2D>();
 		});
 		Parts.Add<KACoinRushSpawner>("CoinRushSpawner", root, spawner => {
 			spawner.coinPrefab = Engine.Prefab(Parts.Add<KARushCoin>("RushCoin", null, coin => {

@@ -175,6 +175,7 @@ public class GameOverTests : World {
 		Assert.True(error.IsVisible && end.IsVisible);
 		Assert.Equal(0, KALifeManager.Count);
 		Press(error, "CloseButton");
+		Engine.RunFrames(20); // the modal slides out
 		Assert.False(error.IsVisible || DORVEZAModal.ModalDisplayed);
 
 		KALifeManager.GetLifeRefill();
@@ -250,7 +251,9 @@ public class GameOverTests : World {
 		CHGameManager.AddPoints(12);
 		KAPolaroid polaroid = EndRound().polaroidAnimationController.polaroid;
 		RunUntil(() => polaroid.photo.texture != null, 300);
-		Camera renderCamera = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>().renderCamera;
+		KAShareImageSceneManager share = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>();
+		Camera renderCamera = share.renderCamera;
+		Assert.Same(share.textureOutput, renderCamera.targetTexture);
 		Assert.NotNull(renderCamera.GetComponent<RenderOnceCamera>());
 		Assert.False(renderCamera.enabled);
 		Assert.Same(KAShareImageSceneManager.ShareTexture, polaroid.photo.texture);

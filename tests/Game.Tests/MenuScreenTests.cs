@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using NativeDevice;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -84,7 +83,9 @@ public class MenuScreenTests : World {
 	[Fact]
 	public void SettingsTogglesSaveEffectsAndMusicTheSoundManagerFollowsAndFacebookStaysOff() {
 		Boot();
-		Click("SettingsButton");
+		Assert.False(KASoundManager.Instance.audioSource.isPlaying);
+		Click("SettingsButton"); // the game's push button plays the button sound
+		Assert.True(KASoundManager.Instance.audioSource.isPlaying);
 		Engine.RunFrames(5);
 		KASettingsScreen settings = Screen<KASettingsScreen>();
 		Assert.True(settings.IsVisible);
@@ -113,6 +114,8 @@ public class MenuScreenTests : World {
 		Assert.False(facebook.GetComponent<ToggleButtonController>().IsOn);
 
 		Click("CloseButton");
+		Assert.True(settings.IsVisible && settings.Transition != null); // its transition slides it out
+		Engine.RunFrames(20);
 		Assert.False(settings.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(Screen<KAMainMenuScreen>().IsVisible);
 	}
@@ -122,6 +125,8 @@ public class MenuScreenTests : World {
 		Boot();
 		Click("SettingsButton");
 		Engine.RunFrames(5);
+		Click("playButton"); // the menu under the settings modal does not answer
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 		Click("LanguageButton");
 		Engine.RunFrames(5);
 		Assert.True(Screen<KASelectLanguageModal>().IsVisible);
@@ -131,7 +136,7 @@ public class MenuScreenTests : World {
 		SelectLanguageButton french = choices.Single(choice => choice.Language == "FR");
 		Assert.True(english.backgroundImage.enabled);
 
-		french.uibutton.OnPointerClick(new PointerEventData(null));
+		Click("FR"); // the choice showing the French flag
 		Assert.Equal(LanguageCode.FR, Language.CurrentLanguage());
 		Assert.Equal("Parfait", Language.Get("PERFECT_TITLE", "GAMEPLAY"));
 		Assert.True(french.backgroundImage.enabled);
@@ -203,6 +208,7 @@ public class MenuScreenTests : World {
 		Assert.DoesNotContain(logs, line => line.StartsWith("Exception"));
 
 		Click("CloseButton");
+		Engine.RunFrames(20); // the modal slides out
 		Assert.False(leaderboard.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(menu.IsVisible && menu.GraphicsRaycaster.enabled);
 
@@ -214,6 +220,7 @@ public class MenuScreenTests : World {
 		Click("FBConnectButton");
 		Assert.True(noFacebook.IsVisible);
 		Click("CloseButton");
+		Engine.RunFrames(20);
 		Assert.False(noFacebook.IsVisible || DORVEZAModal.ModalDisplayed);
 		Assert.True(menu.GraphicsRaycaster.enabled);
 	}

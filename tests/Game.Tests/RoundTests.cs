@@ -230,19 +230,16 @@ public class RoundTests : World {
 
 	[Fact]
 	public void FireballBurnsACoinInsteadOfCollectingIt() {
-		// A seed whose round brings a fireball over a coin within the frames played.
-		UnityEngine.Random.InitState(3);
 		StartRound();
 		LoseAPiece();
 		CHGameManager.AddPoints(40);
-		KACoin[] seen = new KACoin[0];
-		bool burnt = false;
-		PlayUntil(() => {
-			KACoin[] now = Coins();
-			burnt |= CHGameManager.Ball.CurrentShape.IsFireball && seen.Except(now).Any();
-			seen = now;
-			return burnt;
-		}, 600);
+		// The tutorial's switch that makes every new shape a fireball.
+		typeof(KATutorialManager).GetField("_ForceFireballSpawn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		PlayUntil(() => CHGameManager.Ball.CurrentShape.IsFireball && Coins().Length > 0, 600);
+		KACoin coin = Coins()[0];
+		coin.transform.position = CHGameManager.Ball.transform.position;
+		Engine.RunFrames(2);
+		Assert.False(coin.gameObject.activeSelf);
 		CHGameManager.OnGameQuit();
 		Countly.Event session = Emitted("GameSession");
 		Assert.Equal("1", session.Segmentation["coins_burnt"]);
@@ -268,6 +265,7 @@ public class RoundTests : World {
 	public void PauseStopsThePlayAndResumeRunsTheThreeCountFirst() {
 		StartRound();
 		Transform ball = CHGameManager.Ball.transform;
+		RunUntil(() => !GLTUI.IsScreenVisible<KATutorialScreen>(), 60); // its slide out holds off the pause
 		Engine.PressKey(KeyCode.Escape);
 		Engine.RunFrames(2);
 		KAPauseScreen pause = GLTUI.GetScreen<KAPauseScreen>();
@@ -286,6 +284,9 @@ public class RoundTests : World {
 		Assert.Equal(held, ball.position);
 		RunUntil(() => Time.timeScale == 1f, 20);
 		Assert.False(CHGameManager.IsPaused());
+		// The countdown's clip counted down to the end: its screen is gone and the game's UI is back.
+		Assert.False(GLTUI.GetScreen<KACountdownScreen>().IsVisible);
+		Assert.True(GLTUI.GetScreen<KAGameUIScreen>().IsVisible);
 		Engine.RunFrames(5);
 		Assert.NotEqual(held, ball.position);
 	}
