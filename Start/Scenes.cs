@@ -104,6 +104,7 @@ public static class Scenes {
 				mask.maskPrefabs.Add(Engine.Prefab(Parts.Add<KAMask>("Mask" + i)));
 			}
 		});
+		Effects.Defaults();
 	}
 
 	// A screen scene: one root holding the screen, its canvas answering events, kept across levels.
@@ -234,6 +235,7 @@ public static class Scenes {
 		}
 		DebugTools.Build();
 		Scenery.Build();
+		Effects.Build();
 		Parts.Forget();
 	}
 
@@ -291,5 +293,6 @@ public static class Scenes {
 			}));
 			spawner.coinContainer = Parts.Node("Coins", root).transform;
 		});
+		Effects.BuildCoinRush(root);
 	}
 }

@@ -10,7 +10,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class RoundTests : World {
+public partial class RoundTests : World {
 	int bounces;
 
 	public RoundTests() {
