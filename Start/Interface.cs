@@ -6,9 +6,8 @@
  * modal cycles the premium features and shows the product's price label, fitted to its width; the
  * out-of-lives modal's unlimited-lives purchase shows while the full game is not bought. The
  * game-over and end overlays show the saved high score; the screens that localise their images
- * have a title image. The leaderboard's friends list has its cell prefabs. In the game scene the
- * platform can be panned round and each piece has its fall-and-rise helper; the loading screen
- * keeps the screenshot taker.
+ * have a title image. The leaderboard's friends list has its cell prefabs. In the game scene each
+ * platform piece has its fall-and-rise helper; the loading screen keeps the screenshot taker.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -127,11 +126,10 @@ public static class Interface {
 		Parts.Add<UIBasicData>("HighScoreLabel", panel, label => label.dataKey = KANO.Stat.HighScore);
 	}
 
-	/// The game scene's parts: the platform is the object the player pans round, and each of its
-	/// pieces has the helper that drops it and raises it again.
+	/// The game scene's parts: each of the platform's pieces has the helper that drops it and raises
+	/// it again.
 	public static void Game() {
 		CHPlatform platform = Object.FindObjectOfType<CHPlatform>();
-		platform.gameObject.AddComponent<DORVEZAPanableRotator>();
 		foreach (CHPlatformPiece piece in platform.platformPieces) {
 			piece.gameObject.AddComponent<KAPlatformPieceHelper>();
 		}

@@ -135,6 +135,7 @@ public static class Scenes {
 			clips["HatUnlockHide"] = Parts.Clip(0.5f, false, (0.2f, "OnUnlockHideFlash"), (0.5f, "OnUnlockHideComplete"));
 			clips["HatHide"] = Parts.Clip(0.5f, false, (0.5f, "OnHideComplete"));
 		});
+		Effects.Defaults();
 	}
 
 	// A screen scene: one root holding the screen and its slide in and out, its canvas answering
@@ -282,6 +283,7 @@ public static class Scenes {
 		Scenery.Build();
 		Surfaces.Build();
 		Interface.Game();
+		Effects.Build();
 		Parts.Forget();
 	}
 
@@ -340,5 +342,6 @@ public static class Scenes {
 			}));
 			spawner.coinContainer = Parts.Node("Coins", root).transform;
 		});
+		Effects.BuildCoinRush(root);
 	}
 }

@@ -84,6 +84,6 @@ public class DebugToolTests : World {
 		Assert.Equal(42, KAStats.HighScore);
 
 		Assert.False(GameObject.Find("Ball").GetComponent<SpriteRenderer>().enabled);
-		Assert.Contains("Ball<CHBounceShape>.enabled = True", DORVEZAHierachyState.GetAllComponents());
+		Assert.Contains("Ball<UnityEngine.SpriteRenderer>.enabled = False", DORVEZAHierachyState.GetAllComponents());
 	}
 }

@@ -10,7 +10,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class RoundTests : World {
+public partial class RoundTests : World {
 	int bounces;
 
 	public RoundTests() {
@@ -85,6 +85,11 @@ public class RoundTests : World {
 		Turn(CHGameManager.Platform.platformPieces.First(p => p.IsRaised && p.type != ball.CurrentShape.type).type);
 		int alive = ball.AliveShapeCount;
 		RunUntil(() => ball.AliveShapeCount < alive, 300);
+	}
+
+	/// Sets the tutorial's switch that makes every new shape a fireball (a round's start clears it).
+	static void ForceFireballs(bool on) {
+		typeof(KATutorialManager).GetField("_ForceFireballSpawn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, on);
 	}
 
 	static KACoin[] Coins() {
@@ -233,8 +238,7 @@ public class RoundTests : World {
 		StartRound();
 		LoseAPiece();
 		CHGameManager.AddPoints(40);
-		// The tutorial's switch that makes every new shape a fireball.
-		typeof(KATutorialManager).GetField("_ForceFireballSpawn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		ForceFireballs(true);
 		PlayUntil(() => CHGameManager.Ball.CurrentShape.IsFireball && Coins().Length > 0, 600);
 		KACoin coin = Coins()[0];
 		coin.transform.position = CHGameManager.Ball.transform.position;
