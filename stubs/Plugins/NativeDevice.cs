@@ -113,7 +113,6 @@ namespace NativeDevice {
 	public class SharedItem {
 		public string Text;
 		public string Subject;
-		public Vector2 Point;
 	}
 
 	public static class NativeShare {
@@ -123,7 +122,7 @@ namespace NativeDevice {
 		public static int Count { get; private set; }
 
 		public static void ShareText(string text, string subject, Vector2 point, Action<bool, string> callback) {
-			Last = new SharedItem { Text = text, Subject = subject, Point = point };
+			Last = new SharedItem { Text = text, Subject = subject };
 			Count++;
 			Debug.Log("Device: share sheet for '" + subject + "': " + text);
 			if (callback != null) {

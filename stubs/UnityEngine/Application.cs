@@ -1,39 +1,18 @@
 /* Stand-in for the Unity engine: Application (scene loading through the player loop, quit,
  * platform facts), Time on the player loop's fixed step, and Screen as the host sets it. */
 using System;
-using System.IO;
 
 namespace UnityEngine {
 
 	public enum RuntimePlatform {
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 
 	public enum ThreadPriority {
-		Low = 0,
 		BelowNormal = 1,
 		Normal = 2,
 		High = 4
-	}
-
-	public enum SystemLanguage {
-		Chinese = 6,
-		English = 10,
-		French = 14,
-		German = 15,
-		Japanese = 22,
-		Korean = 23,
-		Spanish = 34,
-		Swedish = 35,
-		ChineseSimplified = 40,
-		ChineseTraditional = 41,
-		Unknown = 42
 	}
 
 	public static class Application {
@@ -49,24 +28,12 @@ namespace UnityEngine {
 			get { return RuntimePlatform.IPhonePlayer; }
 		}
 
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
-		public static bool runInBackground { get; set; }
-
 		/// The program's folder, where the build puts the game's data (Resources/...).
 		public static string dataPath { get; } = AppContext.BaseDirectory;
-
-		public static string persistentDataPath {
-			get { return Path.Combine(Path.GetTempPath(), "persistent"); }
-		}
-
-		public static string temporaryCachePath {
-			get { return Path.GetTempPath(); }
-		}
 
 		public static int loadedLevel {
 			get { return Engine.LoadedLevel; }
@@ -74,10 +41,6 @@ namespace UnityEngine {
 
 		public static string loadedLevelName {
 			get { return Engine.LoadedLevelName; }
-		}
-
-		public static int levelCount {
-			get { return Engine.SceneCount; }
 		}
 
 		public static void LoadLevel(int index) {
@@ -94,14 +57,6 @@ namespace UnityEngine {
 
 		public static AsyncOperation LoadLevelAsync(string levelName) {
 			return Engine.RequestLoadAsync(levelName, false);
-		}
-
-		public static void LoadLevelAdditive(int index) {
-			Engine.LoadScene(index, true);
-		}
-
-		public static void LoadLevelAdditive(string levelName) {
-			Engine.LoadScene(levelName, true);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) {
@@ -121,24 +76,18 @@ namespace UnityEngine {
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
-		public static void CaptureScreenshot(string filename) {
-			CaptureScreenshot(filename, 1);
-		}
-
 		public static void CaptureScreenshot(string filename, int superSize) {
 			Debug.Log("Application.CaptureScreenshot: " + filename + " (nothing is drawn here)");
 		}
 	}
 
 	public static class Time {
-		static float scaledTime, unscaledTimeValue, fixedTimeValue, delta, unscaledDelta, levelLoadTime;
+		static float scaledTime, unscaledTimeValue, fixedTimeValue, delta, unscaledDelta;
 		static bool inFixedStep;
 
 		public static float timeScale { get; set; } = 1f;
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
 		public static int frameCount { get; private set; }
 
@@ -148,14 +97,6 @@ namespace UnityEngine {
 
 		public static float deltaTime {
 			get { return inFixedStep ? fixedDeltaTime : delta; }
-		}
-
-		public static float smoothDeltaTime {
-			get { return delta; }
-		}
-
-		public static float fixedTime {
-			get { return fixedTimeValue; }
 		}
 
 		public static float unscaledTime {
@@ -168,10 +109,6 @@ namespace UnityEngine {
 
 		public static float realtimeSinceStartup {
 			get { return unscaledTimeValue; }
-		}
-
-		public static float timeSinceLevelLoad {
-			get { return scaledTime - levelLoadTime; }
 		}
 
 		internal static void BeginFrame(float step) {
@@ -197,11 +134,10 @@ namespace UnityEngine {
 		}
 
 		internal static void LevelLoaded() {
-			levelLoadTime = scaledTime;
 		}
 
 		internal static void Reset() {
-			scaledTime = unscaledTimeValue = fixedTimeValue = delta = unscaledDelta = levelLoadTime = 0f;
+			scaledTime = unscaledTimeValue = fixedTimeValue = delta = unscaledDelta = 0f;
 			inFixedStep = false;
 			frameCount = 0;
 			timeScale = 1f;

@@ -6,17 +6,12 @@ namespace UnityEngine {
 
 	public enum LogType {
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4
 	}
 
 	public static class Debug {
-		public static bool isDebugBuild {
-			get { return false; }
-		}
-
 		static void Write(LogType type, string text) {
 			string prefix = type == LogType.Log ? "" : "[" + type + "] ";
 			Console.WriteLine(prefix + text);
@@ -43,24 +38,8 @@ namespace UnityEngine {
 			Write(LogType.Warning, message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message, Object context) {
-			LogWarning(message);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args) {
-			LogWarning(string.Format(format, args));
-		}
-
 		public static void LogError(object message) {
 			Write(LogType.Error, message == null ? "Null" : message.ToString());
-		}
-
-		public static void LogError(object message, Object context) {
-			LogError(message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args) {
-			LogError(string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception) {
@@ -71,31 +50,10 @@ namespace UnityEngine {
 			LogException(exception);
 		}
 
-		public static void Assert(bool condition) {
-			if (!condition) {
-				Write(LogType.Assert, "Assertion failed");
-			}
-		}
-
-		public static void Assert(bool condition, object message) {
-			if (!condition) {
-				Write(LogType.Assert, "Assertion failed: " + message);
-			}
-		}
-
 		public static void Break() {
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end) {
-		}
-
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) {
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 direction) {
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 direction, Color color, float duration = 0f, bool depthTest = true) {
 		}
 	}
 }

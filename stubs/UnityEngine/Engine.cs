@@ -109,13 +109,6 @@ namespace UnityEngine {
 			}
 		}
 
-		/// Sets the screen that the game sees (the host's device).
-		public static void SetScreen(int width, int height, float dpi) {
-			Screen.width = width;
-			Screen.height = height;
-			Screen.dpi = dpi;
-		}
-
 		/// Puts a finger down at a screen point (a second finger while one is down).
 		public static void Touch(float x, float y) {
 			Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
@@ -134,11 +127,6 @@ namespace UnityEngine {
 		/// Presses a key for one frame.
 		public static void PressKey(KeyCode key) {
 			Input.PressKey(key);
-		}
-
-		/// Tilts the device.
-		public static void SetAcceleration(Vector3 acceleration) {
-			Input.acceleration = acceleration;
 		}
 
 		/// Presses the GUI button with that label: its next GUI.Button call answers true. A label

@@ -39,10 +39,6 @@ namespace UnityEngine {
 			get { return ownTransform; }
 		}
 
-		public GameObject gameObject {
-			get { return this; }
-		}
-
 		public string tag { get; set; }
 
 		public int layer { get; set; }
@@ -136,25 +132,12 @@ namespace UnityEngine {
 			return found == null ? default(T) : (T)found;
 		}
 
-		public Component GetComponent(string type) {
-			return components.FirstOrDefault(c => c.GetType().Name == type && !IsNull(c));
-		}
-
 		public Component[] GetComponents(Type type) {
 			return components.Where(c => type.IsInstanceOfType(c) && !IsNull(c)).ToArray();
 		}
 
 		public T[] GetComponents<T>() {
 			return GetComponents(typeof(T)).Cast<T>().ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results) {
-			results.Clear();
-			results.AddRange(GetComponents<T>());
-		}
-
-		public Component GetComponentInChildren(Type type) {
-			return GetComponentInChildren(type, false);
 		}
 
 		public Component GetComponentInChildren(Type type, bool includeInactive) {
@@ -202,10 +185,6 @@ namespace UnityEngine {
 			results.AddRange(GetComponentsInChildren<T>(includeInactive));
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results) {
-			GetComponentsInChildren(false, results);
-		}
-
 		public Component GetComponentInParent(Type type) {
 			return GetComponentsInParent(type, false).FirstOrDefault();
 		}
@@ -225,25 +204,12 @@ namespace UnityEngine {
 			return found.ToArray();
 		}
 
-		public T[] GetComponentsInParent<T>() {
-			return GetComponentsInParent<T>(false);
-		}
-
 		public T[] GetComponentsInParent<T>(bool includeInactive) {
 			return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
 		}
 
-		public void GetComponentsInParent<T>(bool includeInactive, List<T> results) {
-			results.Clear();
-			results.AddRange(GetComponentsInParent<T>(includeInactive));
-		}
-
 		public void SendMessage(string methodName) {
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value) {
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) {
@@ -255,14 +221,6 @@ namespace UnityEngine {
 			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void BroadcastMessage(string methodName) {
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter) {
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options) {
@@ -281,20 +239,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			bool received = false;
-			for (Transform t = ownTransform; t != null; t = t.parent) {
-				received |= Messages.SendToObject(t.gameObject, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-			}
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) {
-			SendMessageUpwards(methodName, null, options);
-		}
-
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
 				string path = name.TrimStart('/');
@@ -308,14 +252,6 @@ namespace UnityEngine {
 				return null;
 			}
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
-
-		public static GameObject FindWithTag(string tag) {
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) {
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) {

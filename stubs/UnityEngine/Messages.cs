@@ -37,10 +37,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		internal static bool Has(MonoBehaviour target, string name) {
-			return Find(target.GetType(), name, 0) != null;
-		}
-
 		// Calls the message on the script; false if the script has no such method.
 		internal static bool Send(MonoBehaviour target, string name, params object[] arguments) {
 			MethodInfo method = Find(target.GetType(), name, arguments.Length);

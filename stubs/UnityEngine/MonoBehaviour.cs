@@ -12,8 +12,6 @@ namespace UnityEngine {
 		[NonSerialized] internal readonly List<Invocation> invocations = new List<Invocation>();
 		[NonSerialized] internal bool started;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (routine == null) {
 				throw new NullReferenceException("routine is null");
@@ -57,12 +55,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public void StopCoroutine(Coroutine routine) {
-			if (routine != null) {
-				routine.Stop();
-			}
-		}
-
 		public void StopCoroutine(string methodName) {
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.methodName == methodName) {
@@ -81,28 +73,8 @@ namespace UnityEngine {
 			invocations.Add(new Invocation(methodName, Time.time + time, -1f));
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			invocations.Add(new Invocation(methodName, Time.time + time, repeatRate));
-		}
-
 		public void CancelInvoke() {
 			invocations.Clear();
-		}
-
-		public void CancelInvoke(string methodName) {
-			invocations.RemoveAll(i => i.methodName == methodName);
-		}
-
-		public bool IsInvoking() {
-			return invocations.Count > 0;
-		}
-
-		public bool IsInvoking(string methodName) {
-			return invocations.Exists(i => i.methodName == methodName);
-		}
-
-		public static void print(object message) {
-			Debug.Log(message);
 		}
 
 		// Runs the Invoke calls that are due; called once a frame by the player loop.
@@ -133,10 +105,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction {
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds) {
@@ -144,13 +113,13 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction {
+	public sealed class WaitForEndOfFrame {
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction {
+	public sealed class WaitForFixedUpdate {
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		internal int framesLeft;
 		internal Action onComplete;
 		float progressValue;
@@ -160,8 +129,6 @@ namespace UnityEngine {
 		public float progress {
 			get { return isDone ? 1f : progressValue; }
 		}
-
-		public int priority { get; set; }
 
 		public bool allowSceneActivation { get; set; } = true;
 
@@ -205,7 +172,7 @@ namespace UnityEngine {
 
 	/* A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what the
 	 * top one waits for. */
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();

@@ -21,10 +21,6 @@ namespace UnityEngine {
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() {
-			return instanceId;
-		}
-
 		public override string ToString() {
 			return name + " (" + GetType().FullName + ")";
 		}
@@ -77,10 +73,6 @@ namespace UnityEngine {
 				return;
 			}
 			Engine.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) {
-			DestroyImmediate(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
@@ -154,16 +146,7 @@ namespace UnityEngine {
 		}
 	}
 
-	[Flags]
 	public enum HideFlags {
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
+		HideAndDontSave = 1
 	}
 }

@@ -112,16 +112,5 @@ namespace UnityEngine {
 		public static bool HasKey(string key) {
 			return Values.ContainsKey(key);
 		}
-
-		public static void DeleteKey(string key) {
-			if (Values.Remove(key)) {
-				Save();
-			}
-		}
-
-		public static void DeleteAll() {
-			Values.Clear();
-			Save();
-		}
 	}
 }

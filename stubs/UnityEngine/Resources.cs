@@ -52,9 +52,5 @@ namespace UnityEngine {
 		public static ResourceRequest LoadAsync(string path, Type type) {
 			return new ResourceRequest(Load(path, type));
 		}
-
-		public static AsyncOperation UnloadUnusedAssets() {
-			return new AsyncOperation(1, null);
-		}
 	}
 }

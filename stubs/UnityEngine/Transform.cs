@@ -1,15 +1,9 @@
 /* Stand-in for the Unity engine: Transform, position, rotation and scale in a parent/child
  * hierarchy with the real maths between local and world space, and RectTransform for uGUI. */
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-
-	public enum Space {
-		World = 0,
-		Self = 1
-	}
 
 	public class Transform : Component, IEnumerable {
 		internal readonly List<Transform> children = new List<Transform>();
@@ -99,25 +93,6 @@ namespace UnityEngine {
 			return children[index];
 		}
 
-		public int GetSiblingIndex() {
-			return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index) {
-			if (parentTransform != null) {
-				parentTransform.children.Remove(this);
-				parentTransform.children.Insert(Math.Max(0, Math.Min(index, parentTransform.children.Count)), this);
-			}
-		}
-
-		public void SetAsFirstSibling() {
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling() {
-			SetSiblingIndex(int.MaxValue);
-		}
-
 		public void DetachChildren() {
 			foreach (Transform child in children.ToArray()) {
 				child.SetParent(null, true);
@@ -151,10 +126,6 @@ namespace UnityEngine {
 			return current;
 		}
 
-		public Transform FindChild(string name) {
-			return Find(name);
-		}
-
 		public IEnumerator GetEnumerator() {
 			return children.ToArray().GetEnumerator();
 		}
@@ -183,28 +154,9 @@ namespace UnityEngine {
 			set { localRotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
-
-		public Vector3 right {
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
-
 		public Vector3 TransformPoint(Vector3 point) {
 			Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, point);
 			return parentTransform == null ? local : parentTransform.TransformPoint(local);
-		}
-
-		public Vector3 TransformPoint(float x, float y, float z) {
-			return TransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point) {
@@ -213,105 +165,12 @@ namespace UnityEngine {
 			return new Vector3(Divide(unrotated.x, localScale.x), Divide(unrotated.y, localScale.y), Divide(unrotated.z, localScale.z));
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z) {
-			return InverseTransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 TransformDirection(Vector3 direction) {
 			return rotation * direction;
 		}
 
-		public Vector3 TransformDirection(float x, float y, float z) {
-			return TransformDirection(new Vector3(x, y, z));
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction) {
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector) {
-			return rotation * Vector3.Scale(lossyScale, vector);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector) {
-			Vector3 unrotated = Quaternion.Inverse(rotation) * vector;
-			Vector3 scale = lossyScale;
-			return new Vector3(Divide(unrotated.x, scale.x), Divide(unrotated.y, scale.y), Divide(unrotated.z, scale.z));
-		}
-
-		public void Translate(Vector3 translation) {
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo) {
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void Translate(float x, float y, float z) {
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo) {
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public void Rotate(Vector3 eulerAngles) {
-			Rotate(eulerAngles, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo) {
-			Quaternion turn = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) {
-				localRotation = localRotation * turn;
-			} else {
-				rotation = turn * rotation;
-			}
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) {
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) {
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Rotate(Vector3 axis, float angle) {
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
-			Quaternion turn = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) {
-				localRotation = localRotation * turn;
-			} else {
-				rotation = turn * rotation;
-			}
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
-			Quaternion turn = Quaternion.AngleAxis(angle, axis);
-			position = point + turn * (position - point);
-			rotation = turn * rotation;
-		}
-
-		public void LookAt(Transform target) {
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp) {
-			LookAt(target.position, worldUp);
-		}
-
-		public void LookAt(Vector3 worldPosition) {
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-			Vector3 direction = worldPosition - position;
-			if (direction != Vector3.zero) {
-				rotation = Quaternion.LookRotation(direction, worldUp);
-			}
+			localRotation = localRotation * Quaternion.Euler(eulerAngles);
 		}
 	}
 

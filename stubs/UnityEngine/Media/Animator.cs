@@ -1,8 +1,7 @@
-/* Stand-in for the Unity engine: Animator and its clips. Nothing is drawn; it keeps the parameters
- * set by name (bools, floats, integers, triggers) and the state playing on each layer, which
- * GetCurrentAnimatorStateInfo answers through AnimatorStateInfo.IsName. The host gives it what the
- * editor's animator controller held: the clip each state plays (its length and its events) and the
- * state it enters when enabled. Each frame, after Update, the playing clips move on by the frame's
+/* Stand-in for the Unity engine: Animator and its clips. Nothing is drawn; it keeps the state
+ * playing on each layer, which GetCurrentAnimatorStateInfo answers through AnimatorStateInfo.IsName.
+ * The host gives it what the editor's animator controller held: the clip each state plays (its
+ * length and its events) and the state it enters when enabled. Each frame, after Update, the playing clips move on by the frame's
  * time (scaled, or unscaled for UnscaledTime) and each event the clip passes is sent to the
  * animator's object like SendMessage. */
 using System;
@@ -21,10 +20,6 @@ namespace UnityEngine {
 				return false;
 			}
 			return name == stateName || name.EndsWith("." + stateName, StringComparison.Ordinal);
-		}
-
-		public float normalizedTime {
-			get { return normalized; }
 		}
 	}
 
@@ -54,45 +49,7 @@ namespace UnityEngine {
 		public AnimatorUpdateMode updateMode;
 
 		[NonSerialized]
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		[NonSerialized]
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		[NonSerialized]
-		Dictionary<string, int> integers = new Dictionary<string, int>();
-		[NonSerialized]
 		Dictionary<int, AnimatorStateInfo> played = new Dictionary<int, AnimatorStateInfo>();
-
-		public void SetBool(string name, bool value) {
-			bools[name] = value;
-		}
-
-		public bool GetBool(string name) {
-			return bools.TryGetValue(name, out bool value) && value;
-		}
-
-		public void SetFloat(string name, float value) {
-			floats[name] = value;
-		}
-
-		public float GetFloat(string name) {
-			return floats.TryGetValue(name, out float value) ? value : 0f;
-		}
-
-		public void SetInteger(string name, int value) {
-			integers[name] = value;
-		}
-
-		public int GetInteger(string name) {
-			return integers.TryGetValue(name, out int value) ? value : 0;
-		}
-
-		public void SetTrigger(string name) {
-			bools[name] = true;
-		}
-
-		public void ResetTrigger(string name) {
-			bools[name] = false;
-		}
 
 		/// Records stateName as the state of the layer (-1 means the base layer, 0).
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) {

@@ -42,7 +42,6 @@ namespace UnityEngine {
 
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		// Play state: a source plays from `since` (unscaled time), having been at `offset` seconds

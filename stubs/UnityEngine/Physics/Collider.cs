@@ -1,6 +1,6 @@
-/* Stand-in for the Unity engine: the 3D colliders. Each keeps its shape in local space and gives
- * its world bounds from the transform; Physics.Raycast tests rays against them (box: its
- * axis-aligned world bounds, sphere: a true sphere). They give no collision response. */
+/* Stand-in for the Unity engine: the 3D colliders. Each keeps its shape in local space; Physics.Raycast
+ * tests rays against them (box: its axis-aligned world bounds, sphere: a true sphere). They give no
+ * collision response. */
 using System;
 
 namespace UnityEngine {
@@ -12,8 +12,6 @@ namespace UnityEngine {
 			get { return isEnabled; }
 			set { isEnabled = value; }
 		}
-
-		public bool isTrigger { get; set; }
 
 		/// The Rigidbody on this object or the nearest parent that has one.
 		public Rigidbody attachedRigidbody {
@@ -28,14 +26,9 @@ namespace UnityEngine {
 			}
 		}
 
-		public virtual Bounds bounds {
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
-
-		// Distance along the ray to where it enters the shape, with the surface normal there.
-		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) {
+		// Distance along the ray to where it enters the shape.
+		internal virtual bool Intersect(Ray ray, out float distance) {
 			distance = 0f;
-			normal = Vector3.zero;
 			return false;
 		}
 	}
@@ -44,7 +37,7 @@ namespace UnityEngine {
 		public Vector3 center { get; set; } = Vector3.zero;
 		public Vector3 size { get; set; } = Vector3.one;
 
-		public override Bounds bounds {
+		Bounds WorldBounds {
 			get {
 				Vector3 half = size * 0.5f;
 				Bounds world = new Bounds(transform.TransformPoint(center), Vector3.zero);
@@ -57,11 +50,10 @@ namespace UnityEngine {
 		}
 
 		// Slab test on the world bounds; a ray that starts inside does not hit.
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal) {
-			Bounds box = bounds;
+		internal override bool Intersect(Ray ray, out float distance) {
+			Bounds box = WorldBounds;
 			Vector3 lo = box.min, hi = box.max, o = ray.origin, d = ray.direction;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			normal = Vector3.zero;
 			distance = 0f;
 			for (int axis = 0; axis < 3; axis++) {
 				if (Mathf.Abs(d[axis]) < 1e-9f) {
@@ -76,11 +68,7 @@ namespace UnityEngine {
 					t1 = t2;
 					t2 = swap;
 				}
-				if (t1 > near) {
-					near = t1;
-					normal = Vector3.zero;
-					normal[axis] = d[axis] > 0f ? -1f : 1f;
-				}
+				near = Mathf.Max(near, t1);
 				far = Mathf.Min(far, t2);
 			}
 			if (near > far || near < 0f) {
@@ -102,19 +90,14 @@ namespace UnityEngine {
 			}
 		}
 
-		public override Bounds bounds {
-			get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); }
-		}
-
 		// Ray against the sphere; a ray that starts inside does not hit.
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal) {
+		internal override bool Intersect(Ray ray, out float distance) {
 			Vector3 c = transform.TransformPoint(center);
 			float r = WorldRadius;
 			Vector3 toOrigin = ray.origin - c;
 			float b = Vector3.Dot(toOrigin, ray.direction);
 			float disc = b * b - (toOrigin.sqrMagnitude - r * r);
 			distance = 0f;
-			normal = Vector3.zero;
 			if (disc < 0f || toOrigin.sqrMagnitude < r * r) {
 				return false;
 			}
@@ -122,7 +105,6 @@ namespace UnityEngine {
 			if (distance < 0f) {
 				return false;
 			}
-			normal = (ray.GetPoint(distance) - c).normalized;
 			return true;
 		}
 	}

@@ -14,11 +14,6 @@ namespace UnityEngine {
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
 		};
 
-		public int value {
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
-
 		public static implicit operator int(LayerMask mask) {
 			return mask.m_Mask;
 		}
@@ -40,21 +35,6 @@ namespace UnityEngine {
 			}
 			names.Add(layerName);
 			return names.Count - 1;
-		}
-
-		public static string LayerToName(int layer) {
-			return layer >= 0 && layer < names.Count ? names[layer] : "";
-		}
-
-		public static int GetMask(params string[] layerNames) {
-			int mask = 0;
-			foreach (string name in layerNames) {
-				int layer = NameToLayer(name);
-				if (layer >= 0) {
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
 		}
 	}
 }

@@ -31,37 +31,19 @@ namespace UnityEngine {
 			set { linear = value; }
 		}
 
-		public Vector3 angularVelocity {
-			get { return angular; }
-			set { angular = value; }
-		}
-
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 
-		public Vector3 position {
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
 		public Quaternion rotation {
 			get { return transform.rotation; }
 			set { transform.rotation = value; }
 		}
 
-		public void AddForce(Vector3 force) {
-			AddForce(force, ForceMode.Force);
-		}
-
 		public void AddForce(Vector3 force, ForceMode mode) {
 			Add(force, mode, ref pendingAcceleration, ref pendingVelocityChange);
-		}
-
-		public void AddTorque(Vector3 torque) {
-			AddTorque(torque, ForceMode.Force);
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode) {
@@ -70,10 +52,6 @@ namespace UnityEngine {
 
 		public void AddTorque(float x, float y, float z) {
 			AddTorque(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddTorque(float x, float y, float z, ForceMode mode) {
-			AddTorque(new Vector3(x, y, z), mode);
 		}
 
 		void Add(Vector3 amount, ForceMode mode, ref Vector3 acceleration, ref Vector3 change) {

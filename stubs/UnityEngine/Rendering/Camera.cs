@@ -8,9 +8,7 @@ namespace UnityEngine {
 
 	public enum CameraClearFlags {
 		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		SolidColor = 2
 	}
 
 	public sealed class Camera : Behaviour {
@@ -34,8 +32,6 @@ namespace UnityEngine {
 
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
 		public int cullingMask { get; set; } = -1;
 
 		public RenderTexture targetTexture { get; set; }
@@ -50,14 +46,6 @@ namespace UnityEngine {
 				Rect r = rect;
 				return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
 			}
-		}
-
-		public int pixelWidth {
-			get { return (int)pixelRect.width; }
-		}
-
-		public int pixelHeight {
-			get { return (int)pixelRect.height; }
 		}
 
 		// Width over height of the camera's pixels unless set.

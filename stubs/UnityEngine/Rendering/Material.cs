@@ -1,6 +1,6 @@
 /* Stand-in for the Unity engine: Shader (found by name; PropertyToID gives one stable id per
  * property name) and Material, which keeps every value set on it per property (colours, floats,
- * vectors, textures with their offset and scale) and gives it back. Nothing is drawn. */
+ * textures with their offset) and gives it back. Nothing is drawn. */
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -57,11 +57,6 @@ namespace UnityEngine {
 			values = new Dictionary<int, object>(((Material)original).values);
 		}
 
-		public Shader shader {
-			get { return materialShader; }
-			set { materialShader = value; }
-		}
-
 		public int renderQueue {
 			get { return queue >= 0 ? queue : 2000; }
 			set { queue = value; }
@@ -80,11 +75,6 @@ namespace UnityEngine {
 		public Vector2 mainTextureOffset {
 			get { return GetTextureOffset("_MainTex"); }
 			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale {
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
 		}
 
 		// A property exists once it holds a value (every material starts with _Color).
@@ -132,22 +122,6 @@ namespace UnityEngine {
 			return Get(nameID, 0f);
 		}
 
-		public void SetVector(string propertyName, Vector4 vector) {
-			SetVector(Shader.PropertyToID(propertyName), vector);
-		}
-
-		public void SetVector(int nameID, Vector4 vector) {
-			values[nameID] = vector;
-		}
-
-		public Vector4 GetVector(string propertyName) {
-			return GetVector(Shader.PropertyToID(propertyName));
-		}
-
-		public Vector4 GetVector(int nameID) {
-			return Get(nameID, Vector4.zero);
-		}
-
 		public void SetTexture(string propertyName, Texture texture) {
 			SetTexture(Shader.PropertyToID(propertyName), texture);
 		}
@@ -179,23 +153,6 @@ namespace UnityEngine {
 
 		public Vector2 GetTextureOffset(int nameID) {
 			return Get(nameID, TextureSlot.Empty).offset;
-		}
-
-		public void SetTextureScale(string propertyName, Vector2 scale) {
-			SetTextureScale(Shader.PropertyToID(propertyName), scale);
-		}
-
-		public void SetTextureScale(int nameID, Vector2 scale) {
-			TextureSlot slot = Get(nameID, TextureSlot.Empty);
-			values[nameID] = new TextureSlot(slot.texture, slot) { scale = scale };
-		}
-
-		public Vector2 GetTextureScale(string propertyName) {
-			return GetTextureScale(Shader.PropertyToID(propertyName));
-		}
-
-		public Vector2 GetTextureScale(int nameID) {
-			return Get(nameID, TextureSlot.Empty).scale;
 		}
 
 		// A texture property: the texture with its offset and scale.

@@ -168,17 +168,6 @@ namespace UnityEngine {
 			return GetTriangles(submesh);
 		}
 
-		public void SetTriangles(int[] triangles, int submesh) {
-			int[] given = triangles ?? new int[0];
-			if (!CheckIndices(given)) {
-				return;
-			}
-			if (submesh >= subMeshes.Count) {
-				subMeshCount = submesh + 1;
-			}
-			subMeshes[submesh] = (int[])given.Clone();
-		}
-
 		public void Clear() {
 			meshVertices = new Vector3[0];
 			meshNormals = new Vector3[0];

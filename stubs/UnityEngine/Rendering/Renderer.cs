@@ -46,11 +46,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Material[] sharedMaterials {
-			get { return (Material[])shared.Clone(); }
-			set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
-
 		Material Instance(int index) {
 			if (instances == null || instances.Length != shared.Length) {
 				Material[] grown = new Material[shared.Length];
@@ -91,35 +86,12 @@ namespace UnityEngine {
 				}
 				return result;
 			}
-			set { sharedMaterials = value; }
-		}
-
-		// The world-space box around what this renderer shows.
-		public Bounds bounds {
-			get {
-				Bounds local = LocalBounds();
-				Transform t = transform;
-				Vector3 min = local.min, max = local.max;
-				Bounds world = new Bounds(t.TransformPoint(min), Vector3.zero);
-				for (int i = 1; i < 8; i++) {
-					world.Encapsulate(t.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
-				}
-				return world;
-			}
-		}
-
-		internal virtual Bounds LocalBounds() {
-			return new Bounds();
+			set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 	}
 
 	public class MeshRenderer : Renderer {
 		MeshRenderer() {
-		}
-
-		internal override Bounds LocalBounds() {
-			MeshFilter filter = GetComponent<MeshFilter>();
-			return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds();
 		}
 	}
 
@@ -163,10 +135,6 @@ namespace UnityEngine {
 		public Sprite sprite { get; set; }
 
 		public Color color { get; set; } = Color.white;
-
-		internal override Bounds LocalBounds() {
-			return sprite != null ? sprite.bounds : new Bounds();
-		}
 	}
 
 	public sealed class TrailRenderer : Renderer {
@@ -174,10 +142,6 @@ namespace UnityEngine {
 		}
 
 		public float time { get; set; } = 5f;
-
-		public float startWidth { get; set; } = 1f;
-
-		public float endWidth { get; set; } = 1f;
 	}
 
 	public sealed class TextMesh : Component {
@@ -185,12 +149,6 @@ namespace UnityEngine {
 		}
 
 		public string text { get; set; } = "Hello World";
-
-		public Color color { get; set; } = Color.white;
-
-		public Font font { get; set; }
-
-		public int fontSize { get; set; }
 	}
 
 	public sealed class Projector : Behaviour {
@@ -198,18 +156,12 @@ namespace UnityEngine {
 		}
 
 		public Material material { get; set; }
-
-		public float orthographicSize { get; set; } = 10f;
 	}
 
 	public sealed class Light : Behaviour {
 		Light() {
 		}
 
-		public Color color { get; set; } = Color.white;
-
 		public float intensity { get; set; } = 1f;
-
-		public float range { get; set; } = 10f;
 	}
 }

@@ -6,25 +6,13 @@ using System;
 namespace UnityEngine {
 
 	public enum TextureFormat {
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
 		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7,
-		RGBA4444 = 13,
-		BGRA32 = 14
+		ARGB32 = 5
 	}
 
 	public enum TextureWrapMode {
 		Repeat = 0,
 		Clamp = 1
-	}
-
-	public enum FilterMode {
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
 	}
 
 	public class Texture : Object {
@@ -43,8 +31,6 @@ namespace UnityEngine {
 		}
 
 		public TextureWrapMode wrapMode { get; set; }
-
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 
 		internal void Allocate(int w, int h) {
 			pixelWidth = Math.Max(0, w);
@@ -87,10 +73,7 @@ namespace UnityEngine {
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) {
 			Allocate(width, height);
-			this.format = format;
 		}
-
-		public TextureFormat format { get; private set; }
 
 		int Wrap(int v, int size) {
 			if (wrapMode == TextureWrapMode.Clamp) {
@@ -107,25 +90,8 @@ namespace UnityEngine {
 			return pixels[Wrap(y, pixelHeight) * pixelWidth + Wrap(x, pixelWidth)];
 		}
 
-		public void SetPixel(int x, int y, Color color) {
-			if (x < 0 || y < 0 || x >= pixelWidth || y >= pixelHeight) {
-				return;
-			}
-			pixels[y * pixelWidth + x] = color;
-		}
-
 		public Color[] GetPixels() {
 			return (Color[])pixels.Clone();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) {
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) {
-				for (int i = 0; i < blockWidth; i++) {
-					block[j * blockWidth + i] = GetPixel(x + i, y + j);
-				}
-			}
-			return block;
 		}
 
 		public void SetPixels(Color[] colors) {
@@ -133,38 +99,6 @@ namespace UnityEngine {
 				throw new ArgumentException("Array size must be at least width*height");
 			}
 			Array.Copy(colors, pixels, pixels.Length);
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) {
-			if (colors.Length < blockWidth * blockHeight) {
-				throw new ArgumentException("Array size must be at least blockWidth*blockHeight");
-			}
-			for (int j = 0; j < blockHeight; j++) {
-				for (int i = 0; i < blockWidth; i++) {
-					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-				}
-			}
-		}
-
-		public Color32[] GetPixels32() {
-			Color32[] result = new Color32[pixels.Length];
-			for (int i = 0; i < pixels.Length; i++) {
-				result[i] = pixels[i];
-			}
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors) {
-			if (colors.Length < pixels.Length) {
-				throw new ArgumentException("Array size must be at least width*height");
-			}
-			for (int i = 0; i < pixels.Length; i++) {
-				pixels[i] = colors[i];
-			}
-		}
-
-		public void Apply() {
-			Apply(true, false);
 		}
 
 		public void Apply(bool updateMipmaps) {
@@ -197,7 +131,6 @@ namespace UnityEngine {
 
 		public RenderTexture(int width, int height, int depth) {
 			Allocate(width, height);
-			this.depth = depth;
 		}
 
 		public static RenderTexture active {
@@ -214,7 +147,5 @@ namespace UnityEngine {
 			get { return pixelHeight; }
 			set { Allocate(pixelWidth, value); }
 		}
-
-		public int depth { get; set; }
 	}
 }

@@ -64,7 +64,7 @@ namespace UnityEngine {
 			}
 			SocialPlatforms.Score kept = boards[board].Find(score => score.userID == userID);
 			if (kept == null) {
-				boards[board].Add(new SocialPlatforms.Score(board, userID, value));
+				boards[board].Add(new SocialPlatforms.Score(userID, value));
 			} else if (value > kept.value) {
 				kept.value = value;
 			}
@@ -86,40 +86,18 @@ namespace UnityEngine {
 
 namespace UnityEngine.SocialPlatforms {
 
-	public enum UserState {
-		Online,
-		OnlineAndAway,
-		OnlineAndBusy,
-		Offline,
-		Playing
-	}
-
 	public enum UserScope {
 		Global,
 		FriendsOnly
 	}
 
 	public enum TimeScope {
-		Today,
-		Week,
 		AllTime
-	}
-
-	public struct Range {
-		public int from;
-		public int count;
-
-		public Range(int fromValue, int valueCount) {
-			from = fromValue;
-			count = valueCount;
-		}
 	}
 
 	public interface IUserProfile {
 		string userName { get; }
 		string id { get; }
-		bool isFriend { get; }
-		UserState state { get; }
 	}
 
 	public interface ILocalUser : IUserProfile {
@@ -127,14 +105,10 @@ namespace UnityEngine.SocialPlatforms {
 		void LoadFriends(Action<bool> callback);
 		IUserProfile[] friends { get; }
 		bool authenticated { get; }
-		bool underage { get; }
 	}
 
 	public interface IScore {
-		void ReportScore(Action<bool> callback);
-		string leaderboardID { get; set; }
 		long value { get; set; }
-		DateTime date { get; }
 		string formattedValue { get; }
 		string userID { get; }
 		int rank { get; }
@@ -142,12 +116,8 @@ namespace UnityEngine.SocialPlatforms {
 
 	public interface ILeaderboard {
 		void LoadScores(Action<bool> callback);
-		bool loading { get; }
 		string id { get; set; }
 		UserScope userScope { get; set; }
-		Range range { get; set; }
-		TimeScope timeScope { get; set; }
-		IScore localUserScore { get; }
 		IScore[] scores { get; }
 	}
 
@@ -164,24 +134,12 @@ namespace UnityEngine.SocialPlatforms {
 			get { return "local"; }
 		}
 
-		public bool isFriend {
-			get { return false; }
-		}
-
-		public UserState state {
-			get { return signedIn ? UserState.Online : UserState.Offline; }
-		}
-
 		public IUserProfile[] friends {
 			get { return friendList.ToArray(); }
 		}
 
 		public bool authenticated {
 			get { return signedIn; }
-		}
-
-		public bool underage {
-			get { return false; }
 		}
 
 		public void Authenticate(Action<bool> callback) {
@@ -220,14 +178,6 @@ namespace UnityEngine.SocialPlatforms {
 			get { return "friend:" + userName; }
 		}
 
-		public bool isFriend {
-			get { return true; }
-		}
-
-		public UserState state {
-			get { return UserState.Offline; }
-		}
-
 		public override string ToString() {
 			return "UserProfile '" + userName + "'";
 		}
@@ -235,25 +185,17 @@ namespace UnityEngine.SocialPlatforms {
 
 	/// One player's best score on one leaderboard.
 	class Score : IScore {
-		public Score(string board, string user, long score) {
-			leaderboardID = board;
+		public Score(string user, long score) {
 			userID = user;
 			value = score;
-			date = DateTime.Now;
 		}
 
-		public string leaderboardID { get; set; }
 		public long value { get; set; }
-		public DateTime date { get; }
 		public string userID { get; }
 		public int rank { get; internal set; }
 
 		public string formattedValue {
 			get { return value.ToString(); }
-		}
-
-		public void ReportScore(Action<bool> callback) {
-			Social.ReportScore(value, leaderboardID, callback);
 		}
 	}
 
@@ -263,16 +205,7 @@ namespace UnityEngine.SocialPlatforms {
 
 		public string id { get; set; } = "";
 		public UserScope userScope { get; set; } = UserScope.Global;
-		public Range range { get; set; } = new Range(1, 10);
 		public TimeScope timeScope { get; set; } = TimeScope.AllTime;
-
-		public bool loading {
-			get { return false; }
-		}
-
-		public IScore localUserScore {
-			get { return loaded.FirstOrDefault(score => score.userID == Social.localUser.id); }
-		}
 
 		public IScore[] scores {
 			get { return loaded; }

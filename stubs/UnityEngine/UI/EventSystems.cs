@@ -1,6 +1,6 @@
 /* Stand-in for the Unity engine: the uGUI event system's types. The pointer handler interfaces,
  * the event data the host passes to them, EventTrigger (calls the entries of its triggers list
- * for the pointer events it receives) and EventSystem (the current one and the selected object).
+ * for the pointer events it receives) and EventSystem (the current one).
  * Nothing raycasts: the host calls the handlers of the object it clicks. */
 using System;
 using System.Collections.Generic;
@@ -8,26 +8,15 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems {
 
-	public interface IEventSystemHandler {
-	}
-
-	public interface IPointerEnterHandler : IEventSystemHandler {
-		void OnPointerEnter(PointerEventData eventData);
-	}
-
-	public interface IPointerExitHandler : IEventSystemHandler {
-		void OnPointerExit(PointerEventData eventData);
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler {
+	public interface IPointerDownHandler {
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler {
+	public interface IPointerUpHandler {
 		void OnPointerUp(PointerEventData eventData);
 	}
 
-	public interface IPointerClickHandler : IEventSystemHandler {
+	public interface IPointerClickHandler {
 		void OnPointerClick(PointerEventData eventData);
 	}
 
@@ -39,77 +28,30 @@ namespace UnityEngine.EventSystems {
 	}
 
 	public class BaseEventData {
-		readonly EventSystem system;
-
 		public BaseEventData(EventSystem eventSystem) {
-			system = eventSystem;
-		}
-
-		public bool used { get; private set; }
-
-		public void Use() {
-			used = true;
-		}
-
-		public void Reset() {
-			used = false;
-		}
-
-		public GameObject selectedObject {
-			get { return system != null ? system.currentSelectedGameObject : null; }
-			set {
-				if (system != null) {
-					system.SetSelectedGameObject(value, this);
-				}
-			}
 		}
 	}
 
 	public class PointerEventData : BaseEventData {
 		public enum InputButton {
-			Left = 0,
-			Right = 1,
-			Middle = 2
+			Left = 0
 		}
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {
 		}
 
-		public int pointerId { get; set; } = -1;
-		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 		public InputButton button { get; set; } = InputButton.Left;
-		public int clickCount { get; set; }
-		public float clickTime { get; set; }
-		public bool dragging { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public GameObject pointerPress { get; set; }
 	}
 
 	public enum EventTriggerType {
-		PointerEnter = 0,
-		PointerExit = 1,
-		PointerDown = 2,
-		PointerUp = 3,
-		PointerClick = 4,
-		Drag = 5,
-		Drop = 6,
-		Scroll = 7,
-		UpdateSelected = 8,
-		Select = 9,
-		Deselect = 10,
-		Move = 11,
-		InitializePotentialDrag = 12,
-		BeginDrag = 13,
-		EndDrag = 14,
-		Submit = 15,
-		Cancel = 16
+		PointerDown,
+		PointerUp,
+		PointerClick
 	}
 
 	/* Calls the callbacks of its entries for the pointer events the object receives. A clone made
 	 * by Instantiate starts with an empty triggers list. */
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData> {
 		}
@@ -135,14 +77,6 @@ namespace UnityEngine.EventSystems {
 			}
 		}
 
-		public virtual void OnPointerEnter(PointerEventData eventData) {
-			Execute(EventTriggerType.PointerEnter, eventData);
-		}
-
-		public virtual void OnPointerExit(PointerEventData eventData) {
-			Execute(EventTriggerType.PointerExit, eventData);
-		}
-
 		public virtual void OnPointerDown(PointerEventData eventData) {
 			Execute(EventTriggerType.PointerDown, eventData);
 		}
@@ -156,27 +90,13 @@ namespace UnityEngine.EventSystems {
 		}
 	}
 
-	/* The scene's event system: the last one enabled is current; it keeps the selected object. */
+	/* The scene's event system: the last one enabled is current. */
 	public class EventSystem : UIBehaviour {
-		[NonSerialized] GameObject selected;
-
 		static EventSystem() {
 			Engine.Resetting += () => current = null;
 		}
 
 		public static EventSystem current { get; set; }
-
-		public GameObject currentSelectedGameObject {
-			get { return selected; }
-		}
-
-		public void SetSelectedGameObject(GameObject selected) {
-			this.selected = selected;
-		}
-
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) {
-			this.selected = selected;
-		}
 
 		void OnEnable() {
 			current = this;

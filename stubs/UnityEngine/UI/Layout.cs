@@ -1,7 +1,6 @@
-/* Stand-in for the Unity engine: ScrollRect (keeps its content and scroll positions) and the
- * layout groups. GridLayoutGroup places its active children for real each LateUpdate: cells of
- * cellSize with spacing, filled row by row from the upper left, the block aligned by
- * childAlignment inside the padding; the horizontal and vertical groups only keep their values. */
+/* Stand-in for the Unity engine: ScrollRect (keeps its scroll position) and the grid layout group,
+ * which places its active children for real each LateUpdate: cells of cellSize with spacing,
+ * filled row by row from the upper left, the block aligned by childAlignment inside the padding. */
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -9,14 +8,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 
 	public class ScrollRect : UIBehaviour {
-		public RectTransform content { get; set; }
-
-		public bool horizontal { get; set; } = true;
-
-		public bool vertical { get; set; } = true;
-
-		public Vector2 velocity { get; set; }
-
 		public Vector2 normalizedPosition { get; set; }
 
 		public float horizontalNormalizedPosition {
@@ -57,20 +48,6 @@ namespace UnityEngine.UI {
 				return found;
 			}
 		}
-	}
-
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup {
-		public float spacing { get; set; }
-
-		public bool childForceExpandWidth { get; set; } = true;
-
-		public bool childForceExpandHeight { get; set; } = true;
-	}
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup {
-	}
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup {
 	}
 
 	public class GridLayoutGroup : LayoutGroup {

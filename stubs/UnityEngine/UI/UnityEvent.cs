@@ -14,10 +14,6 @@ namespace UnityEngine.Events {
 	public abstract class UnityEventBase {
 		[NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
 
-		public void RemoveAllListeners() {
-			listeners.Clear();
-		}
-
 		internal void AddDelegate(Delegate call) {
 			if (call != null) {
 				listeners.Add(call);
@@ -58,10 +54,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent<T0> : UnityEventBase {
 		public void AddListener(UnityAction<T0> call) {
 			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call) {
-			RemoveDelegate(call);
 		}
 
 		public void Invoke(T0 arg0) {
