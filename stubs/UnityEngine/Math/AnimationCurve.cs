@@ -9,8 +9,6 @@ namespace UnityEngine {
 		float m_InTangent;
 		float m_OutTangent;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent) {
 			m_Time = time;
 			m_Value = value;
@@ -34,20 +32,11 @@ namespace UnityEngine {
 			m_Keys = new Keyframe[0];
 		}
 
+		/* Keeps a copy of the keys, sorted by time. */
 		public AnimationCurve(params Keyframe[] keys) {
-			this.keys = keys;
+			m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 		}
-
-		/* A copy of the keys, sorted by time. */
-		public Keyframe[] keys {
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set {
-				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public int length { get { return m_Keys.Length; } }
 
 		public float Evaluate(float time) {
 			int count = m_Keys.Length;

@@ -1,24 +1,15 @@
 /* Stand-in for the Unity engine: UnityEngine.Bounds, an axis-aligned bounding box (centre and extents). */
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 	[Serializable]
-	public struct Bounds : IEquatable<Bounds> {
+	public struct Bounds {
 		Vector3 m_Center;
 		Vector3 m_Extents;
 
 		public Bounds(Vector3 center, Vector3 size) {
 			m_Center = center;
 			m_Extents = size * 0.5f;
-		}
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-
-		public Vector3 size {
-			get { return m_Extents * 2f; }
-			set { m_Extents = value * 0.5f; }
 		}
 
 		public Vector3 min {
@@ -36,40 +27,9 @@ namespace UnityEngine {
 			m_Center = min + m_Extents;
 		}
 
-		public bool Contains(Vector3 point) {
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x
-				&& point.y >= lo.y && point.y <= hi.y
-				&& point.z >= lo.z && point.z <= hi.z;
-		}
-
 		/* Grows the box to include point. */
 		public void Encapsulate(Vector3 point) {
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-		}
-
-		/* Grows the box to include bounds. */
-		public void Encapsulate(Bounds bounds) {
-			Encapsulate(bounds.min);
-			Encapsulate(bounds.max);
-		}
-
-		public bool Intersects(Bounds bounds) {
-			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-			return aMin.x <= bMax.x && aMax.x >= bMin.x
-				&& aMin.y <= bMax.y && aMax.y >= bMin.y
-				&& aMin.z <= bMax.z && aMax.z >= bMin.z;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
-		public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
-		public override bool Equals(object other) { return other is Bounds b && Equals(b); }
-		public override int GetHashCode() { return HashCode.Combine(m_Center, m_Extents); }
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
 		}
 	}
 }
