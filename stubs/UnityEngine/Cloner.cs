@@ -14,7 +14,7 @@ namespace UnityEngine {
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent) {
 			if (Object.IsNull(original)) {
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate was given no object (null or destroyed).");
 			}
 			GameObject sourceObject = original as GameObject ?? (original as Component)?.gameObject;
 			if (sourceObject == null) {

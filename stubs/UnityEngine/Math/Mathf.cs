@@ -73,8 +73,10 @@ namespace UnityEngine {
 			return length - Math.Abs(t - length);
 		}
 
+		/* Equal but for rounding: they differ by at most a millionth of the larger one (so only zero
+		 * matches zero). */
 		public static bool Approximately(float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+			return Math.Abs(a - b) <= Math.Max(Math.Abs(a), Math.Abs(b)) / 1000000f;
 		}
 
 		/* Like Unity, halves round to the nearest even number. */

@@ -22,13 +22,14 @@ namespace UnityEngine {
 			z = 0f;
 		}
 
+		/* Components by number: 0 is x, 1 is y, 2 is z. */
 		public float this[int index] {
 			get {
 				switch (index) {
 					case 0: return x;
 					case 1: return y;
 					case 2: return z;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+					default: throw new IndexOutOfRangeException("A Vector3 has components 0 to 2, not " + index + ".");
 				}
 			}
 			set {
@@ -36,7 +37,7 @@ namespace UnityEngine {
 					case 0: x = value; break;
 					case 1: y = value; break;
 					case 2: z = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+					default: throw new IndexOutOfRangeException("A Vector3 has components 0 to 2, not " + index + ".");
 				}
 			}
 		}

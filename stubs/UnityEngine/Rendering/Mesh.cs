@@ -58,7 +58,7 @@ namespace UnityEngine {
 				return new T[0];
 			}
 			if (value.Length != meshVertices.Length) {
-				Debug.LogError("Mesh." + property + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+				Debug.LogError("Mesh: " + value.Length + " " + property + " for " + meshVertices.Length + " vertices; the mesh keeps its old ones.");
 				return null;
 			}
 			return (T[])value.Clone();
@@ -141,12 +141,12 @@ namespace UnityEngine {
 
 		bool CheckIndices(int[] indices) {
 			if (indices.Length % 3 != 0) {
-				Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
+				Debug.LogError("Mesh: " + indices.Length + " triangle indices do not make whole triangles; the triangles are not changed.");
 				return false;
 			}
 			foreach (int index in indices) {
 				if (index < 0 || index >= meshVertices.Length) {
-					Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: " + indices.Length + ", VertexCount: " + meshVertices.Length);
+					Debug.LogError("Mesh: triangle index " + index + " names no vertex (the mesh has " + meshVertices.Length + "); the triangles are not changed.");
 					return false;
 				}
 			}
@@ -155,7 +155,7 @@ namespace UnityEngine {
 
 		void CheckSubMesh(int submesh) {
 			if (submesh < 0 || submesh >= subMeshes.Count) {
-				throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
+				throw new IndexOutOfRangeException("Mesh has no submesh " + submesh + " (it has " + subMeshes.Count + ").");
 			}
 		}
 

@@ -22,12 +22,12 @@ namespace UnityEngine {
 
 		public virtual int width {
 			get { return pixelWidth; }
-			set { throw new NotSupportedException("Texture.width can not be set"); }
+			set { throw new NotSupportedException("Only a render texture can change its width."); }
 		}
 
 		public virtual int height {
 			get { return pixelHeight; }
-			set { throw new NotSupportedException("Texture.height can not be set"); }
+			set { throw new NotSupportedException("Only a render texture can change its height."); }
 		}
 
 		public TextureWrapMode wrapMode { get; set; }
@@ -96,7 +96,7 @@ namespace UnityEngine {
 
 		public void SetPixels(Color[] colors) {
 			if (colors.Length < pixels.Length) {
-				throw new ArgumentException("Array size must be at least width*height");
+				throw new ArgumentException("SetPixels got " + colors.Length + " colours for " + pixels.Length + " pixels.");
 			}
 			Array.Copy(colors, pixels, pixels.Length);
 		}
