@@ -84,7 +84,11 @@ public static class Program {
 			Engine.Release();
 			break;
 		case "key":
-			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+			if (!Enum.TryParse(argument, true, out KeyCode key)) {
+				Console.WriteLine("no key the game reads is named " + argument);
+				return true;
+			}
+			Engine.PressKey(key);
 			break;
 		case "hierarchy":
 			DORVEZAHierachyState.WriteAllComponentsToFile(argument);
