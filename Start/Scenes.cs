@@ -42,7 +42,9 @@ public static class Scenes {
 		Screen<KATutorialScreen>("TutorialScreen", true);
 		Screen<KACountdownScreen>("CountdownScreen", true);
 		Screen<KAColorOverlayScreen>("ColorOverlay", true);
-		Screen<KAGameOverOverlay>("GameOverOverlay", true);
+		// The older game-over overlay with its score reveal: the round's end shows and play again
+		// hides KAEndScreenOverlay by name and never this one, so nothing loads it.
+		Screen<KAGameOverOverlay>("GameOverOverlay", false, overlay => Parts.Add<Image>("ScoreRevealAnimation", overlay.contents.transform).gameObject.AddComponent<KAScoreRevealSpriteAnimation>());
 		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
 
 		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform));

@@ -330,6 +330,9 @@ public class CHBounceShape : CHMonoBehaviour
 		{
 			// Failsafe for when the shapes return in the same cycle
 			Debug.Log(string.Format("Hit wrong platform. AliveCount:{0}, IsFireball:{1}", AliveShapeCount, CurrentShape.IsFireball));
+			// The hit counts before the kill, which may end the round and send its session.
+			if (CurrentShape.IsFireball)
+				CHGameManager.OnFireballCollide();
 			if (canBeKilled)
 				CHGameManager.KillType(platform.CurrentPlatformPiece.type, KADeathType.HitPlatform, AliveShapeCount, CurrentShape.IsFireball);
 
@@ -339,7 +342,6 @@ public class CHBounceShape : CHMonoBehaviour
 			if (CurrentShape.IsFireball)
 			{
 				CollideEffectFire();
-				CHGameManager.OnFireballCollide();
 				CHGameManager.ResetPerfectBounceCount();
 			}
 			else

@@ -333,6 +333,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     movingTargetSummonCount = 0;
     KAMaskManager.Reset();
     if (gameStats != null) gameStats.Reset();
+    coinsTotal = 0;
+    gameSession = new DORVEZA.Analytics.GameSession();
+    gameSession.Start(KAStats.SessionStartAction);
 
     KAGameStateManager.SetGameState(KAGameState.Game);
 
@@ -411,7 +414,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
   void EndGameSession ()
   {
-    gameSession.End(KAStats.SessionEndAction, KAStats.BeatHighscore);
+    gameSession.End(KAStats.SessionEndAction, scoreManager.Score > scoreManager.BestScore);
 
     Manager.LogGameSession(gameSession, gameStats);
 
@@ -1742,6 +1745,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   {
     DORVEZA.FBook.FBAnalytics.LogEvent(KANO.Event.GameQuit);
     OnGameQuit();
+    Time.timeScale = 1f; // the pause stopped time; the menu runs on it
 
     LoadMainMenu(() =>
     {

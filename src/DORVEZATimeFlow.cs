@@ -17,9 +17,10 @@ public static class DORVEZATimeFlow {
 		get { return blocking && flowTimer != null && flowTimer.IsRunning; }
 	}
 
-	/// Moves Time.timeScale from its present value to timeScale over duration real seconds, then
-	/// calls onComplete. onStart is called as the change begins.
-	public static void ScaleTime(float timeScale, float duration, DORVEZATimeFlowCallback onStart = null,
+	/// Over duration real seconds, moves Time.timeScale from its present value to timeScale (the
+	/// mask's ScaleTime(0.5f, 0) stops time in half a second), then calls onComplete. onStart is
+	/// called as the change begins.
+	public static void ScaleTime(float duration, float timeScale, DORVEZATimeFlowCallback onStart = null,
 	                             DORVEZATimeFlowCallback onComplete = null, bool nonBlocking = false) {
 		float startTimeScale = Time.timeScale;
 		blocking = !nonBlocking;
@@ -43,8 +44,8 @@ public static class DORVEZATimeFlow {
 	/// speedUpDuration real seconds, then calls onComplete.
 	public static void SlowMotion(float slowDownDuration, float speedUpDuration, float timeScale,
 	                              DORVEZATimeFlowCallback onComplete = null, bool nonBlocking = false) {
-		ScaleTime(timeScale, slowDownDuration, null, () => {
-			ScaleTime(1f, speedUpDuration, null, onComplete, nonBlocking);
+		ScaleTime(slowDownDuration, timeScale, null, () => {
+			ScaleTime(speedUpDuration, 1f, null, onComplete, nonBlocking);
 		}, nonBlocking);
 	}
 }

@@ -26,10 +26,11 @@ public class DORVEZATimer {
 
 	/// duration: seconds from 0 to 1. onComplete: called once when Progress reaches 1.
 	/// lerpAction: called every frame with the new Progress. preLerpAction: called once, on the
-	/// first frame, before the first lerp. removable: false keeps it through RemoveAllTimers.
-	/// realtime: counts real seconds, ignoring Time.timeScale.
+	/// first frame, before the first lerp. realtime: counts real seconds, ignoring Time.timeScale
+	/// (the mask's revive runs while time stands still). removable: false keeps it through
+	/// RemoveAllTimers.
 	public DORVEZATimer(float duration, Action<DORVEZATimer> onComplete = null, Action<DORVEZATimer> lerpAction = null,
-	                    Action<DORVEZATimer> preLerpAction = null, bool removable = true, bool realtime = false) {
+	                    Action<DORVEZATimer> preLerpAction = null, bool realtime = false, bool removable = true) {
 		this.duration = duration;
 		this.onComplete = onComplete;
 		this.lerpAction = lerpAction;
@@ -43,11 +44,11 @@ public class DORVEZATimer {
 
 	/// Invalidates the timer held in timer, if any, and puts a new one there.
 	public static void Reuse(ref DORVEZATimer timer, float duration, Action<DORVEZATimer> onComplete = null,
-	                         Action<DORVEZATimer> customFunction = null, bool removable = true, bool realtime = false) {
+	                         Action<DORVEZATimer> customFunction = null, bool realtime = false, bool removable = true) {
 		if (timer != null) {
 			timer.Invalidate();
 		}
-		timer = new DORVEZATimer(duration, onComplete, customFunction, null, removable, realtime);
+		timer = new DORVEZATimer(duration, onComplete, customFunction, null, realtime, removable);
 	}
 
 	/// True from creation until it completes or is invalidated.

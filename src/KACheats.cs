@@ -30,4 +30,12 @@ public class KACheats : MonoBehaviour
             return _bounceShape;
         }
     }
+
+    void OnGUI()
+    {
+        if(GUI.Button(CheatAreaRect, "Auto Play"))
+        {
+            CHGameManager.ToggleAutoPlayOverride();
+        }
+    }
 }

@@ -250,8 +250,9 @@ namespace UnityEngine {
 			SendMessage(methodName, null, options);
 		}
 
+		// As in Unity, an inactive object gets no message.
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
-			bool received = Messages.SendToObject(this, methodName, value);
+			bool received = activeInHierarchy && Messages.SendToObject(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}

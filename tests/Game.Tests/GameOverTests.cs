@@ -1,14 +1,13 @@
 /* The end of a round and what hangs on it, in the started game: the end screen with the round's score and a beaten high
- * score saved, play again spending a life (the error modal without one, no ad being ready), a hat unlocked at its points
- * and kept across a restart, the coin rush at its trigger score and back with its coins, turbo mode doubling the score
- * step and the game speed, and share handing the score text to the share sheet while the rendered image stays on the
- * polaroid. */
+ * score saved, play again spending a life (the error modal without one, no ad being ready) and leaving no end-of-round
+ * overlay over the next round, a hat unlocked at its points and kept across a restart, the coin rush at its trigger
+ * score and back with its coins, turbo mode doubling the score step and the game speed, and the share image rendered
+ * once onto the polaroid. */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
-using NativeDevice;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -19,7 +18,6 @@ public class GameOverTests : World {
 		ForgetPrefabPools();
 		ScreenScene.Forget();
 		LifeManagerRestart.Now();
-		NativeShare.Clear();
 		KAGameStateManager.SetGameState(KAGameState.Loading);
 		UnityEngine.Random.InitState(7);
 		CHGameManager.PerfectBounceCount = 0;
@@ -75,10 +73,13 @@ public class GameOverTests : World {
 		}
 	}
 
-	/// Lets the game play itself (the debug auto play that still scores) from the ball's present shape on, or stops it.
+	/// Lets the game play itself (the debug auto play that still scores) from the ball's present shape on, or stops it,
+	/// by the cheats' button among the debug tools.
 	static void AutoPlay(bool on) {
 		if (CHGameManager.IsAutoPlayOverride != on) {
-			CHGameManager.ToggleAutoPlayOverride();
+			Engine.PressGuiButton("Auto Play");
+			Engine.Frame();
+			Assert.Equal(on, CHGameManager.IsAutoPlayOverride);
 		}
 		if (on) {
 			Turn(CHGameManager.Ball.CurrentShape.type);
@@ -161,7 +162,6 @@ public class GameOverTests : World {
 		int score = Score();
 		KAEndScreenOverlay end = GLTUI.GetScreen<KAEndScreenOverlay>();
 		Assert.Equal(score, KAStats.CurrentScore);
-		Assert.Equal(score.ToString(), GLTUI.GetScreen<KAGameOverOverlay>().scoreLabel.text);
 		Assert.True(KAStats.BeatHighscore);
 		Assert.Equal("NEW HIGH SCORE", end.scoreLabel.text);
 		Assert.False(end.topScoreObject.activeSelf);
@@ -192,6 +192,7 @@ public class GameOverTests : World {
 		Assert.Equal(2, KALifeManager.Count);
 		Assert.Equal(DORVEZA.Analytics.GameSession.SessionStartRestart, KAStats.SessionStartAction);
 		RunUntil(() => !end.IsVisible, 300);
+		Assert.False(GLTUI.IsScreenVisible<KAGameOverOverlay>());
 		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
 		Assert.Equal(0, Score());
 	}
@@ -292,7 +293,7 @@ public class GameOverTests : World {
 	}
 
 	[Fact]
-	public void ShareHandsTheScoreTextToTheShareSheetWhileTheImageRenderedOnceStaysOnThePolaroid() {
+	public void ShareImageIsRenderedOnceOntoThePolaroid() {
 		StartRound();
 		CHGameManager.AddPoints(12);
 		KAPolaroid polaroid = EndRound().polaroidAnimationController.polaroid;
@@ -303,10 +304,5 @@ public class GameOverTests : World {
 		Assert.Same(KAShareImageSceneManager.ShareTexture, polaroid.photo.texture);
 		Assert.True(polaroid.photo.enabled);
 		Assert.Equal(640, KAShareImageSceneManager.ShareTexture.width);
-
-		Press(GLTUI.GetScreen<KAGameOverOverlay>(), "ShareButton");
-		Assert.Equal(1, NativeShare.Count);
-		Assert.Equal("I just scored 12 on KANO!", NativeShare.Last.Text);
-		Assert.Equal("KANO", NativeShare.Last.Subject);
 	}
 }

@@ -240,7 +240,7 @@ public class RoundTests : World {
 	[Fact]
 	public void FireballBurnsACoinInsteadOfCollectingIt() {
 		// A seed whose round brings a fireball over a coin within the frames played.
-		UnityEngine.Random.InitState(3);
+		UnityEngine.Random.InitState(8);
 		StartRound();
 		LoseAPiece();
 		CHGameManager.AddPoints(40);
@@ -269,8 +269,12 @@ public class RoundTests : World {
 
 		PlayUntil(() => KAMaskManager.IsEquipped, 1200);
 		Assert.True(KAMask.IsEquipped);
-		PlayUntil(() => CHGameManager.Ball.AliveShapeCount == 4, 600);
+		// Time stops in half a second while the mask revives the piece, then comes back.
+		RunUntil(() => Time.timeScale == 0f, 40);
+		RunUntil(() => CHGameManager.Ball.AliveShapeCount == 4, 600);
+		Assert.Equal(0f, Time.timeScale);
 		Assert.True(CHGameManager.Platform.platformPieces.All(p => p.IsRaised));
+		RunUntil(() => Time.timeScale == 1f, 120);
 	}
 
 	[Fact]
@@ -317,5 +321,73 @@ public class RoundTests : World {
 		Assert.False(GLTUI.GetScreen<KAPauseScreen>().IsVisible || CHGameManager.IsPaused());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
+	}
+
+	// Pause stops time; quitting hands the pooled mask back once and gives the menu its time again.
+	[Fact]
+	public void QuitFromPauseWithAMaskOutReachesTheMenuWithTimeRunning() {
+		StartRound();
+		LoseAPiece();
+		CHGameManager.SummonMask();
+		Engine.Frame();
+		List<string> exceptions = new List<string>();
+		Action<LogType, string> listen = (type, text) => {
+			if (type == LogType.Exception) {
+				exceptions.Add(text);
+			}
+		};
+		Engine.LogReceived += listen;
+		try {
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFrames(5);
+			Program.Click("PauseQuitButton");
+			Engine.RunFrames(10);
+			Program.Click("QuitButton");
+			RunUntil(() => KAGameStateManager.GameState == KAGameState.Menu, 300);
+		} finally {
+			Engine.LogReceived -= listen;
+		}
+		Assert.Empty(exceptions);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// Each round's session: the high score beaten by this round, a fireball's last hit counted, and play again
+	// opening a new session whose coins start from none.
+	[Fact]
+	public void EachRoundSendsASessionWithItsOwnFigures() {
+		KAStats.HighScore = 1;
+		StartRound();
+		CHGameManager.AddPoints(40);
+		PlayUntil(() => Coins().Length == 3, 300);
+		PlayUntil(() => Coins().Length == 2, 60);
+		LoseAPiece();
+		LoseAPiece();
+		FieldInfo sessionField = typeof(CHGameManager).GetField("gameSession", BindingFlags.NonPublic | BindingFlags.Instance);
+		object firstSession = sessionField.GetValue(CHGameManager.Instance);
+		// Shapes land on their colours until a fireball comes; it lands on a standing piece and ends the round.
+		for (int i = 0; i < 3000 && Emitted("GameSession") == null; i++) {
+			CHShape shape = CHGameManager.Ball.CurrentShape;
+			Turn(shape.IsFireball ? CHGameManager.Platform.platformPieces.First(p => p.IsRaised).type : shape.type);
+			Engine.Frame();
+		}
+		Countly.Event first = Emitted("GameSession");
+		Assert.Equal(KANO.Analytics.DeathByFireball, first.Segmentation["end_action"]);
+		Assert.Equal("1", first.Segmentation["fireballs_hit"]);
+		Assert.Equal("True", first.Segmentation["best_score"]);
+		Assert.Equal("1", first.Segmentation["coins_collected"]);
+
+		RunUntil(() => GLTUI.IsScreenVisible<KAEndScreenOverlay>(), 400);
+		KAEndScreenOverlay end = GLTUI.GetScreen<KAEndScreenOverlay>();
+		RunUntil(() => !end.endScreenAnimationController.IsAnimating, 300);
+		Program.Click("EndScreenOverlay/contents/PlayButton");
+		RunUntil(() => !end.IsVisible, 300);
+		Assert.NotSame(firstSession, sessionField.GetValue(CHGameManager.Instance));
+		CHGameManager.AddPoints(40);
+		PlayUntil(() => Coins().Length == 3, 3000);
+		PlayUntil(() => Coins().Length == 2, 60);
+		CHGameManager.OnGameQuit();
+		Countly.Event second = Emitted("GameSession");
+		Assert.Equal("False", second.Segmentation["best_score"]);
+		Assert.Equal("1", second.Segmentation["coins_collected"]);
 	}
 }
