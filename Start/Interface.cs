@@ -4,8 +4,8 @@
  * button (shown only with the full game), the iAd banner at its top and the Android menu of
  * Google Play buttons that opens and closes on a press (hidden on other platforms). The purchase
  * modal cycles the premium features and shows the product's price label, fitted to its width; the
- * out-of-lives modal's unlimited-lives purchase shows while the full game is not bought. The
- * game-over and end overlays show the saved high score; the screens that localise their images
+ * out-of-lives modal's unlimited-lives purchase shows while the full game is not bought. The end
+ * overlay shows the saved high score; the screens that localise their images
  * have a title image. The leaderboard's friends list has its cell prefabs. In the game scene each
  * platform piece has its fall-and-rise helper; the loading screen keeps the screenshot taker.
  */
@@ -45,9 +45,6 @@ public static class Interface {
 		case KAEndScreenOverlay end:
 			TitleImage(end, "Images/EndScreenTitle");
 			HighScore(end.topScoreObject.transform);
-			break;
-		case KAGameOverOverlay gameOver:
-			HighScore(gameOver.bestScorePanel.transform);
 			break;
 		}
 	}

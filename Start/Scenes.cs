@@ -43,7 +43,6 @@ public static class Scenes {
 		Screen<KATutorialScreen>("TutorialScreen", true, Hidden);
 		Screen<KACountdownScreen>("CountdownScreen", true);
 		Screen<KAColorOverlayScreen>("ColorOverlay", true);
-		Screen<KAGameOverOverlay>("GameOverOverlay", true);
 		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
 
 		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform,

@@ -139,9 +139,10 @@ public class PlacedPartsTests : World {
 	public void LabelsShowTheSavedHighScoreAndScreensTheirLanguagesImages() {
 		KAStats.HighScore = 42;
 		Boot();
-		GLTUI.GetScreen<KAGameOverOverlay>().Show(true);
+		KAEndScreenOverlay end = GLTUI.GetScreen<KAEndScreenOverlay>();
+		end.Show(true);
 		Engine.RunFrames(10);
-		Assert.Equal("42", Find<Text>("GameOverOverlay/bestScorePanel/HighScoreLabel").text);
+		Assert.Equal("42", end.topScoreObject.GetComponentInChildren<Text>().text);
 		KAPauseScreen pause = GLTUI.GetScreen<KAPauseScreen>();
 		pause.Show();
 		Engine.RunFrames(10);

@@ -135,6 +135,10 @@ namespace UnityEngine {
 
 		public static void Box(Rect position, string text) {
 		}
+
+		public static bool Button(Rect position, string text) {
+			return Pressed(text);
+		}
 	}
 
 	public static class GUILayout {
