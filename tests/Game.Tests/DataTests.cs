@@ -27,15 +27,6 @@ static class LifeManagerRestart {
 public class DataTests : World {
 	const string RechargeDateKey = "__kano_lifemanager_recharge_date";
 
-	public DataTests() {
-		LifeManagerRestart.Now();
-	}
-
-	public override void Dispose() {
-		base.Dispose();
-		LifeManagerRestart.Now();
-	}
-
 	[Fact]
 	public void LastLifeSetsTheSavedRechargeDateWhichSurvivesARestartAndRefillsOnceItPassed() {
 		Assert.True(KALifeManager.UseLife() && KALifeManager.UseLife());

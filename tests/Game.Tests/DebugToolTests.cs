@@ -7,10 +7,6 @@ using Xunit;
 public class DebugToolTests : World {
 	[Fact]
 	public void ScoreDebugPostsTheHighScoreScreenInfoReturnsToTheMenuAndTwoFingersChangeTheScene() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		GLTUI.SetClearScreensOnSceneChange(true);
-		GLTUI.ClearScreens();
-		LifeManagerRestart.Now();
 		List<string> faults = new List<string>();
 		List<KAGameState> states = new List<KAGameState>();
 		Action<LogType, string> listen = (type, text) => {
@@ -21,10 +17,7 @@ public class DebugToolTests : World {
 		KAGameStateManager.KAGameStateEvent changed = state => states.Add(state);
 		Engine.LogReceived += listen;
 		try {
-			Scenes.Register();
-			Engine.LoadScene(Scenes.Entry);
-			Engine.RunFrames(300);
-			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+			Boot();
 
 			KAStats.HighScore = 42;
 			Engine.PressGuiButton("SEND");
@@ -54,14 +47,8 @@ public class DebugToolTests : World {
 
 	[Fact]
 	public void DebugLogsPageInTheViewerConsolesAnswerByNamePhysicsIsHiddenAndTheHierarchyIsDumped() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		GLTUI.SetClearScreensOnSceneChange(true);
-		GLTUI.ClearScreens();
-		LifeManagerRestart.Now();
 		DORVEZA.Dbg.Variable.logs.Clear();
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
+		Boot();
 
 		Engine.Touch(100f, 700f);
 		Engine.Frame();

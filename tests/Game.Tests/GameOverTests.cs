@@ -12,9 +12,6 @@ using Xunit;
 public class GameOverTests : World {
 	public GameOverTests() {
 		ForgetDestroyedListeners();
-		ScreenScene.Forget();
-		LifeManagerRestart.Now();
-		KAGameStateManager.SetGameState(KAGameState.Loading);
 		UnityEngine.Random.InitState(7);
 		CHGameManager.PerfectBounceCount = 0;
 		CHGameManager.RestartedFromEndScreen = false;
@@ -36,7 +33,6 @@ public class GameOverTests : World {
 		}
 		ScreenScene.Forget();
 		base.Dispose();
-		LifeManagerRestart.Now();
 	}
 
 	/// A script that subscribes to a static event after its Awake and does not unsubscribe in OnDestroy (the tutorial
@@ -91,12 +87,6 @@ public class GameOverTests : World {
 	static void StartRound() {
 		Boot();
 		Play();
-	}
-
-	static void Boot() {
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
 	}
 
 	static void Play() {

@@ -20,23 +20,10 @@ public class MenuAndTutorialTests : World {
 		ScreenScene.Forget();
 		base.Dispose();
 		copies.ForEach(File.Delete);
-		LifeManagerRestart.Now();
 	}
 
 	void Log(LogType type, string text) {
 		logs.Add(text);
-	}
-
-	/// Boots the start's scenes to the menu. The game state, screen lists and lives are static and
-	/// outlive an earlier test's world, so they are reset first.
-	static void Boot() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		ScreenScene.Forget();
-		LifeManagerRestart.Now();
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
-		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 	}
 
 	/// Quits and starts the app again on what it saved (a copy of the saved data read afresh).
@@ -46,6 +33,7 @@ public class MenuAndTutorialTests : World {
 		copies.Add(copy);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", copy);
 		Engine.Reset();
+		NewRun();
 		Boot();
 	}
 

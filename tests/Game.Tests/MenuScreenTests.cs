@@ -13,16 +13,11 @@ public class MenuScreenTests : World {
 	readonly List<string> logs = new List<string>();
 
 	public MenuScreenTests() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		GLTUI.SetClearScreensOnSceneChange(true);
-		GLTUI.ClearScreens();
-		LifeManagerRestart.Now();
 		LocalNotifications.Clear();
 		Language.SwitchLanguage("EN");
-		// A game scene ended during a round's intro leaves its manager on this static event (see CHGameManager.OnDestroy),
-		// and a modal destroyed while shown stays counted: neither outlives a real restart.
+		// A game scene ended during a round's intro leaves its manager on this static event (see CHGameManager.OnDestroy):
+		// it does not outlive a real restart.
 		typeof(CHGameManager).GetField("OnIntroFinished", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(DORVEZAModal).GetField("modalDisplayCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 		Engine.LogReceived += Log;
 	}
 
@@ -36,20 +31,12 @@ public class MenuScreenTests : World {
 		GLTUI.SetClearScreensOnSceneChange(true);
 		GLTUI.ClearScreens();
 		base.Dispose();
-		LifeManagerRestart.Now();
 		LocalNotifications.Clear();
 		Language.SwitchLanguage("EN");
 	}
 
 	void Log(LogType type, string text) {
 		logs.Add(type + ": " + text);
-	}
-
-	static void Boot() {
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
-		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 	}
 
 	/// A player who has played and finished the tutorial.

@@ -10,10 +10,6 @@ public class PlacedPartsTests : World {
 	readonly List<string> faults = new List<string>();
 
 	public PlacedPartsTests() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		GLTUI.SetClearScreensOnSceneChange(true);
-		GLTUI.ClearScreens();
-		LifeManagerRestart.Now();
 		Engine.LogReceived += Listen;
 	}
 
@@ -26,13 +22,6 @@ public class PlacedPartsTests : World {
 		if (type == LogType.Exception || type == LogType.Error) {
 			faults.Add(text);
 		}
-	}
-
-	static void Boot() {
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
-		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 	}
 
 	static T Find<T>(string name) where T : Component {

@@ -14,9 +14,6 @@ public partial class RoundTests : World {
 	int bounces;
 
 	public RoundTests() {
-		ScreenScene.Forget();
-		LifeManagerRestart.Now();
-		KAGameStateManager.SetGameState(KAGameState.Loading);
 		CHGameManager.PerfectBounceCount = 0;
 		CountlyManager.Clear();
 		UnityEngine.Random.InitState(7);
@@ -28,18 +25,10 @@ public partial class RoundTests : World {
 		CHGameManager.OnShapeBounced -= CountBounce;
 		DORVEZATimerManager.RemoveAllTimers();
 		base.Dispose();
-		ScreenScene.Forget();
-		LifeManagerRestart.Now();
 	}
 
 	void CountBounce() {
 		bounces++;
-	}
-
-	static void Boot() {
-		Scenes.Register();
-		Engine.LoadScene(Scenes.Entry);
-		Engine.RunFrames(300);
 	}
 
 	static void RunUntil(Func<bool> done, int frames) {

@@ -7,10 +7,6 @@ using Xunit;
 public class SceneryTests : World {
 	[Fact]
 	public void WindmillFollowsTheSwipedSpinLightningStrikesInTurboAndTheVolcanoErupts() {
-		KAGameStateManager.SetGameState(KAGameState.Loading);
-		GLTUI.SetClearScreensOnSceneChange(true);
-		GLTUI.ClearScreens();
-		LifeManagerRestart.Now();
 		if (KATurboManager.TurboMode) {
 			KATurboManager.TriggerTurboModeDeactivated();
 		}
@@ -22,10 +18,7 @@ public class SceneryTests : World {
 		};
 		Engine.LogReceived += listen;
 		try {
-			Scenes.Register();
-			Engine.LoadScene(Scenes.Entry);
-			Engine.RunFrames(300);
-			Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
+			Boot();
 
 			// The background shows its first theme in the menu, its top colour along the top of its quad.
 			CHBackground background = UnityEngine.Object.FindObjectOfType<CHBackground>();

@@ -8,14 +8,12 @@ using Xunit;
 
 public class ServiceTests : World {
 	public ServiceTests() {
-		LifeManagerRestart.Now();
 		LocalNotifications.Clear();
 		CountlyManager.Clear();
 	}
 
 	public override void Dispose() {
 		base.Dispose();
-		LifeManagerRestart.Now();
 		KANotification.RemoveLifeRecoveryNotifications();
 		LocalNotifications.Clear();
 		CountlyManager.Clear();

@@ -14,7 +14,6 @@ public class TestSceneTests : World {
 
 	[Fact]
 	public void EachTestSceneStartsByNameAndDoesItsJob() {
-		LifeManagerRestart.Now();
 		List<string> lines = new List<string>();
 		List<string> faults = new List<string>();
 		Action<LogType, string> listen = (type, text) => {

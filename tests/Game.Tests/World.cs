@@ -1,4 +1,4 @@
-/* Test helper: gives each test a fresh engine world and its own PlayerPrefs file, one test at a time. */
+/* Test helper: gives each test a fresh engine world, the game's static state as a new run of the app has it and its own PlayerPrefs file, one test at a time, and boots the start's scenes to the menu. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,23 @@ public abstract class World : IDisposable {
 		foreach (FieldInfo field in typeof(PrefabManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) {
 			field.SetValue(null, null);
 		}
+		NewRun();
+	}
+
+	/// The game state, screen lists and lives are static and outlive an earlier world; a new run of
+	/// the app starts with none.
+	protected static void NewRun() {
+		KAGameStateManager.SetGameState(KAGameState.Loading);
+		ScreenScene.Forget();
+		LifeManagerRestart.Now();
+	}
+
+	/// Boots the start's scenes to the menu.
+	protected static void Boot() {
+		Scenes.Register();
+		Engine.LoadScene(Scenes.Entry);
+		Engine.RunFrames(300);
+		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 	}
 
 	public virtual void Dispose() {
