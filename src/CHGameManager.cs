@@ -164,6 +164,11 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
       return -1;
     }
   }
+  // The leaderboard of the mode being played
+  public static string LeaderboardId
+  {
+    get { return KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC"; }
+  }
   public static int PerfectBounceCount { get; set; }
   public int movingTargetBounceMin = 5;
   public int movingTargetBounceMax = 20;
@@ -677,7 +682,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
     // report score to google play ranking
     Social.ReportScore(beatScore,
-      KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC",
+      LeaderboardId,
       success =>
     {
       Debug.Log("GooglePlay report score '" + beatScore + "', success: " + success);
@@ -1404,7 +1409,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
         return;
 
       DORVEZA.Social.Game.DORVEZASocialGame.GetFriendLeaderboardScores(
-        KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC",
+        LeaderboardId,
         userScores =>
       {
         foreach (DORVEZA.Social.Game.DORVEZAUserScore userScore in userScores)

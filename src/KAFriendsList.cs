@@ -38,7 +38,7 @@ public class KAFriendsList : MonoBehaviour {
     #region Leaderboard
     void BuildLeaderboard() {
 
-        DORVEZASocialGame.GetFriendLeaderboardScores(KATurboManager.TurboMode ? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC", userScores => {
+        DORVEZASocialGame.GetFriendLeaderboardScores(CHGameManager.LeaderboardId, userScores => {
 
             foreach (DORVEZAUserScore userScore in userScores) {
 

@@ -57,7 +57,7 @@ public class KALeaderboardScreen : DORVEZAModal
 			if (!success)
 				return;
 
-			var leaderboard = DORVEZASocialGame.CreateFriendLeaderboard(KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC");
+			var leaderboard = DORVEZASocialGame.CreateFriendLeaderboard(CHGameManager.LeaderboardId);
 			leaderboard.LoadScores(loaded => {
 				// The scores come best first; equal scores share a rank, and the next lower score skips the places they took
 				foreach (var score in leaderboard.scores) {
