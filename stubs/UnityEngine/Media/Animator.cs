@@ -78,8 +78,8 @@ namespace UnityEngine {
 				info.normalized = to / clip.length;
 				played[layer] = info;
 				List<(float at, string function)> passed = new List<(float, string)>();
+				float loop = clip.isLooping ? (float)Math.Floor(from / clip.length) * clip.length : 0f;
 				foreach (AnimationEvent animationEvent in clip.events) {
-					float loop = clip.isLooping ? (float)Math.Floor(from / clip.length) * clip.length : 0f;
 					for (float at = loop + animationEvent.time; at <= to; at += clip.length) {
 						if (at > from || at == 0f && from == 0f) {
 							passed.Add((at, animationEvent.functionName));
