@@ -4,8 +4,9 @@
  * button (shown only with the full game), the iAd banner at its top and the Android menu of
  * Google Play buttons that opens and closes on a press (hidden on other platforms). The purchase
  * modal cycles the premium features and shows the product's price label, fitted to its width; the
- * out-of-lives modal's unlimited-lives purchase shows while the full game is not bought. The end
- * overlay shows the saved high score; the screens that localise their images
+ * out-of-lives modal's unlimited-lives purchase shows while the full game is not bought. The game
+ * screen's score labels stand under its score UI; the end overlay shows the saved high score and
+ * the round's score in its gold score label; the screens that localise their images
  * have a title image. The leaderboard's friends list has its cell prefabs. In the game scene each
  * platform piece has its fall-and-rise helper; the loading screen keeps the screenshot taker.
  */
@@ -45,6 +46,11 @@ public static class Interface {
 		case KAEndScreenOverlay end:
 			TitleImage(end, "Images/EndScreenTitle");
 			HighScore(end.topScoreObject.transform);
+			KAGameOverScoreText gold = end.endScreenAnimationController.goldScoreText;
+			gold.scoreTexts = new[] { Parts.Add<Text>("GoldScoreLabel", gold.transform) };
+			break;
+		case KAGameUIScreen game:
+			ScoreGraphics(game.scoreUI, game.scoreLabel, game.scorePulseLabel);
 			break;
 		}
 	}
@@ -117,6 +123,14 @@ public static class Interface {
 	// Under the canvas, where the screen looks for the images to localise.
 	static void TitleImage(DORVEZAScreen screen, string spritePath) {
 		Parts.Add<DORVEZALocalizedImage>("TitleImage", screen.canvas.transform, image => image.spritePath = spritePath);
+	}
+
+	// The score's labels stand under the game screen's score UI, which tints, moves and fades them.
+	static void ScoreGraphics(KAGameScoreUI scoreUI, params Graphic[] graphics) {
+		foreach (Graphic graphic in graphics) {
+			graphic.transform.SetParent(scoreUI.transform, false);
+		}
+		scoreUI.scoreGraphics = graphics;
 	}
 
 	static void HighScore(Transform panel) {

@@ -174,7 +174,8 @@ public static class Program {
 	}
 
 	// Prints what a player sees: each visible screen and modal by name (blocked while it does not
-	// answer), then its active buttons with their labels and the text of its other active labels.
+	// answer), then its active buttons with their labels and the text of its other active labels
+	// (one faded out to nothing is not seen).
 	static void Look() {
 		foreach (DORVEZAScreen screen in UnityEngine.Object.FindObjectsOfType<DORVEZAScreen>().Where(s => s.IsVisible)) {
 			Console.WriteLine((screen is DORVEZAModal ? "modal " : "screen ") + screen.name + (Blocked(screen.gameObject) ? " (blocked)" : ""));
@@ -182,7 +183,7 @@ public static class Program {
 				string label = Label(button.gameObject);
 				Console.WriteLine("  button " + button.name + (label.Length > 0 ? ": " + label : ""));
 			}
-			foreach (Text text in screen.GetComponentsInChildren<Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0 && t.GetComponentInParent<Button>() == null)) {
+			foreach (Text text in screen.GetComponentsInChildren<Text>().Where(t => t.isActiveAndEnabled && t.color.a > 0f && t.text.Length > 0 && t.GetComponentInParent<Button>() == null)) {
 				Console.WriteLine("  label " + text.name + ": " + text.text);
 			}
 		}

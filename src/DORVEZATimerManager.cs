@@ -1,7 +1,7 @@
 /*
  * Runs every DORVEZATimer: a hidden runner object, kept across scene loads, advances the live
  * timers in its Update, each from the frame after the one it was made in, in the order they were
- * made. RemoveAllTimers stops them all (but those made not removable).
+ * made; a timer whose step throws is logged and stopped there. RemoveAllTimers stops them all (but those made not removable).
  */
 using System;
 using System.Collections.Generic;
@@ -48,6 +48,7 @@ public static class DORVEZATimerManager {
 					timer.Advance();
 				} catch (Exception exception) {
 					Debug.LogException(exception);
+					timer.Invalidate();
 				}
 			}
 			timers.RemoveAll(timer => !timer.IsRunning);

@@ -130,10 +130,13 @@ public class GameOverTests : World {
 
 	[Fact]
 	public void RoundPlayedToItsEndShowsTheEndScreenWithItsScoreAndSavesTheBeatenHighScore() {
+		List<string> logs = new List<string>();
+		Action<LogType, string> heard = (type, text) => logs.Add(text);
+		Engine.LogReceived += heard;
 		KAStats.HighScore = 1;
 		StartRound();
 		AutoPlay(true);
-		RunUntil(() => Score() > 1, 600);
+		RunUntil(() => Score() >= KAHatUnlockManager.hatUnlockData[0].score, 1200);
 		AutoPlay(false);
 		RunUntil(() => GLTUI.IsScreenVisible<KAEndScreenOverlay>(), 1500);
 		Engine.RunFrames(240);
@@ -143,8 +146,22 @@ public class GameOverTests : World {
 		Assert.Equal(score, KAStats.CurrentScore);
 		Assert.True(KAStats.BeatHighscore);
 		Assert.Equal("NEW HIGH SCORE", end.scoreLabel.text);
+		UnityEngine.UI.Text gold = Assert.Single(end.endScreenAnimationController.goldScoreText.scoreTexts);
+		Assert.True(gold.isActiveAndEnabled);
+		Assert.Equal(score.ToString(), gold.text);
+		Assert.Equal(0f, GLTUI.GetScreen<KAGameUIScreen>().scoreLabel.color.a);
 		Assert.False(end.topScoreObject.activeSelf);
 		Assert.Equal(score, PlayerPrefs.GetInt(KANO.Stat.HighScore));
+
+		// The revealed hat's achievement is kept for the signed-in player, and the menu's achievements show it.
+		string achievement = KAHatUnlockManager.hatUnlockData[0].m_GooglePlayAchievementID;
+		Assert.Contains("Google play report progress for id " + achievement + ", success: True", logs);
+		Press(end, "MenuButton");
+		Engine.RunFrames(300);
+		Program.Click("AchievementsButton");
+		Engine.Frame();
+		Engine.LogReceived -= heard;
+		Assert.Contains(logs, line => line.StartsWith("Social.ShowAchievementsUI: 1 achievement(s)") && line.Contains(achievement + ": 100%"));
 	}
 
 	[Fact]

@@ -1,7 +1,8 @@
 /* Stand-in for the Unity engine: the Social API (Game Center / Google Play) on a device with no server. Authenticate
  * signs in the device's local player at once; its friends are the ones a test added (none otherwise). ReportScore
  * keeps each player's best score per leaderboard while signed in, and a leaderboard's LoadScores gives back those of
- * its board, best first with their places. Achievements are not kept: ReportProgress and ShowAchievementsUI only log. */
+ * its board, best first with their places. ReportProgress keeps the signed-in player's progress on each achievement,
+ * which ShowAchievementsUI logs in place of the system's achievements screen. */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,11 +12,13 @@ namespace UnityEngine {
 	public static class Social {
 		static readonly SocialPlatforms.LocalUser user = new SocialPlatforms.LocalUser();
 		static readonly Dictionary<string, List<SocialPlatforms.Score>> boards = new Dictionary<string, List<SocialPlatforms.Score>>();
+		static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 
 		static Social() {
 			Engine.Resetting += () => {
 				user.SignOut();
 				boards.Clear();
+				achievements.Clear();
 			};
 		}
 
@@ -42,15 +45,20 @@ namespace UnityEngine {
 			Keep(friend.id, board, score);
 		}
 
+		/// Keeps the signed-in player's progress (0 to 100) on the achievement, where it goes past the one kept.
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
-			Debug.Log("Social.ReportProgress('" + achievementID + "', " + progress + "): achievements are not kept, not reported");
+			if (!user.authenticated) {
+				Debug.Log("Social.ReportProgress('" + achievementID + "', " + progress + "): not signed in, not reported");
+			} else if (!achievements.ContainsKey(achievementID) || progress > achievements[achievementID]) {
+				achievements[achievementID] = progress;
+			}
 			if (callback != null) {
-				callback(false);
+				callback(user.authenticated);
 			}
 		}
 
 		public static void ShowAchievementsUI() {
-			Debug.Log("Social.ShowAchievementsUI: no achievements here, nothing shown");
+			Debug.Log("Social.ShowAchievementsUI: " + achievements.Count + " achievement(s)" + string.Concat(achievements.Select(kept => "\n  " + kept.Key + ": " + kept.Value + "%")));
 		}
 
 		public static SocialPlatforms.ILeaderboard CreateLeaderboard() {
@@ -89,10 +97,6 @@ namespace UnityEngine.SocialPlatforms {
 	public enum UserScope {
 		Global,
 		FriendsOnly
-	}
-
-	public enum TimeScope {
-		AllTime
 	}
 
 	public interface IUserProfile {
@@ -205,7 +209,6 @@ namespace UnityEngine.SocialPlatforms {
 
 		public string id { get; set; } = "";
 		public UserScope userScope { get; set; } = UserScope.Global;
-		public TimeScope timeScope { get; set; } = TimeScope.AllTime;
 
 		public IScore[] scores {
 			get { return loaded; }
@@ -225,7 +228,7 @@ namespace UnityEngine.SocialPlatforms {
 		}
 
 		public override string ToString() {
-			return "Leaderboard '" + id + "' (" + userScope + ", " + timeScope + ")";
+			return "Leaderboard '" + id + "' (" + userScope + ")";
 		}
 	}
 }
