@@ -45,8 +45,7 @@ public static class Scenes {
 		Screen<KAColorOverlayScreen>("ColorOverlay", true);
 		Screen<KAEndScreenOverlay>("EndScreenOverlay", true);
 
-		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform,
-			friends => friends.friendCellTemplate = Engine.Prefab(Parts.Add<KAFriendsListCell>("FriendCell")).gameObject));
+		Screen<KALeaderboardScreen>("LeaderboardScreen", false, leaderboard => Parts.Add<KAFriendsList>("FriendsList", leaderboard.contents.transform));
 		Screen<KAQuitGameModal>("QuitGameModal", false);
 		Screen<KASelectLanguageModal>("SelectLanguageModal", false);
 		Screen<KASettingsScreen>(KANO.Screen.Settings, false, SettingsParts);

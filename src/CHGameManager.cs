@@ -682,7 +682,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
     // report score to google play ranking
     Social.ReportScore(beatScore,
-      LeaderboardId,
+      KATurboManager.TurboMode? "LEADERBOARD_ID_TURBO" : "LEADERBOARD_ID_CLASSIC",
       success =>
     {
       Debug.Log("GooglePlay report score '" + beatScore + "', success: " + success);

@@ -1,4 +1,5 @@
 using DORVEZA;
+using DORVEZA.Social;
 using DORVEZA.Social.Game;
 
 using System.Collections;

@@ -1,5 +1,5 @@
 /*
- * Produces a looping 0..1 progress value from game time, optionally eased through QuasaNia.Ease.
+ * Produces a looping 0..1 progress value from game time, optionally eased through DORVEZAEase.Ease.
  */
 using UnityEngine;
 

@@ -20,8 +20,10 @@ namespace DORVEZA.UI
 		[System.NonSerialized]
 		Button button;
 
-		public RectTransform rectTransform {
-			get {
+		public RectTransform rectTransform
+		{
+			get
+			{
 				return transform as RectTransform;
 			}
 		}
@@ -29,36 +31,48 @@ namespace DORVEZA.UI
 		/// <summary>
 		/// The Graphic drawn by this object (its Image, Text or other uGUI graphic).
 		/// </summary>
-		public Graphic Widget {
-			get {
-				if (widget == null) {
+		public Graphic Widget
+		{
+			get
+			{
+				if (widget == null)
+				{
 					widget = GetComponent<Graphic>();
 				}
 				return widget;
 			}
 		}
 
-		public Image Image {
-			get {
-				if (image == null) {
+		public Image Image
+		{
+			get
+			{
+				if (image == null)
+				{
 					image = GetComponent<Image>();
 				}
 				return image;
 			}
 		}
 
-		public UnityEngine.UI.Text Text {
-			get {
-				if (text == null) {
+		public UnityEngine.UI.Text Text
+		{
+			get
+			{
+				if (text == null)
+				{
 					text = GetComponent<UnityEngine.UI.Text>();
 				}
 				return text;
 			}
 		}
 
-		public Button Button {
-			get {
-				if (button == null) {
+		public Button Button
+		{
+			get
+			{
+				if (button == null)
+				{
 					button = GetComponent<Button>();
 				}
 				return button;
@@ -68,24 +82,31 @@ namespace DORVEZA.UI
 		/// <summary>
 		/// The Graphic's color; white when the object has no Graphic.
 		/// </summary>
-		public Color color {
-			get {
+		public Color color
+		{
+			get
+			{
 				return Widget != null ? Widget.color : Color.white;
 			}
-			set {
-				if (Widget != null) {
+			set
+			{
+				if (Widget != null)
+				{
 					Widget.color = value;
 				}
 			}
 		}
 
-		public Vector3 scale {
-			get {
+		public Vector3 scale
+		{
+			get
+			{
 				return transform.localScale;
 			}
 		}
 
-		public void SetAlpha(float alpha) {
+		public void SetAlpha(float alpha)
+		{
 			Color current = color;
 			current.a = alpha;
 			color = current;
