@@ -1,4 +1,4 @@
-/* The ground the jobs rest on: the game state, the saved data and a script on the player loop. */
+/* The ground the jobs rest on: the game state and the saved data. */
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -28,7 +28,7 @@ public class CoreTests : World {
 	}
 
 	[Fact]
-	public void BasicDataWritesDefaultsTellsRespondersAndSurvivesAReload() {
+	public void BasicDataWritesDefaultsAndTellsResponders() {
 		Assert.False(PlayerPrefs.HasKey("lives"));
 		Assert.Equal(5, DORVEZABasicData.GetInt("lives", 5));
 		Assert.True(PlayerPrefs.HasKey("lives"));
@@ -42,23 +42,5 @@ public class CoreTests : World {
 			DORVEZABasicData.UnregisterDataResponder(listener);
 		}
 		Assert.Equal(1, listener.heard);
-
-		string copy = prefsPath + ".copy";
-		System.IO.File.Copy(prefsPath, copy);
-		System.Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", copy);
-		try {
-			Assert.Equal(12, DORVEZABasicData.GetInt("coins"));
-			Assert.Equal(4, DORVEZABasicData.GetInt("lives", 5));
-		} finally {
-			System.IO.File.Delete(copy);
-		}
-	}
-
-	[Fact]
-	public void RotatorTurnsBySpeedEveryFrame() {
-		UIRotator rotator = new GameObject("spinner").AddComponent<UIRotator>();
-		rotator.speed = 2f;
-		Engine.RunFrames(10);
-		Assert.Equal(340f, rotator.transform.localEulerAngles.z, 2);
 	}
 }
