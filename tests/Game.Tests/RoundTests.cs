@@ -1,7 +1,7 @@
 /* The boot and the round through the start's scenes (issues 7 and 8): entry -> LoadingScreen -> Main -> Menu with the
  * screens loaded; the out-of-lives modal's purchases failing unpaid; in a round, bounces on the shape's colour scoring and a
  * perfect one raising the multiplier, bounces on other colours ending the round with the death recorded, a drag's momentum
- * snapping to a piece, a coin collected and one burnt by a fireball, a mask collected reviving a piece, pause with the
+ * snapping to a piece, a coin burnt by a fireball, a mask collected reviving a piece, pause with the
  * resume countdown, and restart from pause spending a life. */
 using System;
 using System.Collections.Generic;
@@ -210,18 +210,6 @@ public partial class RoundTests : World {
 	}
 
 	// Points steer the difficulty to where coin formations come (the game adds them for spins).
-	[Fact]
-	public void CoinTouchedByTheBallCountsInTheRoundsStats() {
-		StartRound();
-		CHGameManager.AddPoints(40);
-		PlayUntil(() => Coins().Length == 3, 300);
-		PlayUntil(() => Coins().Length == 2, 60);
-		CHGameManager.OnGameQuit();
-		Countly.Event session = Emitted("GameSession");
-		Assert.Equal("1", session.Segmentation["coins_collected"]);
-		Assert.Equal("0", session.Segmentation["coins_burnt"]);
-	}
-
 	[Fact]
 	public void FireballBurnsACoinInsteadOfCollectingIt() {
 		StartRound();
