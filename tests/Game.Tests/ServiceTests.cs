@@ -1,7 +1,6 @@
-/* Services the game calls: analytics game sessions, local notifications for lives, ads for lives, localised text. */
+/* Services the game calls: local notifications for lives, ads for lives, localised text. */
 using System;
 using System.Linq;
-using DORVEZA.Analytics;
 using NativeDevice;
 using UnityEngine;
 using Xunit;
@@ -9,35 +8,12 @@ using Xunit;
 public class ServiceTests : World {
 	public ServiceTests() {
 		LocalNotifications.Clear();
-		CountlyManager.Clear();
 	}
 
 	public override void Dispose() {
 		base.Dispose();
 		KANotification.RemoveLifeRecoveryNotifications();
 		LocalNotifications.Clear();
-		CountlyManager.Clear();
-	}
-
-	[Fact]
-	public void GameSessionReachesCountlyWithItsSegmentation() {
-		GameSession session = new GameSession();
-		session.Start(GameSession.SessionStartPlay);
-		session.Pause();
-		session.Unpause();
-		session.End(GameSession.SessionEndComplete, true);
-		Manager.LogGameSession(session, new SegmentationData("score", Util.GroupAsRange(120, 50)));
-
-		Countly.Event sent = Assert.Single(CountlyManager.Emitted);
-		Assert.Equal("GameSession", sent.Key);
-		Assert.Equal(1, sent.Count);
-		Assert.Null(sent.Sum);
-		Assert.Equal("complete", sent.Segmentation["end_action"]);
-		Assert.Equal("0-9", sent.Segmentation["active_duration"]);
-		Assert.Equal(true.ToString(), sent.Segmentation["best_score"]);
-		Assert.Equal("1", sent.Segmentation["total_session_count"]);
-		Assert.Equal("100-149", sent.Segmentation["score"]);
-		Assert.Equal(1, GameSession.TotalGameCount);
 	}
 
 	[Fact]
