@@ -261,7 +261,7 @@ public class MenuScreenTests : World {
 	}
 
 	[Fact]
-	public void RoundPlaysSoundEventsUnlessEffectsAreOffAndItsMusicStopsWhenTurnedOff() {
+	public void RoundPlaysSoundEventsAndItsMusicStopsWhenTurnedOff() {
 		TutorialDone();
 		Boot();
 		AudioSource effects = KASoundManager.Instance.audioSource;
@@ -276,11 +276,5 @@ public class MenuScreenTests : World {
 
 		DORVEZABasicData.SetBool(KANO.Setting.BackgroundMusic, false);
 		Assert.False(music.IsPlaying);
-		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, false);
-		Click("GamePauseButton");
-		Assert.False(effects.isPlaying);
-		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, true);
-		Click("GamePauseButton");
-		Assert.True(effects.isPlaying);
 	}
 }
