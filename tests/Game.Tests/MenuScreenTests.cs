@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using NativeDevice;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +14,6 @@ public class MenuScreenTests : World {
 	public MenuScreenTests() {
 		LocalNotifications.Clear();
 		Language.SwitchLanguage("EN");
-		// A game scene ended during a round's intro leaves its manager on this static event (see CHGameManager.OnDestroy):
-		// it does not outlive a real restart.
-		typeof(CHGameManager).GetField("OnIntroFinished", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Engine.LogReceived += Log;
 	}
 
