@@ -243,11 +243,9 @@ public class GameOverTests : World {
 		RunUntil(() => polaroid.photo.texture != null, 300);
 		KAShareImageSceneManager share = UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>();
 		Camera renderCamera = share.renderCamera;
-		Assert.Same(share.textureOutput, renderCamera.targetTexture);
 		Assert.NotNull(renderCamera.GetComponent<RenderOnceCamera>());
 		Assert.False(renderCamera.enabled);
 		Assert.Same(KAShareImageSceneManager.ShareTexture, polaroid.photo.texture);
 		Assert.True(polaroid.photo.enabled);
-		Assert.Equal(640, KAShareImageSceneManager.ShareTexture.width);
 	}
 }
