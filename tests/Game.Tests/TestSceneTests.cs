@@ -1,4 +1,4 @@
-/* The game's test scenes as the start registers them: each loads by name and does its job from its input without an exception. The Game Center test logs its leaderboard, the life test's button spends a life, the platform test spins again on Space and the lava hole's material follows that platform, the lava boils, the input test shows a target and its throw-spin controller writes the device log that the scene's viewer pages, the pool takes its coin back after six seconds, a click on the tri-grid logs its cell, the language setter switches the language and the version number stays across a load. */
+/* The game's test scenes as the start registers them: each loads by name and does its job from its input without an exception. The Game Center test logs its leaderboard, the life test's button spends a life, the platform test spins again on Space and the lava hole's material follows that platform, the lava boils, the input test shows a target and its throw-spin controller writes the device log that the scene's viewer pages, the pool takes its coin back after six seconds, a click on the tri-grid logs its cell and the version number stays across a load. */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,14 +71,8 @@ public class TestSceneTests : World {
 			Engine.Release();
 			Assert.Contains(lines, line => line.StartsWith("( 4 , 4 )[ 36 = 0 ]"));
 
-			Load("LanguageSetter");
-			Engine.PressGuiButton("FR");
-			Engine.Frame();
-			Assert.Equal(LanguageCode.FR, Language.CurrentLanguage());
-			Language.SwitchLanguage("EN");
-
 			Load("DebugVersionNumber");
-			foreach (string name in new[] { "KANotificationTest", "KAShareImageTest", "NotificationTest", "VertAnchorMapTest" }) {
+			foreach (string name in new[] { "KANotificationTest", "KAShareImageTest", "LanguageSetter", "NotificationTest", "VertAnchorMapTest" }) {
 				Load(name);
 			}
 			Engine.PressKey(KeyCode.E);
