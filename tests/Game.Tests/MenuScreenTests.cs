@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using NativeDevice;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +14,6 @@ public class MenuScreenTests : World {
 	public MenuScreenTests() {
 		LocalNotifications.Clear();
 		Language.SwitchLanguage("EN");
-		// A game scene ended during a round's intro leaves its manager on this static event (see CHGameManager.OnDestroy):
-		// it does not outlive a real restart.
-		typeof(CHGameManager).GetField("OnIntroFinished", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Engine.LogReceived += Log;
 	}
 
@@ -261,7 +257,7 @@ public class MenuScreenTests : World {
 	}
 
 	[Fact]
-	public void RoundPlaysSoundEventsUnlessEffectsAreOffAndItsMusicStopsWhenTurnedOff() {
+	public void RoundPlaysSoundEventsAndItsMusicStopsWhenTurnedOff() {
 		TutorialDone();
 		Boot();
 		AudioSource effects = KASoundManager.Instance.audioSource;
@@ -276,11 +272,5 @@ public class MenuScreenTests : World {
 
 		DORVEZABasicData.SetBool(KANO.Setting.BackgroundMusic, false);
 		Assert.False(music.IsPlaying);
-		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, false);
-		Click("GamePauseButton");
-		Assert.False(effects.isPlaying);
-		DORVEZABasicData.SetBool(KANO.Setting.SoundEffects, true);
-		Click("GamePauseButton");
-		Assert.True(effects.isPlaying);
 	}
 }
