@@ -429,7 +429,7 @@ namespace UnityEngine {
 		static Scene FindScene(object scene) {
 			Scene found = scene is int index ? scenes.FirstOrDefault(s => s.index == index) : scenes.FirstOrDefault(s => s.name == (string)scene);
 			if (found == null) {
-				Debug.LogError("Level '" + scene + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("No scene '" + scene + "' in the scene list; nothing loads.");
 			}
 			return found;
 		}

@@ -220,7 +220,7 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			bool received = activeInHierarchy && Messages.SendToObject(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: nothing on '" + name + "' took " + methodName);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace UnityEngine {
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+				Debug.LogError("BroadcastMessage: nothing under '" + name + "' took " + methodName);
 			}
 		}
 

@@ -14,10 +14,10 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (routine == null) {
-				throw new NullReferenceException("routine is null");
+				throw new NullReferenceException("StartCoroutine was given no routine");
 			}
 			if (!gameObject.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine: '" + name + "' is inactive, so no coroutine runs on it");
 				return null;
 			}
 			Coroutine coroutine = new Coroutine(this, routine, null);
@@ -33,12 +33,12 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine(string methodName, object value) {
 			MethodInfo method = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
 			if (method == null) {
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.LogError("StartCoroutine: no coroutine method '" + methodName + "' on " + GetType().Name);
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
 			if (!gameObject.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine: '" + name + "' is inactive, so no coroutine runs on it");
 				return null;
 			}
 			Coroutine coroutine = new Coroutine(this, routine, methodName);

@@ -81,7 +81,7 @@ namespace UnityEngine {
 				return;
 			}
 			if (go.transform.parent != null) {
-				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				Debug.LogWarning("DontDestroyOnLoad: '" + go.name + "' has a parent; only a root object is kept across a load.");
 				return;
 			}
 			go.keptOnLoad = true;

@@ -170,7 +170,7 @@ namespace UnityEngine {
 		public void PlayDelayed(float delay) {
 			Sync();
 			if (!isActiveAndEnabled) {
-				Debug.LogWarning("Can not play a disabled audio source");
+				Debug.LogWarning("Play: the audio source on '" + name + "' is disabled, so nothing plays.");
 				return;
 			}
 			if (playing && paused) {
@@ -186,7 +186,7 @@ namespace UnityEngine {
 
 		public void PlayOneShot(AudioClip clip, float volumeScale) {
 			if (clip == null) {
-				Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+				Debug.LogWarning("PlayOneShot: no clip given, so nothing plays.");
 			} else if (isActiveAndEnabled) {
 				oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));
 			}
