@@ -6,12 +6,10 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute {
-		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
+		internal readonly Type componentType;
 
 		public RequireComponent(Type requiredComponent) {
-			m_Type0 = requiredComponent;
+			componentType = requiredComponent;
 		}
 	}
 

@@ -97,10 +97,9 @@ namespace UnityEngine {
 			addingTypes.Add(componentType);
 			try {
 				foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-					foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 }) {
-						if (needed != null && !needed.IsAbstract && !addingTypes.Contains(needed) && GetComponent(needed) == null) {
-							AddComponent(needed);
-						}
+					Type needed = require.componentType;
+					if (needed != null && !needed.IsAbstract && !addingTypes.Contains(needed) && GetComponent(needed) == null) {
+						AddComponent(needed);
 					}
 				}
 			} finally {

@@ -4,50 +4,50 @@ using System;
 namespace UnityEngine {
 	[Serializable]
 	public struct Keyframe {
-		float m_Time;
-		float m_Value;
-		float m_InTangent;
-		float m_OutTangent;
+		float keyTime;
+		float keyValue;
+		float slopeIn;
+		float slopeOut;
 
 		public Keyframe(float time, float value, float inTangent, float outTangent) {
-			m_Time = time;
-			m_Value = value;
-			m_InTangent = inTangent;
-			m_OutTangent = outTangent;
+			keyTime = time;
+			keyValue = value;
+			slopeIn = inTangent;
+			slopeOut = outTangent;
 		}
 
-		public float time { get { return m_Time; } set { m_Time = value; } }
-		public float value { get { return m_Value; } set { m_Value = value; } }
+		public float time { get { return keyTime; } set { keyTime = value; } }
+		public float value { get { return keyValue; } set { keyValue = value; } }
 		/* Slopes (value per unit of time) arriving at and leaving the key. */
-		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+		public float inTangent { get { return slopeIn; } set { slopeIn = value; } }
+		public float outTangent { get { return slopeOut; } set { slopeOut = value; } }
 	}
 
 	/* Outside the keys the curve holds the first or last value (Unity's default clamp wrap mode). */
 	[Serializable]
 	public class AnimationCurve {
-		Keyframe[] m_Keys;
+		Keyframe[] sortedKeys;
 
 		public AnimationCurve() {
-			m_Keys = new Keyframe[0];
+			sortedKeys = new Keyframe[0];
 		}
 
 		/* Keeps a copy of the keys, sorted by time. */
 		public AnimationCurve(params Keyframe[] keys) {
-			m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
-			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+			sortedKeys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+			Array.Sort(sortedKeys, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time) {
-			int count = m_Keys.Length;
+			int count = sortedKeys.Length;
 			if (count == 0) return 0f;
-			if (count == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
-			if (time >= m_Keys[count - 1].time) return m_Keys[count - 1].value;
+			if (count == 1 || time <= sortedKeys[0].time) return sortedKeys[0].value;
+			if (time >= sortedKeys[count - 1].time) return sortedKeys[count - 1].value;
 
 			int i = 1;
-			while (m_Keys[i].time < time) i++;
-			Keyframe k0 = m_Keys[i - 1];
-			Keyframe k1 = m_Keys[i];
+			while (sortedKeys[i].time < time) i++;
+			Keyframe k0 = sortedKeys[i - 1];
+			Keyframe k1 = sortedKeys[i];
 
 			float dt = k1.time - k0.time;
 			if (dt <= 0f) return k1.value;

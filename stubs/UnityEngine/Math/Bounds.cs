@@ -4,27 +4,27 @@ using System;
 namespace UnityEngine {
 	[Serializable]
 	public struct Bounds {
-		Vector3 m_Center;
-		Vector3 m_Extents;
+		Vector3 centre;
+		Vector3 halfSize;
 
 		public Bounds(Vector3 center, Vector3 size) {
-			m_Center = center;
-			m_Extents = size * 0.5f;
+			centre = center;
+			halfSize = size * 0.5f;
 		}
 
 		public Vector3 min {
-			get { return m_Center - m_Extents; }
+			get { return centre - halfSize; }
 			set { SetMinMax(value, max); }
 		}
 
 		public Vector3 max {
-			get { return m_Center + m_Extents; }
+			get { return centre + halfSize; }
 			set { SetMinMax(min, value); }
 		}
 
 		public void SetMinMax(Vector3 min, Vector3 max) {
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
+			halfSize = (max - min) * 0.5f;
+			centre = min + halfSize;
 		}
 
 		/* Grows the box to include point. */

@@ -3,18 +3,18 @@ using System;
 
 namespace UnityEngine {
 	public struct Ray {
-		Vector3 m_Origin;
-		Vector3 m_Direction;
+		Vector3 start;
+		Vector3 unitDirection;
 
 		/* The direction is stored normalised. */
 		public Ray(Vector3 origin, Vector3 direction) {
-			m_Origin = origin;
-			m_Direction = direction.normalized;
+			start = origin;
+			unitDirection = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		public Vector3 origin { get { return start; } set { start = value; } }
+		public Vector3 direction { get { return unitDirection; } set { unitDirection = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+		public Vector3 GetPoint(float distance) { return start + unitDirection * distance; }
 	}
 }

@@ -4,43 +4,43 @@ using System;
 namespace UnityEngine {
 	[Serializable]
 	public struct Rect {
-		float m_XMin;
-		float m_YMin;
-		float m_Width;
-		float m_Height;
+		float xStart;
+		float yStart;
+		float xSpan;
+		float ySpan;
 
 		public Rect(float x, float y, float width, float height) {
-			m_XMin = x;
-			m_YMin = y;
-			m_Width = width;
-			m_Height = height;
+			xStart = x;
+			yStart = y;
+			xSpan = width;
+			ySpan = height;
 		}
 
-		public float x { get { return m_XMin; } set { m_XMin = value; } }
-		public float y { get { return m_YMin; } set { m_YMin = value; } }
-		public float width { get { return m_Width; } set { m_Width = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
+		public float x { get { return xStart; } set { xStart = value; } }
+		public float y { get { return yStart; } set { yStart = value; } }
+		public float width { get { return xSpan; } set { xSpan = value; } }
+		public float height { get { return ySpan; } set { ySpan = value; } }
 
 		/* Setting a min or max edge moves that edge only, keeping the opposite edge in place. */
 		public float xMin {
-			get { return m_XMin; }
-			set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; }
+			get { return xStart; }
+			set { float oldMax = xMax; xStart = value; xSpan = oldMax - xStart; }
 		}
 		public float yMin {
-			get { return m_YMin; }
-			set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; }
+			get { return yStart; }
+			set { float oldMax = yMax; yStart = value; ySpan = oldMax - yStart; }
 		}
 		public float xMax {
-			get { return m_Width + m_XMin; }
-			set { m_Width = value - m_XMin; }
+			get { return xSpan + xStart; }
+			set { xSpan = value - xStart; }
 		}
 		public float yMax {
-			get { return m_Height + m_YMin; }
-			set { m_Height = value - m_YMin; }
+			get { return ySpan + yStart; }
+			set { ySpan = value - yStart; }
 		}
 
 		public static bool operator ==(Rect lhs, Rect rhs) {
-			return lhs.m_XMin == rhs.m_XMin && lhs.m_YMin == rhs.m_YMin && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
+			return lhs.xStart == rhs.xStart && lhs.yStart == rhs.yStart && lhs.xSpan == rhs.xSpan && lhs.ySpan == rhs.ySpan;
 		}
 		public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
 	}

@@ -8,18 +8,18 @@ namespace UnityEngine {
 
 	[Serializable]
 	public struct LayerMask {
-		int m_Mask;
+		int bits;
 
 		static readonly List<string> names = new List<string> {
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
 		};
 
 		public static implicit operator int(LayerMask mask) {
-			return mask.m_Mask;
+			return mask.bits;
 		}
 
 		public static implicit operator LayerMask(int intVal) {
-			return new LayerMask { m_Mask = intVal };
+			return new LayerMask { bits = intVal };
 		}
 
 		public static int NameToLayer(string layerName) {
