@@ -5,14 +5,13 @@ using System;
 namespace UnityEngine {
 
 	public enum RuntimePlatform {
-		IPhonePlayer = 8,
-		Android = 11
+		IPhonePlayer,
+		Android
 	}
 
 	public enum ThreadPriority {
-		BelowNormal = 1,
-		Normal = 2,
-		High = 4
+		Normal,
+		High
 	}
 
 	public static class Application {
@@ -30,7 +29,7 @@ namespace UnityEngine {
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
 		/// The program's folder, where the build puts the game's data (Resources/...).
 		public static string dataPath { get; } = AppContext.BaseDirectory;

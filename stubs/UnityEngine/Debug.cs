@@ -5,10 +5,10 @@ using System;
 namespace UnityEngine {
 
 	public enum LogType {
-		Error = 0,
-		Warning = 2,
-		Log = 3,
-		Exception = 4
+		Error,
+		Warning,
+		Log,
+		Exception
 	}
 
 	public static class Debug {

@@ -7,10 +7,10 @@ using System;
 namespace UnityEngine {
 
 	public enum ForceMode {
-		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		Force,
+		Impulse,
+		VelocityChange,
+		Acceleration
 	}
 
 	public class Rigidbody : Component {

@@ -7,8 +7,8 @@ using System;
 namespace UnityEngine {
 
 	public enum CameraClearFlags {
-		Skybox = 1,
-		SolidColor = 2
+		Skybox,
+		SolidColor
 	}
 
 	public sealed class Camera : Behaviour {

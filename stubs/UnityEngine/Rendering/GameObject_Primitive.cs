@@ -9,12 +9,12 @@ using System.Reflection;
 namespace UnityEngine {
 
 	public enum PrimitiveType {
-		Sphere = 0,
-		Capsule = 1,
-		Cylinder = 2,
-		Cube = 3,
-		Plane = 4,
-		Quad = 5
+		Sphere,
+		Capsule,
+		Cylinder,
+		Cube,
+		Plane,
+		Quad
 	}
 
 	public partial class GameObject {

@@ -6,13 +6,13 @@ using System;
 namespace UnityEngine {
 
 	public enum TextureFormat {
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32,
+		ARGB32
 	}
 
 	public enum TextureWrapMode {
-		Repeat = 0,
-		Clamp = 1
+		Repeat,
+		Clamp
 	}
 
 	public class Texture : Object {
