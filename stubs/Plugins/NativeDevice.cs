@@ -4,7 +4,7 @@
  * and back (OnApplicationPause true, then false, to every live script); the player allows. The host opens
  * a notification with LocalNotifications.Open, which sends OnLocalNotification("key=value&...") to every
  * live script, as the native bridge does, and raises Opened. The share sheet logs what it was handed,
- * keeps the last one, and answers "not completed" (nobody is there to pick an app). */
+ * and answers "not completed" (nobody is there to pick an app). */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,29 +110,12 @@ namespace NativeDevice {
 		}
 	}
 
-	public class SharedItem {
-		public string Text;
-		public string Subject;
-	}
-
 	public static class NativeShare {
-		/// The last thing handed to the share sheet (null before any).
-		public static SharedItem Last { get; private set; }
-
-		public static int Count { get; private set; }
-
 		public static void ShareText(string text, string subject, Vector2 point, Action<bool, string> callback) {
-			Last = new SharedItem { Text = text, Subject = subject };
-			Count++;
 			Debug.Log("Device: share sheet for '" + subject + "': " + text);
 			if (callback != null) {
 				callback(false, null);
 			}
-		}
-
-		public static void Clear() {
-			Last = null;
-			Count = 0;
 		}
 	}
 }
