@@ -5,10 +5,10 @@
 namespace UnityEngine {
 
 	public static class Physics {
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		// Every layer but Ignore Raycast (layer 2).
+		const int DefaultRaycastLayers = ~(1 << 2);
 
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
 			hitInfo = default(RaycastHit);
@@ -31,10 +31,6 @@ namespace UnityEngine {
 		}
 
 		public static void IgnoreLayerCollision(int layer1, int layer2) {
-		}
-
-		internal static void Reset() {
-			gravity = new Vector3(0f, -9.81f, 0f);
 		}
 	}
 

@@ -1,5 +1,5 @@
 /* Stand-in for the Unity engine: the physics step. After each fixed step's FixedUpdate it moves
- * every live, non-kinematic Rigidbody, then finds which pairs of enabled 2D colliders (at least one
+ * every live Rigidbody, then finds which pairs of enabled 2D colliders (at least one
  * a trigger, and one of the two with a Rigidbody2D on its object or a parent) overlap and sends
  * OnTriggerEnter2D / OnTriggerExit2D to every script on both objects when a pair starts / stops
  * overlapping. */
@@ -14,10 +14,7 @@ namespace UnityEngine {
 
 		static PhysicsWorld() {
 			Engine.FixedStep += Step;
-			Engine.Resetting += () => {
-				touching.Clear();
-				Physics.Reset();
-			};
+			Engine.Resetting += touching.Clear;
 		}
 
 		// Runs the static constructor (once).

@@ -1,20 +1,19 @@
 /* Stand-in for the Unity engine: Rigidbody. Forces and torques added during a step are gathered and
- * applied at the next fixed step, where the body (unless kinematic) gets gravity and drag and its
- * velocity and angular velocity move its transform. There is no collision response; the inertia
- * is taken as the mass about every axis. */
+ * applied at the next fixed step, where the body gets gravity and angular drag and its velocity and
+ * angular velocity move its transform. There is no collision response; the mass is 1 and the
+ * inertia is 1 about every axis. */
 using System;
 
 namespace UnityEngine {
 
 	public enum ForceMode {
 		Force,
-		Impulse,
-		VelocityChange,
-		Acceleration
+		Impulse
 	}
 
 	public class Rigidbody : Component {
 		const float MaxAngularVelocity = 7f;
+		const float AngularDrag = 0.05f;
 
 		[NonSerialized] Vector3 linear;
 		[NonSerialized] Vector3 angular;
@@ -31,12 +30,6 @@ namespace UnityEngine {
 			set { linear = value; }
 		}
 
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
-
 		public Quaternion rotation {
 			get { return transform.rotation; }
 			set { transform.rotation = value; }
@@ -46,35 +39,23 @@ namespace UnityEngine {
 			Add(force, mode, ref pendingAcceleration, ref pendingVelocityChange);
 		}
 
-		public void AddTorque(Vector3 torque, ForceMode mode) {
-			Add(torque, mode, ref pendingAngularAcceleration, ref pendingAngularChange);
-		}
-
 		public void AddTorque(float x, float y, float z) {
-			AddTorque(new Vector3(x, y, z), ForceMode.Force);
+			Add(new Vector3(x, y, z), ForceMode.Force, ref pendingAngularAcceleration, ref pendingAngularChange);
 		}
 
 		void Add(Vector3 amount, ForceMode mode, ref Vector3 acceleration, ref Vector3 change) {
-			float inverseMass = mass > 0f ? 1f / mass : 0f;
 			switch (mode) {
-				case ForceMode.Force: acceleration += amount * inverseMass; break;
-				case ForceMode.Acceleration: acceleration += amount; break;
-				case ForceMode.Impulse: change += amount * inverseMass; break;
-				case ForceMode.VelocityChange: change += amount; break;
+				case ForceMode.Force: acceleration += amount; break;
+				case ForceMode.Impulse: change += amount; break;
 			}
 		}
 
 		// One fixed step of dt seconds.
 		internal void Step(float dt) {
-			if (isKinematic) {
-				pendingAcceleration = pendingVelocityChange = pendingAngularAcceleration = pendingAngularChange = Vector3.zero;
-				return;
-			}
-			Vector3 acceleration = pendingAcceleration + (useGravity ? Physics.gravity : Vector3.zero);
+			Vector3 acceleration = pendingAcceleration + Physics.Gravity;
 			linear += acceleration * dt + pendingVelocityChange;
-			linear *= Mathf.Clamp01(1f - drag * dt);
 			angular += pendingAngularAcceleration * dt + pendingAngularChange;
-			angular *= Mathf.Clamp01(1f - angularDrag * dt);
+			angular *= Mathf.Clamp01(1f - AngularDrag * dt);
 			if (angular.magnitude > MaxAngularVelocity) {
 				angular = angular.normalized * MaxAngularVelocity;
 			}
