@@ -1,9 +1,9 @@
 /* Stand-in for the Unity engine: ParticleSystem (the legacy property API) and its Particle. Nothing
- * is drawn, but particles are counted: Emit and the emission rate of a playing system add particles
- * with the start settings, and each fixed step ages them (playbackSpeed scales it), moves them by
- * their velocity and removes the dead. A system plays for its duration (looping or not), plays on
- * its own when it becomes active if playOnAwake is set, and is stopped and cleared when it becomes
- * inactive. Play, Stop, Pause, Clear and Simulate act on child systems too unless told not to. */
+ * is drawn, but particles are counted: Emit and a playing system (10 a second, at most 1000 alive)
+ * add particles with the start settings, and each fixed step ages them, moves them by their
+ * velocity (5 units a second along the system's forward) and removes the dead. A system plays for
+ * its duration (looping or not), plays on its own when it becomes active if playOnAwake is set, and
+ * is stopped and cleared when it becomes inactive. Play, Stop, Pause, Clear and Simulate act on child systems too unless told not to. */
 using System;
 using System.Collections.Generic;
 
@@ -23,28 +23,14 @@ namespace UnityEngine {
 			/// Rotation in degrees.
 			public float rotation { get; set; }
 
-			public float startSize { get; set; }
+			public float size { get; set; }
 
-			public float size {
-				get { return startSize; }
-				set { startSize = value; }
-			}
-
-			public Color32 startColor { get; set; }
-
-			public Color32 color {
-				get { return startColor; }
-				set { startColor = value; }
-			}
+			public Color32 color { get; set; }
 
 			public float startLifetime { get; set; }
 
-			public float remainingLifetime { get; set; }
-
-			public float lifetime {
-				get { return remainingLifetime; }
-				set { remainingLifetime = value; }
-			}
+			/// Seconds left to live.
+			public float lifetime { get; set; }
 
 			public uint randomSeed { get; set; }
 		}
@@ -53,23 +39,21 @@ namespace UnityEngine {
 
 		static readonly List<ParticleSystem> live = new List<ParticleSystem>();
 		static uint nextSeed = 1;
+		const float StartSpeed = 5f;
+		const float EmittedPerSecond = 10f;
+		const int MostParticles = 1000;
 
 		float durationValue = 5f;
 
 		public Color startColor { get; set; } = Color.white;
 		public float startSize { get; set; } = 1f;
-		public float startSpeed { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
 		/// Start rotation in radians.
 		public float startRotation { get; set; }
-		/// Particles emitted per second while playing.
-		public float emissionRate { get; set; } = 10f;
 		public bool enableEmission { get; set; } = true;
 		public bool loop { get; set; } = true;
 		public bool playOnAwake { get; set; } = true;
-		public float playbackSpeed { get; set; } = 1f;
 		public ParticleSystemSimulationSpace simulationSpace { get; set; } = ParticleSystemSimulationSpace.Local;
-		public int maxParticles { get; set; } = 1000;
 
 		[NonSerialized]
 		List<Particle> particles = new List<Particle>();
@@ -99,7 +83,7 @@ namespace UnityEngine {
 				}
 				system.Sync();
 				if (system.seenActive) {
-					system.Advance(Time.fixedDeltaTime * system.playbackSpeed);
+					system.Advance(Time.fixedDeltaTime);
 				}
 			}
 		}
@@ -135,8 +119,8 @@ namespace UnityEngine {
 			}
 			for (int i = particles.Count - 1; i >= 0; i--) {
 				Particle p = particles[i];
-				p.remainingLifetime -= dt;
-				if (p.remainingLifetime <= 0f) {
+				p.lifetime -= dt;
+				if (p.lifetime <= 0f) {
 					particles.RemoveAt(i);
 					continue;
 				}
@@ -147,7 +131,7 @@ namespace UnityEngine {
 				return;
 			}
 			if (enableEmission && (loop || playTime < duration)) {
-				emitDebt += emissionRate * dt;
+				emitDebt += EmittedPerSecond * dt;
 				int count = (int)emitDebt;
 				emitDebt -= count;
 				EmitSelf(count);
@@ -166,16 +150,16 @@ namespace UnityEngine {
 		}
 
 		void EmitSelf(int count) {
-			for (int i = 0; i < count && particles.Count < maxParticles; i++) {
+			for (int i = 0; i < count && particles.Count < MostParticles; i++) {
 				Particle p = new Particle();
 				bool world = simulationSpace == ParticleSystemSimulationSpace.World && transform != null;
 				p.position = world ? transform.position : Vector3.zero;
-				p.velocity = (world ? transform.rotation * Vector3.forward : Vector3.forward) * startSpeed;
+				p.velocity = (world ? transform.rotation * Vector3.forward : Vector3.forward) * StartSpeed;
 				p.rotation = startRotation * Mathf.Rad2Deg;
-				p.startSize = startSize;
-				p.startColor = startColor;
+				p.size = startSize;
+				p.color = startColor;
 				p.startLifetime = startLifetime;
-				p.remainingLifetime = startLifetime;
+				p.lifetime = startLifetime;
 				p.randomSeed = nextSeed++;
 				particles.Add(p);
 			}
@@ -291,7 +275,7 @@ namespace UnityEngine {
 		public void SetParticles(Particle[] particles, int size) {
 			Sync();
 			this.particles.Clear();
-			int count = Math.Min(Math.Min(size, particles.Length), maxParticles);
+			int count = Math.Min(Math.Min(size, particles.Length), MostParticles);
 			for (int i = 0; i < count; i++) {
 				this.particles.Add(particles[i]);
 			}
