@@ -1,6 +1,6 @@
 /* Stand-in for the Unity engine: AudioSource, AudioClip and AudioListener. Nothing is heard; a
  * source keeps its settings and a play position that runs on unscaled game time while it plays
- * (pitch scales it; a clip that does not loop ends after its length). A source that becomes active
+ * (a clip that does not loop ends after its length). A source that becomes active
  * and enabled plays its clip if playOnAwake is set, and stops when it is disabled or deactivated.
  * A blank clip (from Resources) lasts one second. */
 using System;
@@ -40,7 +40,6 @@ namespace UnityEngine {
 		AudioClip clipValue;
 		float volumeValue = 1f;
 
-		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
 
@@ -92,18 +91,18 @@ namespace UnityEngine {
 			seenActive = active;
 			if (active) {
 				if (playOnAwake && clipValue != null && !playing) {
-					Begin(0f);
+					Begin();
 				}
 			} else {
 				Stop();
 			}
 		}
 
-		void Begin(float delay) {
+		void Begin() {
 			playing = true;
 			paused = false;
 			offset = 0f;
-			since = Now + delay;
+			since = Now;
 		}
 
 		float Position {
@@ -111,7 +110,7 @@ namespace UnityEngine {
 				if (!playing || paused) {
 					return offset;
 				}
-				return offset + Mathf.Max(0f, Now - since) * Mathf.Abs(pitch);
+				return offset + Mathf.Max(0f, Now - since);
 			}
 		}
 
@@ -164,31 +163,24 @@ namespace UnityEngine {
 		}
 
 		public void Play() {
-			PlayDelayed(0f);
-		}
-
-		public void PlayDelayed(float delay) {
 			Sync();
 			if (!isActiveAndEnabled) {
 				Debug.LogWarning("Play: the audio source on '" + name + "' is disabled, so nothing plays.");
 				return;
 			}
 			if (playing && paused) {
-				UnPause();
+				paused = false;
+				since = Now;
 				return;
 			}
-			Begin(Mathf.Max(0f, delay));
+			Begin();
 		}
 
 		public void PlayOneShot(AudioClip clip) {
-			PlayOneShot(clip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale) {
 			if (clip == null) {
 				Debug.LogWarning("PlayOneShot: no clip given, so nothing plays.");
 			} else if (isActiveAndEnabled) {
-				oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));
+				oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length);
 			}
 		}
 
@@ -196,13 +188,6 @@ namespace UnityEngine {
 			if (playing && !paused) {
 				offset = Position;
 				paused = true;
-			}
-		}
-
-		public void UnPause() {
-			if (playing && paused) {
-				paused = false;
-				since = Now;
 			}
 		}
 
