@@ -10,7 +10,7 @@ using System.Linq;
 namespace UnityEngine {
 
 	public static class Engine {
-		internal enum Phase { FixedUpdate, Update, EndOfFrame }
+		internal enum Phase { Update, EndOfFrame }
 
 		class Scene {
 			public int index;
@@ -201,7 +201,6 @@ namespace UnityEngine {
 			while (Time.NextFixedStep()) {
 				SendToEnabled("FixedUpdate");
 				FixedStep?.Invoke();
-				RunCoroutines(Phase.FixedUpdate);
 			}
 			Time.EndFixedSteps();
 			SendToEnabled("Update");

@@ -70,7 +70,7 @@ namespace UnityEngine {
 		}
 
 		public void Invoke(string methodName, float time) {
-			invocations.Add(new Invocation(methodName, Time.time + time, -1f));
+			invocations.Add(new Invocation(methodName, Time.time + time));
 		}
 
 		public void CancelInvoke() {
@@ -83,11 +83,7 @@ namespace UnityEngine {
 				if (invocation.dueTime > Time.time || !invocations.Contains(invocation)) {
 					continue;
 				}
-				if (invocation.repeatRate > 0f) {
-					invocation.dueTime += invocation.repeatRate;
-				} else {
-					invocations.Remove(invocation);
-				}
+				invocations.Remove(invocation);
 				Messages.Send(this, invocation.methodName);
 			}
 		}
@@ -95,13 +91,11 @@ namespace UnityEngine {
 
 	internal class Invocation {
 		public readonly string methodName;
-		public float dueTime;
-		public readonly float repeatRate;
+		public readonly float dueTime;
 
-		public Invocation(string methodName, float dueTime, float repeatRate) {
+		public Invocation(string methodName, float dueTime) {
 			this.methodName = methodName;
 			this.dueTime = dueTime;
-			this.repeatRate = repeatRate;
 		}
 	}
 
@@ -116,9 +110,6 @@ namespace UnityEngine {
 	public sealed class WaitForEndOfFrame {
 	}
 
-	public sealed class WaitForFixedUpdate {
-	}
-
 	public class AsyncOperation {
 		internal int framesLeft;
 		internal Action onComplete;
@@ -129,8 +120,6 @@ namespace UnityEngine {
 		public float progress {
 			get { return isDone ? 1f : progressValue; }
 		}
-
-		public bool allowSceneActivation { get; set; } = true;
 
 		internal AsyncOperation(int frames, Action onComplete) {
 			framesLeft = frames;
@@ -146,10 +135,6 @@ namespace UnityEngine {
 			if (framesLeft > 1) {
 				framesLeft--;
 				progressValue = Math.Min(0.9f, progressValue + 0.3f);
-				return false;
-			}
-			if (!allowSceneActivation) {
-				progressValue = 0.9f;
 				return false;
 			}
 			onComplete?.Invoke();
@@ -205,8 +190,6 @@ namespace UnityEngine {
 			switch (waitingFor) {
 			case WaitForEndOfFrame _:
 				return phase == Engine.Phase.EndOfFrame;
-			case WaitForFixedUpdate _:
-				return phase == Engine.Phase.FixedUpdate;
 			case WaitForSeconds _:
 				return phase == Engine.Phase.Update && Time.time >= resumeTime;
 			case Coroutine other:
