@@ -174,20 +174,14 @@ namespace UnityEngine {
 		}
 	}
 
-	/* The transform of a uGUI element: a rectangle of sizeDelta around its pivot, placed by its
-	 * anchoredPosition (the anchors are taken as one point, as the game's screens use them). */
+	/* The transform of a uGUI element: a rectangle of sizeDelta centred on its anchoredPosition (the
+	 * anchors are taken as one point and the pivot as the centre, as the game's screens use them). */
 	public class RectTransform : Transform {
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
 		internal override void CopyFrom(Object original) {
 			base.CopyFrom(original);
 			if (original is RectTransform other) {
-				anchorMin = other.anchorMin;
-				anchorMax = other.anchorMax;
-				pivot = other.pivot;
 				sizeDelta = other.sizeDelta;
 			}
 		}
@@ -198,19 +192,15 @@ namespace UnityEngine {
 		}
 
 		public Rect rect {
-			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+			get { return new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
 		}
 
-		public void GetLocalCorners(Vector3[] fourCornersArray) {
+		public void GetWorldCorners(Vector3[] fourCornersArray) {
 			Rect r = rect;
 			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
 			fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
 			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
 			fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
-
-		public void GetWorldCorners(Vector3[] fourCornersArray) {
-			GetLocalCorners(fourCornersArray);
 			for (int i = 0; i < 4; i++) {
 				fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
 			}

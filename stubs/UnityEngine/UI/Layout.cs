@@ -1,6 +1,6 @@
 /* Stand-in for the Unity engine: ScrollRect (keeps its scroll position) and the grid layout group,
- * which places its active children for real each LateUpdate: cells of cellSize with spacing,
- * filled row by row from the upper left, the block aligned by childAlignment inside the padding. */
+ * which places its active children for real each LateUpdate: cells of 100 x 100 without spacing,
+ * as many to a row as fit, filled row by row from the upper left. */
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -8,32 +8,15 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 
 	public class ScrollRect : UIBehaviour {
-		public Vector2 normalizedPosition { get; set; }
+		public float horizontalNormalizedPosition { get; set; }
 
-		public float horizontalNormalizedPosition {
-			get { return normalizedPosition.x; }
-			set { normalizedPosition = new Vector2(value, normalizedPosition.y); }
-		}
-
-		public float verticalNormalizedPosition {
-			get { return normalizedPosition.y; }
-			set { normalizedPosition = new Vector2(normalizedPosition.x, value); }
-		}
+		public float verticalNormalizedPosition { get; set; }
 	}
 
 	[RequireComponent(typeof(RectTransform))]
 	public abstract class LayoutGroup : UIBehaviour {
-		public RectOffset padding { get; set; } = new RectOffset();
-
-		public TextAnchor childAlignment { get; set; } = TextAnchor.UpperLeft;
-
 		public RectTransform rectTransform {
 			get { return transform as RectTransform; }
-		}
-
-		internal override void CopyFrom(Object original) {
-			RectOffset p = ((LayoutGroup)original).padding;
-			padding = p == null ? null : new RectOffset(p.left, p.right, p.top, p.bottom);
 		}
 
 		// The RectTransforms of the active children, in order.
@@ -51,19 +34,7 @@ namespace UnityEngine.UI {
 	}
 
 	public class GridLayoutGroup : LayoutGroup {
-		public enum Constraint {
-			Flexible = 0,
-			FixedColumnCount = 1,
-			FixedRowCount = 2
-		}
-
-		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-
-		public Vector2 spacing { get; set; } = Vector2.zero;
-
-		public Constraint constraint { get; set; } = Constraint.Flexible;
-
-		public int constraintCount { get; set; } = 2;
+		static readonly Vector2 CellSize = new Vector2(100f, 100f);
 
 		void LateUpdate() {
 			List<RectTransform> children = rectChildren;
@@ -72,30 +43,16 @@ namespace UnityEngine.UI {
 				return;
 			}
 			Rect area = own.rect;
-			RectOffset pad = padding ?? new RectOffset();
-			int columns;
-			if (constraint == Constraint.FixedColumnCount) {
-				columns = Math.Max(1, constraintCount);
-			} else if (constraint == Constraint.FixedRowCount) {
-				columns = (children.Count + Math.Max(1, constraintCount) - 1) / Math.Max(1, constraintCount);
-			} else {
-				float step = cellSize.x + spacing.x;
-				columns = step <= 0f ? children.Count : (int)Math.Floor((area.width - pad.horizontal + spacing.x + 0.001f) / step);
-			}
+			int columns = (int)Math.Floor((area.width + 0.001f) / CellSize.x);
 			columns = Math.Max(1, Math.Min(columns, children.Count));
-			int rows = (children.Count + columns - 1) / columns;
-			float blockWidth = columns * cellSize.x + (columns - 1) * spacing.x;
-			float blockHeight = rows * cellSize.y + (rows - 1) * spacing.y;
-			int anchor = (int)childAlignment;
-			float offsetX = (area.width - pad.horizontal - blockWidth) * (anchor % 3) * 0.5f;
-			float offsetY = (area.height - pad.vertical - blockHeight) * (anchor / 3) * 0.5f;
 			for (int i = 0; i < children.Count; i++) {
 				RectTransform child = children[i];
 				int column = i % columns;
 				int row = i / columns;
-				child.sizeDelta = cellSize;
-				float x = area.xMin + pad.left + offsetX + column * (cellSize.x + spacing.x) + cellSize.x * child.pivot.x;
-				float y = area.yMax - pad.top - offsetY - row * (cellSize.y + spacing.y) - cellSize.y * (1f - child.pivot.y);
+				child.sizeDelta = CellSize;
+				// Each child's centre: the cell's corner plus half a cell.
+				float x = area.xMin + column * CellSize.x + CellSize.x * 0.5f;
+				float y = area.yMax - row * CellSize.y - CellSize.y * 0.5f;
 				child.anchoredPosition = new Vector2(x, y);
 			}
 		}
