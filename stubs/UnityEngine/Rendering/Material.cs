@@ -63,13 +63,16 @@ namespace UnityEngine {
 		}
 
 		public Color color {
-			get { return GetColor("_Color"); }
+			get { return Get(Shader.PropertyToID("_Color"), new Color(0f, 0f, 0f, 0f)); }
 			set { SetColor("_Color", value); }
 		}
 
 		public Texture mainTexture {
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
+			get { return Get(Shader.PropertyToID("_MainTex"), TextureSlot.Empty).texture; }
+			set {
+				int id = Shader.PropertyToID("_MainTex");
+				values[id] = new TextureSlot(value, Get(id, TextureSlot.Empty));
+			}
 		}
 
 		public Vector2 mainTextureOffset {
@@ -79,11 +82,7 @@ namespace UnityEngine {
 
 		// A property exists once it holds a value (every material starts with _Color).
 		public bool HasProperty(string propertyName) {
-			return HasProperty(Shader.PropertyToID(propertyName));
-		}
-
-		public bool HasProperty(int nameID) {
-			return values.ContainsKey(nameID);
+			return values.ContainsKey(Shader.PropertyToID(propertyName));
 		}
 
 		T Get<T>(int id, T fallback) {
@@ -91,19 +90,7 @@ namespace UnityEngine {
 		}
 
 		public void SetColor(string propertyName, Color color) {
-			SetColor(Shader.PropertyToID(propertyName), color);
-		}
-
-		public void SetColor(int nameID, Color color) {
-			values[nameID] = color;
-		}
-
-		public Color GetColor(string propertyName) {
-			return GetColor(Shader.PropertyToID(propertyName));
-		}
-
-		public Color GetColor(int nameID) {
-			return Get(nameID, new Color(0f, 0f, 0f, 0f));
+			values[Shader.PropertyToID(propertyName)] = color;
 		}
 
 		public void SetFloat(string propertyName, float value) {
@@ -115,44 +102,17 @@ namespace UnityEngine {
 		}
 
 		public float GetFloat(string propertyName) {
-			return GetFloat(Shader.PropertyToID(propertyName));
-		}
-
-		public float GetFloat(int nameID) {
-			return Get(nameID, 0f);
-		}
-
-		public void SetTexture(string propertyName, Texture texture) {
-			SetTexture(Shader.PropertyToID(propertyName), texture);
-		}
-
-		public void SetTexture(int nameID, Texture texture) {
-			values[nameID] = new TextureSlot(texture, Get(nameID, TextureSlot.Empty));
-		}
-
-		public Texture GetTexture(string propertyName) {
-			return GetTexture(Shader.PropertyToID(propertyName));
-		}
-
-		public Texture GetTexture(int nameID) {
-			return Get(nameID, TextureSlot.Empty).texture;
+			return Get(Shader.PropertyToID(propertyName), 0f);
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
-			SetTextureOffset(Shader.PropertyToID(propertyName), offset);
-		}
-
-		public void SetTextureOffset(int nameID, Vector2 offset) {
-			TextureSlot slot = Get(nameID, TextureSlot.Empty);
-			values[nameID] = new TextureSlot(slot.texture, slot) { offset = offset };
+			int id = Shader.PropertyToID(propertyName);
+			TextureSlot slot = Get(id, TextureSlot.Empty);
+			values[id] = new TextureSlot(slot.texture, slot) { offset = offset };
 		}
 
 		public Vector2 GetTextureOffset(string propertyName) {
-			return GetTextureOffset(Shader.PropertyToID(propertyName));
-		}
-
-		public Vector2 GetTextureOffset(int nameID) {
-			return Get(nameID, TextureSlot.Empty).offset;
+			return Get(Shader.PropertyToID(propertyName), TextureSlot.Empty).offset;
 		}
 
 		// A texture property: the texture with its offset and scale.
