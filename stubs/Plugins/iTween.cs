@@ -11,14 +11,9 @@ public class iTween : MonoBehaviour {
 
 	public enum EaseType {
 		linear,
-		spring,
-		easeOutQuad,
-		easeInOutSine,
 		easeOutCubic,
 		easeInBack,
-		easeOutBack,
-		easeOutExpo,
-		easeOutElastic
+		easeOutExpo
 	}
 
 	enum Kind { Move, Scale, Shake, Punch }
@@ -29,7 +24,6 @@ public class iTween : MonoBehaviour {
 	Kind kind;
 	Hashtable args;
 	float duration = defaultTime;
-	float delay;
 	bool local;
 	bool unscaled;
 	EaseType ease = defaultEase;
@@ -152,7 +146,6 @@ public class iTween : MonoBehaviour {
 		tween.kind = kind;
 		tween.args = Normalise(args);
 		tween.duration = GetFloat(tween.args, "time", defaultTime);
-		tween.delay = GetFloat(tween.args, "delay", 0f);
 		tween.local = GetBool(tween.args, "islocal");
 		tween.unscaled = GetBool(tween.args, "ignoretimescale");
 		tween.ease = kind == Kind.Move || kind == Kind.Scale ? GetEase(tween.args) : EaseType.linear;
@@ -198,13 +191,6 @@ public class iTween : MonoBehaviour {
 			return;
 		}
 		float step = unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (delay > 0f) {
-			delay -= step;
-			if (delay > 0f) {
-				return;
-			}
-			step = -delay;
-		}
 		if (!begun) {
 			Begin();
 		}
@@ -250,12 +236,7 @@ public class iTween : MonoBehaviour {
 		if (receiver == null) {
 			return;
 		}
-		string message = args["oncomplete"].ToString();
-		if (args.Contains("oncompleteparams")) {
-			receiver.SendMessage(message, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-		} else {
-			receiver.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-		}
+		receiver.SendMessage(args["oncomplete"].ToString(), SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// Replaced by a new tween of the same kind: a shake or punch first puts its target back.
@@ -278,15 +259,9 @@ public class iTween : MonoBehaviour {
 
 	// --- Easing --------------------------------------------------------------------------------
 
-	/// Eased progress for t in [0, 1]: 0 at the start and 1 at the end (back, elastic and spring overshoot).
+	/// Eased progress for t in [0, 1]: 0 at the start and 1 at the end (back first dips below 0).
 	public static float Ease(EaseType type, float t) {
 		switch (type) {
-		case EaseType.spring:
-			return Spring(t);
-		case EaseType.easeOutQuad:
-			return 1f - (1f - t) * (1f - t);
-		case EaseType.easeInOutSine:
-			return 0.5f - 0.5f * Mathf.Cos(Mathf.PI * t);
 		case EaseType.easeOutCubic: {
 			float u = 1f - t;
 			return 1f - u * u * u;
@@ -295,29 +270,11 @@ public class iTween : MonoBehaviour {
 			const float s = 1.70158f;
 			return t * t * ((s + 1f) * t - s);
 		}
-		case EaseType.easeOutBack: {
-			const float s = 1.70158f;
-			float u = t - 1f;
-			return u * u * ((s + 1f) * u + s) + 1f;
-		}
 		case EaseType.easeOutExpo:
 			return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-		case EaseType.easeOutElastic:
-			if (t <= 0f || t >= 1f) {
-				return t <= 0f ? 0f : 1f;
-			}
-			return MathF.Pow(2f, -10f * t) * Mathf.Sin((t - 0.075f) * (2f * Mathf.PI) / 0.3f) + 1f;
 		default:
 			return t;
 		}
-	}
-
-	/// A spring: overshoots the end and settles on it with a fading wobble.
-	static float Spring(float t) {
-		if (t >= 1f) {
-			return 1f;
-		}
-		return 1f - Mathf.Cos(t * Mathf.PI * 2.5f) * MathF.Pow(1f - t, 2.2f);
 	}
 
 	/// The punch curve: out to full amount quickly, then a fading swing back to 0 at t = 1.
