@@ -1,6 +1,5 @@
-/* Stand-in for the Unity engine: the 3D colliders. Each keeps its shape in local space; Physics.Raycast
- * tests rays against them (box: its axis-aligned world bounds, sphere: a true sphere). They give no
- * collision response. */
+/* Stand-in for the Unity engine: the 3D colliders. A box keeps its shape in local space; Physics.Raycast
+ * tests rays against its axis-aligned world bounds. There is no collision response. */
 using System;
 
 namespace UnityEngine {
@@ -75,36 +74,6 @@ namespace UnityEngine {
 				return false;
 			}
 			distance = near;
-			return true;
-		}
-	}
-
-	public class SphereCollider : Collider {
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
-
-		float WorldRadius {
-			get {
-				Vector3 s = transform.lossyScale;
-				return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			}
-		}
-
-		// Ray against the sphere; a ray that starts inside does not hit.
-		internal override bool Intersect(Ray ray, out float distance) {
-			Vector3 c = transform.TransformPoint(center);
-			float r = WorldRadius;
-			Vector3 toOrigin = ray.origin - c;
-			float b = Vector3.Dot(toOrigin, ray.direction);
-			float disc = b * b - (toOrigin.sqrMagnitude - r * r);
-			distance = 0f;
-			if (disc < 0f || toOrigin.sqrMagnitude < r * r) {
-				return false;
-			}
-			distance = -b - Mathf.Sqrt(disc);
-			if (distance < 0f) {
-				return false;
-			}
 			return true;
 		}
 	}

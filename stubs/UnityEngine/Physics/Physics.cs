@@ -1,6 +1,6 @@
-/* Stand-in for the Unity engine: Physics (gravity, Raycast against the enabled box and sphere
- * colliders of active objects, nearest hit first, honouring the layer mask; IgnoreLayerCollision
- * does nothing, as nothing collides) and RaycastHit. */
+/* Stand-in for the Unity engine: Physics (gravity, Raycast against the enabled box colliders of
+ * active objects, nearest hit first, honouring the layer mask; IgnoreLayerCollision does nothing,
+ * as nothing collides) and RaycastHit. */
 
 namespace UnityEngine {
 

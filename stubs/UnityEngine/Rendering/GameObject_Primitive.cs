@@ -1,10 +1,9 @@
 /* Stand-in for the Unity engine: GameObject.CreatePrimitive. The object gets a MeshFilter with a
  * real mesh of Unity's primitive shape and size (shared by all primitives of that shape, as
- * Unity's built-in meshes are), a MeshRenderer with the default material, and the collider Unity
- * gives it when the physics stand-in defines that collider type. */
+ * Unity's built-in meshes are) and a MeshRenderer with the default material; no collider, as the
+ * callers keep only the mesh. */
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 
@@ -24,18 +23,6 @@ namespace UnityEngine {
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshFilter>().sharedMesh = PrimitiveMesh(type);
 			go.AddComponent<MeshRenderer>().sharedMaterial = Renderer.DefaultMaterial;
-			string collider = type == PrimitiveType.Cube ? "BoxCollider"
-				: type == PrimitiveType.Sphere ? "SphereCollider"
-				: type == PrimitiveType.Quad || type == PrimitiveType.Plane ? "MeshCollider"
-				: "CapsuleCollider";
-			Type colliderType = Type.GetType("UnityEngine." + collider);
-			if (colliderType != null) {
-				Component added = go.AddComponent(colliderType);
-				PropertyInfo meshProperty = colliderType.GetProperty("sharedMesh", typeof(Mesh));
-				if (meshProperty != null && meshProperty.CanWrite) {
-					meshProperty.SetValue(added, go.GetComponent<MeshFilter>().sharedMesh);
-				}
-			}
 			return go;
 		}
 
