@@ -10,7 +10,7 @@ using System.Linq;
 namespace UnityEngine {
 
 	public static class Engine {
-		internal enum Phase { FixedUpdate, Update, EndOfFrame }
+		internal enum Phase { Update, EndOfFrame }
 
 		class Scene {
 			public int index;
@@ -201,7 +201,6 @@ namespace UnityEngine {
 			while (Time.NextFixedStep()) {
 				SendToEnabled("FixedUpdate");
 				FixedStep?.Invoke();
-				RunCoroutines(Phase.FixedUpdate);
 			}
 			Time.EndFixedSteps();
 			SendToEnabled("Update");
@@ -429,7 +428,7 @@ namespace UnityEngine {
 		static Scene FindScene(object scene) {
 			Scene found = scene is int index ? scenes.FirstOrDefault(s => s.index == index) : scenes.FirstOrDefault(s => s.name == (string)scene);
 			if (found == null) {
-				Debug.LogError("Level '" + scene + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("No scene '" + scene + "' in the scene list; nothing loads.");
 			}
 			return found;
 		}

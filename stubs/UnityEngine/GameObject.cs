@@ -97,10 +97,9 @@ namespace UnityEngine {
 			addingTypes.Add(componentType);
 			try {
 				foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-					foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 }) {
-						if (needed != null && !needed.IsAbstract && !addingTypes.Contains(needed) && GetComponent(needed) == null) {
-							AddComponent(needed);
-						}
+					Type needed = require.componentType;
+					if (needed != null && !needed.IsAbstract && !addingTypes.Contains(needed) && GetComponent(needed) == null) {
+						AddComponent(needed);
 					}
 				}
 			} finally {
@@ -220,7 +219,7 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			bool received = activeInHierarchy && Messages.SendToObject(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: nothing on '" + name + "' took " + methodName);
 			}
 		}
 
@@ -236,7 +235,7 @@ namespace UnityEngine {
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+				Debug.LogError("BroadcastMessage: nothing under '" + name + "' took " + methodName);
 			}
 		}
 
