@@ -262,7 +262,7 @@ public static class KALifeManager
 		{
 			SetLifeCount(lifeMaxCount);
 			Debug.Log("Lives HasFullyRecharged");
-			ResetLifeRechargeTime();
+			LifeCountChanged();
 		}
 		
 		if(canLivesRecover)
@@ -363,6 +363,7 @@ public static class KALifeManager
 		if (lifeCount == 0) 
 		{
 			Debug.Log("Life Count is zero, so recharge – UNLESS – we are already recharging" );
+			TriggerOnLivesEmpty();
 		}
 		if (lifeCount == lifeMaxCount)
 		{

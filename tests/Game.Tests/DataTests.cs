@@ -29,9 +29,15 @@ public class DataTests : World {
 
 	[Fact]
 	public void LastLifeSetsTheSavedRechargeDateWhichSurvivesARestartAndRefillsOnceItPassed() {
+		int emptied = 0, changed = 0, restored = 0;
+		KALifeManager.KALifeManagerEvent countEmptied = () => emptied++, countChanged = () => changed++, countRestored = () => restored++;
+		KALifeManager.OnLivesEmpty += countEmptied;
 		Assert.True(KALifeManager.UseLife() && KALifeManager.UseLife());
 		Assert.Equal(new DateTime(9999, 1, 1), DateTime.Parse(DORVEZABasicData.GetString(RechargeDateKey)));
+		Assert.Equal(0, emptied);
 		Assert.True(KALifeManager.UseLife());
+		KALifeManager.OnLivesEmpty -= countEmptied;
+		Assert.Equal(1, emptied);
 		Assert.False(KALifeManager.UseLife());
 		Assert.False(KALifeManager.HasLives);
 		DateTime recharge = DateTime.Parse(DORVEZABasicData.GetString(RechargeDateKey));
@@ -48,9 +54,15 @@ public class DataTests : World {
 			DORVEZABasicData.SetString(RechargeDateKey, DateTime.Now.AddMinutes(-1).ToString());
 			DORVEZABasicData.Save();
 			LifeManagerRestart.Now();
+			KALifeManager.OnLifeCountChanged += countChanged;
+			KALifeManager.OnLivesRestored += countRestored;
 			Assert.Equal(3, KALifeManager.Count);
 			Assert.True(KALifeManager.HasAllLives);
+			// The refill is told to the listeners, as a refill by hand is.
+			Assert.Equal((1, 1), (changed, restored));
 		} finally {
+			KALifeManager.OnLifeCountChanged -= countChanged;
+			KALifeManager.OnLivesRestored -= countRestored;
 			File.Delete(copy);
 		}
 	}
