@@ -24,6 +24,7 @@ public class KAGameObjectController : MonoBehaviour
 	}
 
 	private void SetActive(bool isActive, float? delay = null) {
+		StopAllCoroutines();
 		if(!delay.HasValue || delay.Value <= 0.0f) {
 			gameObject.SetActive(isActive);
 		}
