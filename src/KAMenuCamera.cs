@@ -14,6 +14,7 @@ public class KAMenuCamera : MonoBehaviour
 	void Awake()
 	{
 		KAGameStateManager.OnGameStateChange += HandleOnGameStateChange;
+		startLocalPosition = transform.localPosition;
 		HandleOnGameStateChange(KAGameStateManager.GameState);
 	}
 
