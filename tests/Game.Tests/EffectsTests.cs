@@ -42,6 +42,21 @@ public partial class RoundTests {
 		CHGameManager.LoadMainMenu();
 		RunUntil(() => KAGameStateManager.GameState == KAGameState.Menu, 300);
 		Assert.Equal(System.Array.ConvertAll(round, on => !on), Switched());
+		// The menu camera went back to where the scene put it, not to the origin.
+		Assert.Equal(new Vector3(0f, 2f, -10f), Object.FindObjectOfType<KAMenuCamera>().transform.localPosition);
+	}
+
+	[Fact]
+	public void GameObjectControllerBackInItsStateBeforeItsDelayStaysActive() {
+		KAGameStateManager.SetGameState(KAGameState.Game);
+		KAGameObjectController controller = null;
+		Engine.Build(() => controller = new GameObject("controlled").AddComponent<KAGameObjectController>());
+		KAGameStateManager.SetGameState(KAGameState.Menu);
+		Engine.RunFrames(30);
+		Assert.True(controller.gameObject.activeSelf);
+		KAGameStateManager.SetGameState(KAGameState.Game);
+		Engine.RunFrames(60);
+		Assert.True(controller.gameObject.activeSelf);
 	}
 
 	[Fact]
