@@ -157,6 +157,7 @@ public class KATutorialManager : Singleton<KATutorialManager>
 		CHGameManager.OnShapeChanged -= HandleOnShapeChanged;
 		CHGameManager.OnPlatformPieceChanged -= HandleOnPlatformActivePieceChanged;
 		CHGameManager.OnPlatformSpinStop -= HandleOnPlatformSpinStop;
+		CHGameManager.OnPlatformPieceLost -= HandleOnPlatformPieceLost;
 	}
 
 	public static event DORVEZAScreen.ScreenVisibilityChangedCallback OnTutorialScreenVisiblityChanged;
@@ -788,6 +789,7 @@ public class KATutorialManager : Singleton<KATutorialManager>
 	{
 		// start listenig to events here
 
+		CHGameManager.OnPlatformPieceLost -= HandleOnPlatformPieceLost;
 		CHGameManager.OnPlatformPieceLost += HandleOnPlatformPieceLost;
 
 		fireballMessageCountRemaining = fireballMessageCountMax;
