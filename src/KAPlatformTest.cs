@@ -23,7 +23,7 @@ public class KAPlatformTest : MonoBehaviour {
 		if (Mathf.Abs(spinPower) > 0.1f) {
 			Angle += spinPower * Time.deltaTime;
 			// Degrade
-			spinPower = Mathf.MoveTowards(spinPower, 0.0f, degrade * power);
+			spinPower = Mathf.MoveTowards(spinPower, 0.0f, degrade * power * Time.deltaTime);
 		}
 		if (Input.GetKeyDown(KeyCode.Space)) {
 			spinPower = power;
