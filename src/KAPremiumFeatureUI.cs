@@ -31,7 +31,7 @@ public class KAPremiumFeatureUI : MonoBehaviour {
     public void Display() {
 
         icon.transform.localPosition = iconStart.localPosition;
-        iconBack.transform.localPosition = iconStart.localPosition;
+        iconBack.transform.localPosition = iconBackStart.localPosition;
         text.transform.localPosition = textStart.localPosition;
 
         SetEnabled(true);
