@@ -153,6 +153,8 @@ public class KAMask : MonoBehaviour
 		if(fallenPlatformPiece == null)
 		{
 			Debug.LogError ("Fallen platform piece is null! - FIX FIX FIX");
+
+			fallenPlatformPiece = CHGameManager.Platform.GetPieceWithType(CHGameManager.Ball.CurrentShape.type);
 		}
 
 		Vector3 respawnEffectPosition = respawnEffect.transform.position;

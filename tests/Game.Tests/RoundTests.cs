@@ -244,6 +244,12 @@ public partial class RoundTests : World {
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(CHGameManager.Platform.platformPieces.All(p => p.IsRaised));
 		RunUntil(() => Time.timeScale == 1f, 120);
+
+		// A mask collected with no piece lost is worn all the same and gives the round its time back.
+		CHGameManager.SummonMask();
+		PlayUntil(() => KAMaskManager.IsEquipped, 1200);
+		RunUntil(() => Time.timeScale == 0f, 40);
+		RunUntil(() => Time.timeScale == 1f && !KAMask.IsEquipped, 600);
 	}
 
 	[Fact]
