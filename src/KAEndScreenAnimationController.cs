@@ -154,10 +154,12 @@ public class KAEndScreenAnimationController : MonoBehaviour
 		if (!transitionPolaroid)
 		{
 			Debug.Log("CALLED BUT FALSE");
+			return;
 		}
 		if (cancelAnimation)
 		{
 			Debug.Log("cancelAnimation!!!!");
+			return;
 		}
 			
 		Debug.Log("EndScreenAninCont - TriggerPolaroid");

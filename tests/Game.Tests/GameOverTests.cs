@@ -192,6 +192,9 @@ public class GameOverTests : World {
 		Assert.False(GLTUI.IsScreenVisible<KAGameOverOverlay>());
 		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
 		Assert.Equal(0, Score());
+		// The polaroid that the end screen was still to reveal is not, nor is its share image rendered.
+		Engine.RunFrames(150);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>().renderCamera.GetComponent<RenderOnceCamera>());
 	}
 
 	[Fact]
