@@ -1,7 +1,7 @@
 /*
  * Plays a frame-based score reveal on a UI image. StartLoading begins one asynchronous Resources
  * load per frame. Play starts the loop at once if every frame is already in; otherwise it sets a
- * flag that the last finishing load checks. The loop shows one frame every 0.05 seconds and calls
+ * flag that the load storing the last frame checks. The loop shows one frame every 0.05 seconds and calls
  * the game-over overlay once the score container frames are done. It then cycles the tail frames
  * until the object goes inactive or Reset stops it, and Reset must run before a replay so the
  * overlay callback can fire again.
@@ -103,8 +103,13 @@ public class KAScoreRevealSpriteAnimation : GLUIWidget
 	{
 		var request = Resources.LoadAsync<Sprite>(string.Format(ScoreRevealAnimation, frame.ToString("00")));
 		yield return request;
-		// Each frame is appended when its own load finishes; a failed load adds null, which still
-		// counts toward frameCount.
+		// Each frame is appended once its own load and those of the frames before it have finished,
+		// so its place in the list is its frame number; a failed load adds null, which still counts
+		// toward frameCount.
+		while (this.allSprites.Count < frame - 1)
+		{
+			yield return null;
+		}
 		this.allSprites.Add(request.asset as Sprite);
 
 		if (this.allSprites.Count == this.frameCount && this.playOnLoad)

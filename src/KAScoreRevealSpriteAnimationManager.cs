@@ -85,6 +85,10 @@ public class KAScoreRevealSpriteAnimationManager : MonoBehaviour
     {
         ResourceRequest request = Resources.LoadAsync<Sprite>(string.Format(ScoreRevealAnimation, frame.ToString("00")));
         yield return request;
+        while (allSprites.Count < frame - 1)
+        {
+            yield return null;
+        }
         allSprites.Add(request.asset as Sprite);
         if(allSprites.Count == frameCount && playOnLoad)
         {
