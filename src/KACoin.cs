@@ -45,13 +45,13 @@ public class KACoin : KACollectable
         currentLife = bouncesBeforeRemoved;
         coinSpawnElasticTimer = Mathf.Clamp(-Mathf.Abs((transform.position.y - 10f) * 0.025f), -0.15f, 0);
         SetCoinSpawnProgress(0);
-        StartCoroutine(SpawnEffectLoop());
+        StartCoroutine("SpawnEffectLoop");
     }
 
     public void OnDespawn()
     {
         SetCoinSpawnProgress(0);
-        StopCoroutine(SpawnEffectLoop());
+        StopCoroutine("SpawnEffectLoop");
     }
 
     IEnumerator SpawnEffectLoop()
