@@ -200,11 +200,11 @@ public class KAGameOverOverlay : DORVEZAScreen {
 	#region Notification methods
 
 	void StartShowNotificationSettingsPopup(){
-		StartCoroutine(ShowNotificationSettingsPopup());
+		StartCoroutine("ShowNotificationSettingsPopup");
 	}
 
 	void CancelShowNotificationSettingsPopup(){
-		StopCoroutine(ShowNotificationSettingsPopup());
+		StopCoroutine("ShowNotificationSettingsPopup");
 		KASettings.DisplayNotificationSettingsModalOnGameComplete = false;
 	}
 

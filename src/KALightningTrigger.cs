@@ -41,7 +41,7 @@ public class KALightningTrigger : MonoBehaviour
 
 	private void HandleOnTurboModeDeactivated()
 	{
-		StopCoroutine(AnimationLoop());
+		StopCoroutine("AnimationLoop");
 	}
 
 	private void TriggerAnimationWithDelay(float delay)
@@ -52,7 +52,7 @@ public class KALightningTrigger : MonoBehaviour
 	private IEnumerator TriggerAnimation(float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		StartCoroutine(AnimationLoop());
+		StartCoroutine("AnimationLoop");
 	}
 
 	private IEnumerator AnimationLoop()

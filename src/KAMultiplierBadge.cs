@@ -57,6 +57,7 @@ public class KAMultiplierBadge : GLUIWidget
         {
             fadeTimer.Invalidate();
         }
+        StopCoroutine("FadeWithDelay");
         SetAlpha(1.0f);
         
         flipRotation = false;
@@ -98,7 +99,7 @@ public class KAMultiplierBadge : GLUIWidget
 
     private void StartFadeTimer()
     {
-        StartCoroutine(FadeWithDelay(0.8f));
+        StartCoroutine("FadeWithDelay", 0.8f);
     }
 
     private IEnumerator FadeWithDelay(float delay)
