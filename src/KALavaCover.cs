@@ -107,7 +107,8 @@ public class KALavaCover : MonoBehaviour
 		flashActive = true;
 		RunColorAnimation();
 		punchPlatformTimer = 0.3f;
-		StartCoroutine(OnCollideAnimationLoop());
+		StopCoroutine("OnCollideAnimationLoop");
+		StartCoroutine("OnCollideAnimationLoop");
 	}
 
 	private IEnumerator OnCollideAnimationLoop()
