@@ -37,6 +37,7 @@ public class KALightningCloudPiece : MonoBehaviour
 		lifeTotal = life;
 		this.scale = scale;
 		this.speed = speed;
+		this.rotationSpeed = rotationSpeed;
 		startPosition = base.transform.position;
 		endPosition = startPosition * 0.66f;
 		endPosition.z = 2.5f;
