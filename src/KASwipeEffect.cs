@@ -58,6 +58,7 @@ public class KASwipeEffect : MonoBehaviour
         }
         else{
             Debug.LogError("SwipeEffect gameobject is not active");
+            isSwiping = false;
         }
         
     }
