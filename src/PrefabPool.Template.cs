@@ -161,6 +161,7 @@ public class PrefabPool<T> : IEnumerable, IPrefabPool, IEnumerable<T> where T : 
 		if(pool.Count == 0){
 			if(lazyInit && createdCount < capacity){
 				instance = CreateNewInstance();
+				inUse.Add(instance);
 			}else{
 				instance = null;
 				Debug.LogWarning("Pool capacity exceeded: " + prefab.name);
@@ -239,6 +240,7 @@ public class PrefabPool<T> : IEnumerable, IPrefabPool, IEnumerable<T> where T : 
 		foreach(T instance in pool){
 			MonoBehaviour.Destroy(instance.gameObject);
 		}	
+		pool.Clear();
 	}
 
 	// BULK REMOVE instances from use

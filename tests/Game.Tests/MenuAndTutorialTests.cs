@@ -339,4 +339,21 @@ public class MenuAndTutorialTests : World {
 		Assert.False(bubble == null || bubble.gameObject.activeSelf);
 		Assert.Same(bubble, pool.GetInstance());
 	}
+
+	[Fact]
+	public void LazyPoolTakesBackWhatItMadeOnRepoolAndClearedPoolHoldsNoDestroyedInstance() {
+		PrefabPool<Transform> lazy = null, full = null;
+		Engine.Build(() => {
+			Transform prefab = Engine.Prefab(new GameObject("Bubble").transform);
+			lazy = new PrefabPool<Transform>(prefab, 2, true);
+			full = new PrefabPool<Transform>(prefab, 1);
+		});
+		Transform bubble = lazy.GetInstance();
+		lazy.Repool();
+		Assert.False(bubble.gameObject.activeSelf);
+		Assert.Equal(1, lazy.Count);
+
+		full.Clear();
+		Assert.Equal(0, full.Count);
+	}
 }
