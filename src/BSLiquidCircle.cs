@@ -53,9 +53,9 @@ public class BSLiquidCircle : MonoBehaviour
 		// A cell maps to the vertex with its own index only if the cell lies inside the circle,
 		// that index exists in the mesh, and the vertex's Z is within 0.005 of zero; every other
 		// cell stores -1.
-		for (int iRow = 0; iRow < cols; iRow++)
+		for (int iRow = 0; iRow < rows; iRow++)
 		{
-			for (int iCol = 0; iCol < rows; iCol++)
+			for (int iCol = 0; iCol < cols; iCol++)
 			{
 				int index = IndexWithXY( iCol, iRow );
 				int vertIndex = -1;
@@ -115,9 +115,9 @@ public class BSLiquidCircle : MonoBehaviour
 		
 		bufferSwap = !bufferSwap;
 		
-			for ( int iRow = 0; iRow < cols; iRow++ )
+			for ( int iRow = 0; iRow < rows; iRow++ )
 			{
-				for ( int iCol = 0; iCol < rows; iCol++ )
+				for ( int iCol = 0; iCol < cols; iCol++ )
 				{
 					int index = IndexWithXY ( iCol, iRow );
 					int vertIndex = vertexIndices[ index ];

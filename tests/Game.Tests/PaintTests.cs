@@ -145,6 +145,18 @@ public class PaintTests : World {
 	}
 
 	[Fact]
+	public void BSLiquidCircleJittersItsMeshWithMoreColumnsThanRows() {
+		Mesh mesh = null;
+		Engine.Build(() => {
+			GameObject go = new GameObject("circle", typeof(MeshFilter));
+			mesh = go.GetComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[60 * 50] };
+			go.AddComponent<BSLiquidCircle>().cols = 60;
+		});
+		Engine.Frame();
+		Assert.Contains(mesh.vertices, v => v.z != 0f);
+	}
+
+	[Fact]
 	public void CHLiquidSplashSpreadsToTheNeighboursAndDampsAndPausesWithTheGame() {
 		CHLiquid liquid = null;
 		Engine.Build(() => {
