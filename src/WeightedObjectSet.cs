@@ -56,7 +56,7 @@ public class WeightedObjectSet<T>
 
     int ProgressToIndex(float progress01)
     {
-        int weightedIndex = Mathf.Min(Mathf.RoundToInt(Mathf.Clamp01(progress01) * totalWeight), totalWeight - 1);
+        int weightedIndex = Mathf.Min(Mathf.FloorToInt(Mathf.Clamp01(progress01) * totalWeight), totalWeight - 1);
 
         if (weightedIndex >= 0 && weightedIndex < normalisedWeightIndices.Count)
         {

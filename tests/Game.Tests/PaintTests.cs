@@ -223,7 +223,7 @@ public class PaintTests : World {
 		TriGridAffector affector;
 		TriGrid grid = ColourGrid(out affector);
 		Mesh mesh = grid.GetComponent<MeshFilter>().mesh;
-		Engine.Frame();
+		Engine.RunFrames(2);
 		Assert.Empty(mesh.vertices);
 		Engine.Frame();
 		AssertDrawnIn(mesh, Color.red);
