@@ -158,7 +158,7 @@ public class TriGrid : MeshController, ITriGridAffectorCanvas {
 	}
 	
 	public void SetValue (int x, int y, float value) {
-		AddCellValue(GetCellIndex(x, y), value);
+		SetCellValue(GetCellIndex(x, y), value);
 	}
 
 	public void SetValuesInRadius (Vector2 position, float radius, float value) {
@@ -441,8 +441,8 @@ public class TriGrid : MeshController, ITriGridAffectorCanvas {
 		floatX -= XOffset;
 		floatY -= YOffset;
 
-		floatX -= 0.25f;
-		floatY -= 0.25f;
+		floatX -= squareSize * 0.5f;
+		floatY -= squareSize * 0.5f;
 
 		float saneFloatX = DORVEZAMath.RoundTo(floatX, squareSize) / squareSize;
 		float saneFloatY = DORVEZAMath.RoundTo(floatY, squareSize) / squareSize;

@@ -183,7 +183,7 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
 
     public void SetValue(int x, int y, float value)
     {
-        AddCellValue(GetCellIndex(x, y), value);
+        SetCellValue(GetCellIndex(x, y), value);
     }
 
     public void SetValuesInRadius(Vector2 position, float radius, float value)
@@ -574,8 +574,8 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
         pointX -= XOffset;
         pointY -= YOffset;
         
-        pointX -= 0.25f;
-        pointY -= 0.25f;
+        pointX -= squareSize * 0.5f;
+        pointY -= squareSize * 0.5f;
         
         float gridPointX = DORVEZAMath.RoundTo(pointX, squareSize) / squareSize;
         float gridPointY = DORVEZAMath.RoundTo(pointY, squareSize) / squareSize;

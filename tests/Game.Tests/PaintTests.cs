@@ -248,4 +248,19 @@ public class PaintTests : World {
 		Engine.RunFrames(12);
 		AssertDrawnIn(grid.GetComponent<MeshFilter>().mesh, Color.blue);
 	}
+
+	/// With squares of one unit the 2 × 2 cells span -1..0 and 0..1; (0.9, -0.9) lies in cell (1, 0).
+	[Fact]
+	public void TriGridFindsTheCellUnderAPointAtAnySquareSizeAndSetReplacesItsValue() {
+		TriGridAffector affector;
+		TriGrid grid = ColourGrid(out affector);
+		grid.squareSize = 1f;
+		affector.enabled = false;
+		Engine.Frame();
+		List<float> values = (List<float>)typeof(TriGrid).GetField("cellValues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+		grid.SetValuesInRadius(new Vector2(0.9f, -0.9f), 0f, 300f);
+		Assert.Equal(new List<float> { 0f, 300f, 0f, 0f }, values);
+		grid.SetValue(1, 0, 200f);
+		Assert.Equal(new List<float> { 0f, 200f, 0f, 0f }, values);
+	}
 }
