@@ -141,6 +141,7 @@ public class VertAnchorMap
 		// The position is overwritten by the latest vertex at that point and the index is
 		// appended; the name suffix is also appended once per extra vertex.
 		vertAnchors[newMapIndex].AddIndex(i);
+		_indexLookup[i] = newMapIndex;
 		GameObject go = vertAnchors[newMapIndex].gameObject;	string name = go.name;
 		go.name = name+"("+vX+","+vZ+")";
 	}

@@ -127,6 +127,7 @@ public class VertAnchorMapNGO
 		
 		// update VertAnchorNGO
 		vertAnchors[newMapIndex].AddIndex(i);
+		_indexLookup[i] = newMapIndex;
 	}
 	
 	////////////////////////////////////////////////////////

@@ -263,4 +263,12 @@ public class PaintTests : World {
 		grid.SetValue(1, 0, 200f);
 		Assert.Equal(new List<float> { 0f, 200f, 0f, 0f }, values);
 	}
+
+	[Fact]
+	public void VertAnchorMapLooksUpTheAnchorEachVertexIsBoundTo() {
+		VertAnchorMapNGO map = new VertAnchorMapNGO(Grid(3), 2, 2, VertMapAxis.XZ);
+		for (int i = 0; i < 9; i++) {
+			Assert.Equal(i, map.GetMapIndexWithVertexIndex(i));
+		}
+	}
 }
