@@ -88,7 +88,7 @@ public class FloatyMovement : MonoBehaviour {
 	
 	void UpdateRotation () {
 		for(i=0; i<3; i++){
-			if(movementBounds[i] == 0 || moveSpeed[i] == 0){
+			if(rotationRange[i] == 0 || moveSpeed[i] == 0){
 				currentRotation[i] = startRotation.eulerAngles[i];
 			}else if (!DORVEZATime.IsPaused){
 				currentRotation[i] = startRotation.eulerAngles[i] + rotationRange[i] * Mathf.Cos(AnimationTime*moveSpeed[i]*Mathf.PI + i);
