@@ -41,6 +41,7 @@ public class ImageSequence : UIColorAnimation
 
             isPlaying = true;
 
+            StopAllCoroutines();
             StartCoroutine(AnimationLoop());
         }
     }
