@@ -39,7 +39,7 @@ public class PrefabPoolHelper : MonoBehaviour
 
 	void OnDestroy(){
 		// static prefab objects will HAVE to destroy on application quit manually
-		if(poolReference.IsStatic){
+		if(poolReference != null && poolReference.IsStatic){
 			CHGameManager.OnPreGameQuit -= HandleOnPreGameQuit;
 			Debug.LogError("Destroyed prefab object - " + this.name);
 		}
