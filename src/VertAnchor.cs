@@ -33,7 +33,7 @@ public class VertAnchor : MonoBehaviour
 		
 	public float Y
 	{
-		get { return y; }
+		get { return Position.y; }
 		// Only the height changes; x and z are read back from the transform, so Y and Position
 		// stay in step.
 		set { y = value; Position = new Vector3(Position.x, y, Position.z); }
