@@ -10,7 +10,7 @@ public class ActivityTrackerTooltip : TrackTouch {
 		float scaledHours = fraction * 24f;
 		int hours = Mathf.FloorToInt(scaledHours);
 		float scaledMinutes = scaledHours - hours;
-		int minutes = Mathf.RoundToInt(scaledMinutes * 60f);
+		int minutes = Mathf.FloorToInt(scaledMinutes * 60f);
 		
 		hours = Mathf.Clamp(hours, 0, 24);
 		minutes = Mathf.Clamp(minutes, 0, 60);
