@@ -30,6 +30,7 @@ public class CHAngel : MonoBehaviour
     {
         if (this.halo != null)
             this.haloStartPosition = this.halo.localPosition;
+        this.haloCurrentPosition = this.haloStartPosition;
     }
 
     private void Update()
@@ -50,8 +51,11 @@ public class CHAngel : MonoBehaviour
         this.angelWingLeft.localRotation = Quaternion.Euler(0, 180, this.wingAngle);
 
         // PingPong goes 0 to 1 and back every 2 seconds, lifting the halo up to 0.06.
-        this.haloCurrentPosition.y = this.haloStartPosition.y + DORVEZAEase.QuadInOut(Mathf.PingPong(Time.time, 1)) * 0.06f;
-        this.halo.localPosition = this.haloCurrentPosition;
+        if (this.halo != null)
+        {
+            this.haloCurrentPosition.y = this.haloStartPosition.y + DORVEZAEase.QuadInOut(Mathf.PingPong(Time.time, 1)) * 0.06f;
+            this.halo.localPosition = this.haloCurrentPosition;
+        }
     }
 
     private void UpdateWingAngle(float startAngle, float endAngle, float progress01, bool isFlapping)

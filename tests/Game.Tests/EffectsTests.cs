@@ -71,6 +71,17 @@ public partial class RoundTests {
 		Assert.NotEqual(wingAt, wing.localRotation);
 		Assert.NotEqual(rockAt, rock.position);
 
+		// Without a halo, which its Start allows, the angel flaps on with no fault.
+		int faults = 0;
+		System.Action<LogType, string> listen = (type, text) => faults += type == LogType.Exception ? 1 : 0;
+		Engine.LogReceived += listen;
+		angel.GetComponent<CHAngel>().halo = null;
+		wingAt = wing.localRotation;
+		Engine.RunFrames(5);
+		Engine.LogReceived -= listen;
+		Assert.Equal(0, faults);
+		Assert.NotEqual(wingAt, wing.localRotation);
+
 		Transform ball = CHGameManager.Ball.transform, sky = GameObject.Find("SkyCamera").transform;
 		Vector3 anchor = new Vector3(0f, 0f, -20f);
 		Assert.Equal(anchor.y + (anchor.y - ball.position.y) * 0.05f, sky.position.y, 1);
