@@ -1787,9 +1787,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
       case CHMatchType.Yellow:
         return KAColor.Yellow;
       case CHMatchType.Green:
-        return KAColor.Blue;
-      case CHMatchType.Blue:
         return KAColor.Green;
+      case CHMatchType.Blue:
+        return KAColor.Blue;
       case CHMatchType.Fire:
         return KAColor.Orange;
     }

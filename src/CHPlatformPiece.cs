@@ -123,9 +123,9 @@ public class CHPlatformPiece : CHPiece
 	{
 		if(raised != isRaised)
 		{
-			raised = isRaised;
 			if(!isRaised)
 			{
+				raised = isRaised;
 				Fall();
 			}
 			else
@@ -386,9 +386,9 @@ public class CHPlatformPiece : CHPiece
 		case(CHMatchType.Red):
 			return PrefabManager.PieceAnimator_RedPool;
 		case(CHMatchType.Green):
-			return PrefabManager.PieceAnimator_BluePool;
-		case(CHMatchType.Blue):
 			return PrefabManager.PieceAnimator_GreenPool;
+		case(CHMatchType.Blue):
+			return PrefabManager.PieceAnimator_BluePool;
 		case(CHMatchType.Yellow):
 			return PrefabManager.PieceAnimator_YellowPool;
 		default:

@@ -135,6 +135,17 @@ public class PlacedPartsTests : World {
 		Assert.False(helper.PlatformPiece.IsRaised);
 		Engine.RunFrames(240);
 		Assert.True(helper.PlatformPiece.IsRaised);
+
+		// A green piece is shown in green and falls with the green animator; raised again, it rises back into view.
+		CHPlatformPiece green = Find<CHPlatformPiece>("PieceGreen");
+		Assert.Equal(KAColor.Green, CHGameManager.GetColor(green.type));
+		green.SetRaised(false);
+		Assert.Contains(Object.FindObjectsOfType<KAPlatformPieceAnimator>(), animator => animator.name.StartsWith("PieceAnimator_Green"));
+		Engine.RunFrames(90);
+		Assert.False(green.renderer.enabled);
+		green.SetRaised(true);
+		Engine.RunFrames(90);
+		Assert.True(green.IsRaised && green.renderer.enabled);
 		Assert.Empty(faults);
 	}
 }
