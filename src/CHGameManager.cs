@@ -311,6 +311,8 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   void SetupGame()
   {
     perfectChainCount = 0;
+    OnShapeChanged -= HandleOnShapeChangedCoinRush;
+    coinRushEventActive = false;
     RestartedFromEndScreen = false;
     UpdateScoreLabel(true, 0);
 
@@ -1296,6 +1298,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
   void DisableGodMode()
   {
+    godModeEnabled = false;
     perfectChainCount = 0;
 
     // god mode disabled SE.

@@ -230,6 +230,28 @@ public class GameOverTests : World {
 	}
 
 	[Fact]
+	public void CoinRushDueWhenTheRoundEndsDoesNotComeInTheNextRound() {
+		StartRound();
+		int trigger = KACoinRushManager.GetCoinRushTriggerScore(CHGameManager.CompletedCoinRushCount);
+		CHGameManager.AddPoints(trigger - 1);
+		// The shapes after the bounce that reaches it are fireballs (the tutorial's switch), which hold the rush off.
+		FieldInfo forceFireballs = typeof(KATutorialManager).GetField("_ForceFireballSpawn", BindingFlags.NonPublic | BindingFlags.Static);
+		forceFireballs.SetValue(null, true);
+		AutoPlay(true);
+		RunUntil(() => Score() >= trigger, 300);
+		AutoPlay(false);
+		KAEndScreenOverlay end = EndRound();
+		Press(end, "PlayButton");
+		RunUntil(() => !end.IsVisible, 300);
+		AutoPlay(true);
+		for (int i = 0; i < 600; i++) {
+			Engine.Frame();
+			Assert.NotEqual(KAGameState.CoinRush, KAGameStateManager.GameState);
+		}
+		Assert.True(Score() > 0);
+	}
+
+	[Fact]
 	public void TurboSwitchedOnInTheMenuDoublesTheRoundsScoreStepAndGameSpeed() {
 		KASettings.UnlockFullGame(); // turbo needs the full game, which cannot be bought here
 		Boot();
