@@ -196,6 +196,7 @@ public class CHBackground : MonoBehaviour
 		topColor = newTopColor;
 		bottomColor = newBottomColor;
 		targetScoreColor = newTextColor;
+		scoreColor = newTextColor;
 
 		if (duration <= 0f)
 		{

@@ -24,7 +24,7 @@ public class CHCloudSystem : MonoBehaviour
 		{
 			if (!DORVEZATime.IsPaused)
 			{
-				transform.localRotation *= _rotationPerSecond;
+				transform.localRotation *= Quaternion.Euler(rotationPerSecond * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime));
 			}
 		}
 	}

@@ -27,6 +27,17 @@ public class SceneryTests : World {
 			for (int i = 0; i < 4; i++) {
 				Assert.Equal(quad.vertices[i].y > 0f ? background.topColor : background.bottomColor, quad.colors[i]);
 			}
+			// A timed change of theme takes the score from the last theme's colour to the next's, both white.
+			background.Reset();
+			background.SetThemeWithIndex(1);
+			Engine.RunFrames(10);
+			Assert.Equal(Color.white, GLTUI.GetScreen<KAGameUIScreen>().scoreLabel.color);
+
+			// The cloud ring turns by its rotation per second, 0.05 degrees a second.
+			Transform clouds = GameObject.Find("Clouds").transform;
+			float cloudsAt = clouds.eulerAngles.y;
+			Engine.RunFrames(60);
+			Assert.Equal(0.05f, Mathf.DeltaAngle(cloudsAt, clouds.eulerAngles.y), 3);
 
 			// A swipe across half the screen turns the menu's spin, and not the game's platform, whose
 			// controls wait for a round; the windmill's blades turn with the spin.
