@@ -50,7 +50,7 @@ public class CHGameCamera : Singleton<CHGameCamera>
 	public void MoveToResetPosition()
 	{
 		transform.parent = gameWrapper;
-		iTween.MoveTo(this.gameObject, iTween.Hash("position", startPosition,
+		iTween.MoveTo(this.gameObject, iTween.Hash("position", startLocalPosition,
 		                                           "time", 1f,
 		                                           "islocal", true,
 		                                           "ignoretimescale", true));
