@@ -395,7 +395,10 @@ public class CHBounceShape : CHMonoBehaviour
 					CreateCollisionEffects();
 				}
 
-				eventResponder.OnBounceMissed();
+				if (eventResponder != null)
+				{
+					eventResponder.OnBounceMissed();
+				}
 			}
 		}
 		// - GAME OVER COLLISION -

@@ -23,7 +23,8 @@ public class CHLava : MonoBehaviour {
     public void StartBoil() {
         if (!isBoiling) {
             isBoiling = true;
-            StartCoroutine(UpdateBoil());
+            StopCoroutine("UpdateBoil");
+            StartCoroutine("UpdateBoil");
         }
     }
 

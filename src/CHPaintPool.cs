@@ -70,8 +70,8 @@ public class CHPaintPool : MonoBehaviour
     public float brushPressure = 0.8f;
 
     /// <summary>
-    /// Counts row shifts and serves as the noise y for each new row, so the incoming rows continue
-    /// the noise field instead of repeating one row.
+    /// Counts row shifts and gives the noise y for each new row (-1 - pixelsMoved), so the incoming
+    /// rows continue the noise field below the first rows instead of repeating them.
     /// </summary>
     int pixelsMoved;
 
@@ -316,7 +316,7 @@ public class CHPaintPool : MonoBehaviour
     /// <summary>
     /// Walks from the last cell down so that each cell takes the value gridWidth cells earlier
     /// before that source is overwritten. The first gridWidth cells then get fresh colours sampled
-    /// at y = pixelsMoved. For example, cell 64 takes cell 0's old colour, and then cell 0 is
+    /// at y = -1 - pixelsMoved. For example, cell 64 takes cell 0's old colour, and then cell 0 is
     /// refilled.
     /// </summary>
     void MovePixels()
@@ -325,7 +325,7 @@ public class CHPaintPool : MonoBehaviour
         {
             if (i < gridWidth)
             {
-                imageData.SetPixel(i, GetFlowColor(i, pixelsMoved));
+                imageData.SetPixel(i, GetFlowColor(i, -1 - pixelsMoved));
             }
             else
             {
