@@ -311,6 +311,8 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   void SetupGame()
   {
     perfectChainCount = 0;
+    OnShapeChanged -= HandleOnShapeChangedCoinRush;
+    coinRushEventActive = false;
     RestartedFromEndScreen = false;
     UpdateScoreLabel(true, 0);
 
@@ -1296,6 +1298,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
 
   void DisableGodMode()
   {
+    godModeEnabled = false;
     perfectChainCount = 0;
 
     // god mode disabled SE.
@@ -1787,9 +1790,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
       case CHMatchType.Yellow:
         return KAColor.Yellow;
       case CHMatchType.Green:
-        return KAColor.Blue;
-      case CHMatchType.Blue:
         return KAColor.Green;
+      case CHMatchType.Blue:
+        return KAColor.Blue;
       case CHMatchType.Fire:
         return KAColor.Orange;
     }

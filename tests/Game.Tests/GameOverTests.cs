@@ -192,6 +192,9 @@ public class GameOverTests : World {
 		Assert.False(GLTUI.IsScreenVisible<KAGameOverOverlay>());
 		Assert.Equal(KAGameState.Game, KAGameStateManager.GameState);
 		Assert.Equal(0, Score());
+		// The polaroid that the end screen was still to reveal is not, nor is its share image rendered.
+		Engine.RunFrames(150);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<KAShareImageSceneManager>().renderCamera.GetComponent<RenderOnceCamera>());
 	}
 
 	[Fact]
@@ -227,6 +230,28 @@ public class GameOverTests : World {
 		} finally {
 			KAGameStateManager.OnGameStateChange -= listener;
 		}
+	}
+
+	[Fact]
+	public void CoinRushDueWhenTheRoundEndsDoesNotComeInTheNextRound() {
+		StartRound();
+		int trigger = KACoinRushManager.GetCoinRushTriggerScore(CHGameManager.CompletedCoinRushCount);
+		CHGameManager.AddPoints(trigger - 1);
+		// The shapes after the bounce that reaches it are fireballs (the tutorial's switch), which hold the rush off.
+		FieldInfo forceFireballs = typeof(KATutorialManager).GetField("_ForceFireballSpawn", BindingFlags.NonPublic | BindingFlags.Static);
+		forceFireballs.SetValue(null, true);
+		AutoPlay(true);
+		RunUntil(() => Score() >= trigger, 300);
+		AutoPlay(false);
+		KAEndScreenOverlay end = EndRound();
+		Press(end, "PlayButton");
+		RunUntil(() => !end.IsVisible, 300);
+		AutoPlay(true);
+		for (int i = 0; i < 600; i++) {
+			Engine.Frame();
+			Assert.NotEqual(KAGameState.CoinRush, KAGameStateManager.GameState);
+		}
+		Assert.True(Score() > 0);
 	}
 
 	[Fact]

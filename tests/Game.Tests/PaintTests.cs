@@ -145,6 +145,18 @@ public class PaintTests : World {
 	}
 
 	[Fact]
+	public void BSLiquidCircleJittersItsMeshWithMoreColumnsThanRows() {
+		Mesh mesh = null;
+		Engine.Build(() => {
+			GameObject go = new GameObject("circle", typeof(MeshFilter));
+			mesh = go.GetComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[60 * 50] };
+			go.AddComponent<BSLiquidCircle>().cols = 60;
+		});
+		Engine.Frame();
+		Assert.Contains(mesh.vertices, v => v.z != 0f);
+	}
+
+	[Fact]
 	public void CHLiquidSplashSpreadsToTheNeighboursAndDampsAndPausesWithTheGame() {
 		CHLiquid liquid = null;
 		Engine.Build(() => {
@@ -211,7 +223,7 @@ public class PaintTests : World {
 		TriGridAffector affector;
 		TriGrid grid = ColourGrid(out affector);
 		Mesh mesh = grid.GetComponent<MeshFilter>().mesh;
-		Engine.Frame();
+		Engine.RunFrames(2);
 		Assert.Empty(mesh.vertices);
 		Engine.Frame();
 		AssertDrawnIn(mesh, Color.red);
@@ -235,5 +247,28 @@ public class PaintTests : World {
 		TriGrid grid = ColourGrid(out affector);
 		Engine.RunFrames(12);
 		AssertDrawnIn(grid.GetComponent<MeshFilter>().mesh, Color.blue);
+	}
+
+	/// With squares of one unit the 2 × 2 cells span -1..0 and 0..1; (0.9, -0.9) lies in cell (1, 0).
+	[Fact]
+	public void TriGridFindsTheCellUnderAPointAtAnySquareSizeAndSetReplacesItsValue() {
+		TriGridAffector affector;
+		TriGrid grid = ColourGrid(out affector);
+		grid.squareSize = 1f;
+		affector.enabled = false;
+		Engine.Frame();
+		List<float> values = (List<float>)typeof(TriGrid).GetField("cellValues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+		grid.SetValuesInRadius(new Vector2(0.9f, -0.9f), 0f, 300f);
+		Assert.Equal(new List<float> { 0f, 300f, 0f, 0f }, values);
+		grid.SetValue(1, 0, 200f);
+		Assert.Equal(new List<float> { 0f, 200f, 0f, 0f }, values);
+	}
+
+	[Fact]
+	public void VertAnchorMapLooksUpTheAnchorEachVertexIsBoundTo() {
+		VertAnchorMapNGO map = new VertAnchorMapNGO(Grid(3), 2, 2, VertMapAxis.XZ);
+		for (int i = 0; i < 9; i++) {
+			Assert.Equal(i, map.GetMapIndexWithVertexIndex(i));
+		}
 	}
 }
