@@ -1,5 +1,5 @@
 /*
- * Every physics step, moves the camera to its start plus (start − target), weighted per axis by
+ * Every physics step, moves the camera to its start plus (target − start), weighted per axis by
  * trackAxis.
  */
 using UnityEngine;
@@ -30,7 +30,7 @@ public class CameraTrack : MonoBehaviour
 
     void UpdatePosition()
     {
-        deltaPosition = Vector3.Scale(anchorPosition - trackTarget.position, trackAxis);
+        deltaPosition = Vector3.Scale(trackTarget.position - anchorPosition, trackAxis);
         transform.position = anchorPosition + deltaPosition;
     }
 }

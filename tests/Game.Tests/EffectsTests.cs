@@ -99,7 +99,7 @@ public partial class RoundTests {
 
 		Transform ball = CHGameManager.Ball.transform, sky = GameObject.Find("SkyCamera").transform;
 		Vector3 anchor = new Vector3(0f, 0f, -20f);
-		Assert.Equal(anchor.y + (anchor.y - ball.position.y) * 0.05f, sky.position.y, 1);
+		Assert.Equal(anchor.y + (ball.position.y - anchor.y) * 0.05f, sky.position.y, 1);
 		KARibbonCutter cutter = Object.FindObjectOfType<KARibbonCutter>();
 		Vector3 seen = cutter.targetCamera.ViewportToWorldPoint(cutter.sourceCamera.WorldToViewportPoint(ball.position));
 		Assert.Equal(seen.y, cutter.transform.position.y, 1);
