@@ -16,8 +16,8 @@ namespace DORVEZA
 			// Get a segue to use
 			GameObject segueObject = GetSegueObject();
 			
-			// Add our instance
-			SegueInstance instance = segueObject.AddComponent<SegueInstance>();
+			// Get our instance
+			SegueInstance instance = segueObject.GetComponent<SegueInstance>();
 			instance.SetSceneToLoad(sceneToLoad);
 			
 			// Go!
@@ -40,7 +40,7 @@ namespace DORVEZA
 			camera.farClipPlane = 10;
 			camera.orthographic = true;
 			camera.clearFlags = CameraClearFlags.SolidColor;
-			camera.cullingMask = segueLayerIndex;
+			camera.cullingMask = 1 << segueLayerIndex;
 			
 			// Create the quad
 			GameObject segueObject = GameObject.CreatePrimitive(PrimitiveType.Quad);

@@ -153,4 +153,16 @@ public class ScreenTests : World {
 		Assert.Equal(1136f, container.anchoredPosition.y, 2);
 		Assert.False(backdrop.IsVisible || backdrop.canvas.enabled);
 	}
+
+	[Fact]
+	public void SegueLoadsItsSceneWithOneInstanceAndACameraDrawingTheSegueLayer() {
+		int builds = 0;
+		Engine.RegisterScene(10, "Next", () => builds++);
+		DORVEZA.Segue.Create(10);
+		Camera camera = GameObject.Find("_SegueCamera").GetComponent<Camera>();
+		Assert.Equal(1 << LayerMask.NameToLayer("Segue"), camera.cullingMask);
+		Assert.Single(camera.GetComponentsInChildren<DORVEZA.SegueInstance>());
+		Engine.RunFrames(2);
+		Assert.Equal(1, builds);
+	}
 }
