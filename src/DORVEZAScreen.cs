@@ -352,7 +352,10 @@ public class DORVEZAScreen : MonoBehaviour
 
     void DisableMainCamera()
     {
-        backgroundCamera = Camera.main;
+        if(backgroundCamera == null)
+        {
+            backgroundCamera = Camera.main;
+        }
 
         if(backgroundCamera != null)
         {

@@ -152,6 +152,13 @@ public class ScreenTests : World {
 		Assert.Equal(new[] { "show start", "show complete", "hide start", "hide complete" }, backdrop.transitions);
 		Assert.Equal(1136f, container.anchoredPosition.y, 2);
 		Assert.False(backdrop.IsVisible || backdrop.canvas.enabled);
+
+		// Shown twice without the transition, it still hands the main camera back when hidden.
+		backdrop.Show(true);
+		backdrop.Show(true);
+		Assert.False(camera.enabled);
+		backdrop.Hide(true);
+		Assert.True(camera.enabled);
 	}
 
 	[Fact]
