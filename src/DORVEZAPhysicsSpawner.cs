@@ -110,7 +110,7 @@ public class DORVEZAPhysicsSpawner : MonoBehaviour
 
 		Vector3 pointPower = (Vector3.up + Vector3.right*randomXZDirection.x + Vector3.forward*randomXZDirection.y) * spawnPower;
 		
-		Vector3 spawnDirection = transform.TransformDirection(pointPower) * pointPower.magnitude;
+		Vector3 spawnDirection = transform.TransformDirection(pointPower.normalized) * pointPower.magnitude;
 		instance.AddForce(spawnDirection, ForceMode.Impulse);
 
 		if(!collideSpawned){

@@ -64,7 +64,7 @@ public class SceneryTests : World {
 			Assert.True(volcano.eruptLight.intensity > 4f);
 			KALavaSpit[] spits = UnityEngine.Object.FindObjectsOfType<KALavaSpit>();
 			Assert.Equal(5, spits.Length);
-			Assert.All(spits, spit => Assert.True(spit.GetComponent<Rigidbody>().velocity.y > 0f));
+			Assert.All(spits, spit => Assert.InRange(spit.GetComponent<Rigidbody>().velocity.y, 0f, volcano.eruptPhysSpawner.spawnPower));
 			Assert.Empty(faults);
 		} finally {
 			Engine.LogReceived -= listen;
