@@ -73,7 +73,7 @@ public class DORVEZAAudioSource : MonoBehaviour
         Volume = from;
 
         if (!GetComponent<AudioSource>().isPlaying)
-            Play();
+            GetComponent<AudioSource>().Play();
 
         Action<DORVEZATimer> completion = t =>
         {

@@ -1,4 +1,4 @@
-/* The menu's screens from the start: the settings (effects and music toggles saved and followed, the Facebook toggle that stays off, the language choice, the tutorial's replay), notification settings offered when out of lives while the sound fades out (once allowed, the lives' notifications scheduled and opened), the leaderboard and no-Facebook modal, the score reported at a round's end and ranked among friends, score thresholds, and sound events and music in a round. */
+/* The menu's screens from the start: the settings (effects and music toggles saved and followed, the Facebook toggle that stays off, the language choice, the tutorial's replay), notification settings offered when out of lives while the sound fades out (once allowed, the lives' notifications scheduled and opened), the leaderboard and no-Facebook modal, the score reported at a round's end and ranked among friends, score thresholds, and sound events and music in a round, and music faded in again after a stop. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -272,5 +272,15 @@ public class MenuScreenTests : World {
 
 		DORVEZABasicData.SetBool(KANO.Setting.BackgroundMusic, false);
 		Assert.False(music.IsPlaying);
+	}
+
+	[Fact]
+	public void MusicFadedInAgainAfterAStopStartsAtItsFromVolume() {
+		DORVEZAAudioSource music = new GameObject("Music").AddComponent<DORVEZAAudioSource>();
+		music.FadeIn(0f, 1f, 1f);
+		Engine.RunFrames(90);
+		music.Stop();
+		music.FadeIn(0.2f, 1f, 1f);
+		Assert.Equal(0.2f, music.Volume);
 	}
 }
