@@ -1,5 +1,5 @@
 /*
- * Holds one saved look of a UI widget (local position, scale and color, each with its own easing)
+ * Holds one saved look of a UI widget (anchored position, scale and color, each with its own easing)
  * and blends two such looks by a progress value. A state is captured from a GLUIWidget through
  * SetWidget, and GLTUIAnimation passes pairs of states through Lerp to move a widget between them.
  */
@@ -75,8 +75,8 @@ namespace DORVEZA.UI
 
 		public void SetWidget(GLUIWidget widget)
 		{
-			// Takes localPosition from the widget's RectTransform, not its anchored position.
-			position = widget.rectTransform.localPosition;
+			// Takes the anchored position, which GLTUIAnimation writes back as the anchored position.
+			position = widget.rectTransform.anchoredPosition;
 			color = widget.color;
 			scale = widget.scale;
 		}
