@@ -177,6 +177,15 @@ public class MenuAndTutorialTests : World {
 		Assert.Equal(0f, button.tooltipColorAnimation.Alpha);
 	}
 
+	[Fact]
+	public void AnimationStateAppliedRightAfterAnimateMovesTheWidgetPartWay() {
+		GameObject widget = new GameObject("Bubble", typeof(RectTransform));
+		DORVEZA.UI.GLTUIAnimation animation = DORVEZA.UI.GLTUIAnimation.Animate(widget);
+		DORVEZA.UI.AnimationState target = new DORVEZA.UI.AnimationState { position = new Vector3(10f, 20f, 0f) };
+		animation.ApplyAnimationState(new DORVEZA.UI.AnimationState(), target, 0.5f);
+		Assert.Equal(new Vector2(5f, 10f), animation.rectTransform.anchoredPosition);
+	}
+
 	// Job 10.
 	[Fact]
 	public void TutorialRunsOnFirstPlayIsSavedAsDoneOnceTheShapesMatchAndReplaysFromItsButton() {

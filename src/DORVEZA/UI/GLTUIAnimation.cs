@@ -178,7 +178,7 @@ namespace DORVEZA.UI
 		}
 
 		#region Private Methods
-		AnimationState _cacheLerpAnimationState;
+		AnimationState _cacheLerpAnimationState = new AnimationState();
 
 		void SetupInitialAnimationState()
 		{
