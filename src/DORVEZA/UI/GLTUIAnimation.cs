@@ -221,7 +221,7 @@ namespace DORVEZA.UI
 
 		void UpdateCacheRectTransform()
 		{
-			_cacheRect_position = rectTransform.anchoredPosition;
+			_cacheRect_position = rectTransform.position;
 			_cacheRect_rotation = rectTransform.localRotation;
 			_cacheRect_sizeDelta = rectTransform.sizeDelta;
 			_cacheRect_anchoredPosition = rectTransform.anchoredPosition;
