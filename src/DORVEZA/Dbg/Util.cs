@@ -270,7 +270,7 @@ namespace DORVEZA.Dbg {
 			Type type = typeof(T);
 			StringBuilder builder = new StringBuilder(FormatSystemType(type));
 			builder.Append("\n");
-			PropertyInfo[] properties = type.GetProperties(BindingFlags.Static | BindingFlags.Public);
+			PropertyInfo[] properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 			if (properties != null) {
 				foreach (PropertyInfo property in properties) {
 					builder.Append(property.Name);
