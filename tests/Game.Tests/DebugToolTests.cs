@@ -1,4 +1,4 @@
-/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, the screen info's Main Menu reboots through the first scene to the menu, and two fingers on the screen make the scene changer load the loading screen. The game's debug logs page in the variable viewer, each console's buttons answer under its own name, the physics debug hides the ball's collider sprite and the hierarchy dump lists every object's components. */
+/* The debug tools as the start's game scene holds them: they run through the boot without a fault, the score debug's SEND posts its score as the high score, the screen info's Main Menu reboots through the first scene to the menu, and two fingers on the screen make the scene changer load the loading screen. The game's debug logs page in the variable viewer, each console's buttons answer under its own name, the physics debug hides the ball's collider sprite and the hierarchy dump lists every object's components; the debug text lists an instance's properties and an array's null element. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -72,5 +72,9 @@ public class DebugToolTests : World {
 
 		Assert.False(GameObject.Find("Ball").GetComponent<SpriteRenderer>().enabled);
 		Assert.Contains("Ball<UnityEngine.SpriteRenderer>.enabled = False", DORVEZAHierachyState.GetAllComponents());
+
+		// The debug text lists an instance's own properties, and an array's null element as NULL.
+		Assert.Contains("\nenabled = True,\n", DORVEZA.Dbg.Util.GetAllPropertiesAndFields(Singleton<KATutorialManager>.Instance));
+		Assert.Contains("<b>NULL</b>", DORVEZA.Dbg.Util.GetRichText(new object[] { "Ball", null }));
 	}
 }

@@ -155,6 +155,9 @@ namespace DORVEZA.Dbg {
 			if (inputType == typeof(Vector3)) {
 				return RichTextParameter((Vector3)inputData, longLog);
 			}
+			if (inputData == null) {
+				return WrapTextInTag("NULL", "b");
+			}
 			return RichTextParameter(RichTextParameter(inputType) + inputData.ToString());
 		}
 		
