@@ -123,7 +123,9 @@ namespace DORVEZA.Dbg {
 				}
 			}
 			if (longLog) {
-				builder.Remove(builder.Length - 1, 1);
+				if (count > 0) {
+					builder.Remove(builder.Length - 2, 2);
+				}
 			} else {
 				builder.Append("...");
 			}
