@@ -58,7 +58,7 @@ namespace DORVEZA.Analytics
 		}
 		
 		public static void EndSession(string sessionEndAction, bool isBestScore = false){
-			if( CurrentGameSession == null ) {
+			if( CurrentGameSession == null || !CurrentGameSession.IsActive ) {
 				Debug.LogError("GameSession - There is not active GameSession");
 				return;
 			}
