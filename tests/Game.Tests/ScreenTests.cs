@@ -152,5 +152,24 @@ public class ScreenTests : World {
 		Assert.Equal(new[] { "show start", "show complete", "hide start", "hide complete" }, backdrop.transitions);
 		Assert.Equal(1136f, container.anchoredPosition.y, 2);
 		Assert.False(backdrop.IsVisible || backdrop.canvas.enabled);
+
+		// Shown twice without the transition, it still hands the main camera back when hidden.
+		backdrop.Show(true);
+		backdrop.Show(true);
+		Assert.False(camera.enabled);
+		backdrop.Hide(true);
+		Assert.True(camera.enabled);
+	}
+
+	[Fact]
+	public void SegueLoadsItsSceneWithOneInstanceAndACameraDrawingTheSegueLayer() {
+		int builds = 0;
+		Engine.RegisterScene(10, "Next", () => builds++);
+		DORVEZA.Segue.Create(10);
+		Camera camera = GameObject.Find("_SegueCamera").GetComponent<Camera>();
+		Assert.Equal(1 << LayerMask.NameToLayer("Segue"), camera.cullingMask);
+		Assert.Single(camera.GetComponentsInChildren<DORVEZA.SegueInstance>());
+		Engine.RunFrames(2);
+		Assert.Equal(1, builds);
 	}
 }

@@ -123,7 +123,9 @@ namespace DORVEZA.Dbg {
 				}
 			}
 			if (longLog) {
-				builder.Remove(builder.Length - 1, 1);
+				if (count > 0) {
+					builder.Remove(builder.Length - 2, 2);
+				}
 			} else {
 				builder.Append("...");
 			}
@@ -154,6 +156,9 @@ namespace DORVEZA.Dbg {
 			}
 			if (inputType == typeof(Vector3)) {
 				return RichTextParameter((Vector3)inputData, longLog);
+			}
+			if (inputData == null) {
+				return WrapTextInTag("NULL", "b");
 			}
 			return RichTextParameter(RichTextParameter(inputType) + inputData.ToString());
 		}
@@ -270,7 +275,7 @@ namespace DORVEZA.Dbg {
 			Type type = typeof(T);
 			StringBuilder builder = new StringBuilder(FormatSystemType(type));
 			builder.Append("\n");
-			PropertyInfo[] properties = type.GetProperties(BindingFlags.Static | BindingFlags.Public);
+			PropertyInfo[] properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 			if (properties != null) {
 				foreach (PropertyInfo property in properties) {
 					builder.Append(property.Name);

@@ -178,7 +178,7 @@ namespace DORVEZA.UI
 		}
 
 		#region Private Methods
-		AnimationState _cacheLerpAnimationState;
+		AnimationState _cacheLerpAnimationState = new AnimationState();
 
 		void SetupInitialAnimationState()
 		{
@@ -221,7 +221,7 @@ namespace DORVEZA.UI
 
 		void UpdateCacheRectTransform()
 		{
-			_cacheRect_position = rectTransform.anchoredPosition;
+			_cacheRect_position = rectTransform.position;
 			_cacheRect_rotation = rectTransform.localRotation;
 			_cacheRect_sizeDelta = rectTransform.sizeDelta;
 			_cacheRect_anchoredPosition = rectTransform.anchoredPosition;
