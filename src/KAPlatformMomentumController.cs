@@ -131,7 +131,7 @@ public class KAPlatformMomentumController : MonoBehaviour
 
         float distance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
         float time = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
-        float power = distance / time;
+        float power = time == 0 ? 0 : distance / time;
         float powerFormatted = FormatGesturePower(power);
         float spinPower2 = powerFormatted * 90;
 

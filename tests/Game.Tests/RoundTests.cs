@@ -209,6 +209,20 @@ public partial class RoundTests : World {
 		Engine.Release();
 	}
 
+	[Fact]
+	public void MomentumControllerLeavesTheAngleAsItWasForATapOfOneFrame() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		platform.GetComponent<PlatformWheelMomentum>().enabled = false;
+		platform.gameObject.AddComponent<KAPlatformMomentumController>();
+		float angle = platform.Angle;
+		// The finger lands and lifts within one frame: the controller has one point.
+		Engine.Touch(300f, 400f);
+		Engine.Release();
+		Engine.RunFrames(2);
+		Assert.Equal(angle, platform.Angle);
+	}
+
 	// Points steer the difficulty to where coin formations come (the game adds them for spins).
 	[Fact]
 	public void FireballBurnsACoinInsteadOfCollectingIt() {
