@@ -708,7 +708,7 @@ public class PlatformWheelMomentum : MonoBehaviour
             float distance = 0;
             int sign = 0;
             bool foundNewFinalPoint = false;
-            while (backstepIndex >= 0)
+            while (backstepIndex >= 0 && backstepIndex >= activePointCount - inputPointCount)
             {
                 pointBackstepA = inputPointArray[(backstepIndex + inputPointCount) % inputPointCount];
                 distance = pointBackstepA.ViewportX - pointBackstepB.ViewportX;

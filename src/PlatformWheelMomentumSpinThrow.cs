@@ -769,7 +769,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
             int currentDirection = 0;
 
             // Start at the second to last point, as the last/most recent is garunteed to be part of the gesture we want to cacluate power from.
-            for (int i = lastDecentPointIndex; i >= 0; i--)
+            for (int i = lastDecentPointIndex; i >= 0 && i >= activePointCount - inputPointCount; i--)
             {
                 // Read the current point.
                 testPoint = inputPointArray[(i + inputPointCount) % inputPointCount];

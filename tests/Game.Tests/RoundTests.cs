@@ -210,6 +210,26 @@ public partial class RoundTests : World {
 	}
 
 	[Fact]
+	public void LongDragEndingSlowlySpinsWithTheWholeDragsSpeed() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		// More points than the controller keeps: 20 quick steps right, then two slow ones.
+		Engine.Touch(20f, 400f);
+		Engine.Frame();
+		for (int step = 1; step <= 20; step++) {
+			Engine.Drag(20f + 28f * step, 400f);
+			Engine.Frame();
+		}
+		Engine.Drag(581f, 400f);
+		Engine.Frame();
+		Engine.Drag(582f, 400f);
+		Engine.Frame();
+		Engine.Release();
+		Engine.RunFrames(2);
+		Assert.True(platform.SpinSpeed > 100f);
+	}
+
+	[Fact]
 	public void MomentumControllerLeavesTheAngleAsItWasForATapOfOneFrame() {
 		StartRound();
 		CHPlatform platform = CHGameManager.Platform;
