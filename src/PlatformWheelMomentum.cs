@@ -604,6 +604,7 @@ public class PlatformWheelMomentum : MonoBehaviour
 
             float newSpinPower = gesturePower * 90f;
             spinStartPower = spinPower = newSpinPower;
+            previousSpinAngleDelta = Mathf.DeltaAngle(inputDownAngle, Platform.Angle);
 
             float previousWindingTarget = (Platform.Angle + 720f - newSpinPower) % 360f;
             float previousWindingTargetPerfect = DORVEZAMath.RoundTo(previousWindingTarget, 90f);

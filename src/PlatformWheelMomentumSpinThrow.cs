@@ -633,6 +633,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
         }
         SetSpinPower(resultantPower * 90f);
 		spinStartPower = spinPower;
+		previousSpinAngleDelta = Mathf.DeltaAngle(inputDownAngleSpin, Platform.Angle);
 
 		if (isBuildingMomentumWithSpin && Mathf.Abs(spinPower) > 10f &&
 			Mathf.Sign(remainingSpinPower) == Mathf.Sign(spinPower))

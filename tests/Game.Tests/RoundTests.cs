@@ -1,7 +1,8 @@
 /* The boot and the round through the start's scenes (issues 7 and 8): entry -> LoadingScreen -> Main -> Menu with the
  * screens loaded; the out-of-lives modal's purchases failing unpaid; in a round, bounces on the shape's colour scoring and a
  * perfect one raising the multiplier, bounces on other colours ending the round with the death recorded, a drag's momentum
- * snapping to a piece, a coin burnt by a fireball, a mask collected reviving a piece, pause with the
+ * snapping to a piece, a long drag spinning with its whole speed, no spin counted as a spin starts, the older momentum
+ * controller left still by a one-frame tap, a coin burnt by a fireball, a mask collected reviving a piece, pause with the
  * resume countdown, and restart from pause spending a life. */
 using System;
 using System.Collections.Generic;
@@ -227,6 +228,26 @@ public partial class RoundTests : World {
 		Engine.Release();
 		Engine.RunFrames(2);
 		Assert.True(platform.SpinSpeed > 100f);
+	}
+
+	[Fact]
+	public void FlickBackAfterASpinCountsNoSpinAsItsSpinStarts() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		// A flick left spins the platform a little past a full turn; a short one back right starts its own spin.
+		foreach (float step in new[] { 58f, -40f }) {
+			Engine.Touch(400f, 400f);
+			Engine.Frame();
+			Engine.Drag(400f - step, 400f);
+			Engine.Frame();
+			Engine.Drag(400f - 2f * step, 400f);
+			Engine.Frame();
+			Engine.Release();
+			Engine.RunFrames(2);
+			Assert.True(Mathf.Abs(platform.SpinSpeed) > 100f);
+			Assert.Equal(0, platform.SpinCount);
+			RunUntil(() => Mathf.Abs(platform.SpinSpeed) <= 1f, 400);
+		}
 	}
 
 	[Fact]
