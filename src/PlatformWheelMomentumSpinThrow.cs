@@ -555,7 +555,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 	void CancelLockAndEnableDragging()
 	{
         spinPower = 0f;
-        inputDownPoint = inputLatestPoint;
+        inputDownPoint.Copy(inputLatestPoint);
         inputDownAngle = Platform.Angle;
         shouldSnapToAngle = false;
         CancelLock();

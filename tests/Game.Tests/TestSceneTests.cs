@@ -1,4 +1,4 @@
-/* The game's test scenes as the start registers them: each loads by name and does its job from its input without an exception. The Game Center test logs its leaderboard, the life test's button spends a life, the platform test spins again on Space and the lava hole's material follows that platform, the lava boils, the input test shows a target and its throw-spin controller writes the device log that the scene's viewer pages, the pool takes its coin back after six seconds, a click on the tri-grid logs its cell and the version number stays across a load. */
+/* The game's test scenes as the start registers them: each loads by name and does its job from its input without an exception. The Game Center test logs its leaderboard, the life test's button spends a life, the platform test spins again on Space and the lava hole's material follows that platform, the lava boils, the input test shows a target and its throw-spin controller writes the device log that the scene's viewer pages and a drag after a cancelled throw keeps its angle, the pool takes its coin back after six seconds, a click on the tri-grid logs its cell and the version number stays across a load. */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +79,45 @@ public class TestSceneTests : World {
 			Engine.Frame();
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<DebugVersionNumber>());
 			Assert.Empty(faults);
+		} finally {
+			Engine.LogReceived -= listen;
+		}
+	}
+
+	[Fact]
+	public void ThrowSpinCancelledIntoADragHoldsItsAngleWhileTheFingerRests() {
+		List<string> lines = new List<string>();
+		Action<LogType, string> listen = (type, text) => lines.Add(text);
+		Engine.LogReceived += listen;
+		try {
+			Scenes.Register();
+			TestScenes.Register();
+			Load("PlatformInputTest");
+			Platform platform = GameObject.Find("PlatformInputTest").GetComponent<Platform>();
+			// A fast drag left throws the platform; a touch locks it and a drag on left builds the throw.
+			Engine.Touch(320f, 568f);
+			Engine.Frame();
+			Engine.Drag(100f, 568f);
+			Engine.Frame();
+			Engine.Release();
+			Engine.RunFrames(3);
+			Engine.Touch(320f, 568f);
+			Engine.Frame();
+			Engine.Drag(290f, 568f);
+			Engine.Frame();
+			Assert.Contains("Move - Lock Throw", lines);
+			// Moving back right cancels the build into a drag.
+			for (float x = 302f; x < 640f && !lines.Contains("Move - Lock Cancel"); x += 12f) {
+				Engine.Drag(x, 568f);
+				Engine.Frame();
+			}
+			Assert.Contains("Move - Lock Cancel", lines);
+			Engine.Drag(100f, 568f);
+			Engine.Frame();
+			float angle = platform.Angle;
+			Engine.RunFrames(100);
+			Assert.Equal(angle, platform.Angle);
+			Engine.Release();
 		} finally {
 			Engine.LogReceived -= listen;
 		}
