@@ -479,7 +479,7 @@ public class PlatformWheelMomentum : MonoBehaviour
             var angleBestMatchAbs = Mathf.Abs(angleBestMatch - Platform.Angle);
             if (angleBestMatchAbs > 180)
             {
-                angleBestMatch += 360;
+                angleBestMatch += angleBestMatch > Platform.Angle ? -360 : 360;
             }
 
             var snapToAngleDelta = Mathf.DeltaAngle(Platform.Angle, angleBestMatch);

@@ -416,7 +416,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
             float platformAndFinalAngle = Mathf.Abs(finalAngle - Platform.Angle);
             if (platformAndFinalAngle > 180)
             {
-                finalAngle += 360;
+                finalAngle += finalAngle > Platform.Angle ? -360 : 360;
             }
 			float angleDelta = Mathf.DeltaAngle(Platform.Angle, finalAngle);
 			shouldSnapToAngle = true;
