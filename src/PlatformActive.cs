@@ -1,6 +1,6 @@
 /*
- * On Awake, sets its GameObject active or inactive from the android flag, or from the editor flag
- * when running in the Unity editor.
+ * On Awake, sets its GameObject active or inactive from the android flag on Android, the ios flag on
+ * iOS, or from the editor flag when running in the Unity editor.
  */
 using UnityEngine;
 
@@ -18,9 +18,10 @@ public class PlatformActive : MonoBehaviour
 	{
 		get
 		{
-            // With android set the object stays active on every platform; the editor flag counts
+            // Each flag counts only on its own platform; the editor flag counts
             // only when Application.isEditor is true.
-            return android || 
+            return (android && Application.platform == RuntimePlatform.Android) ||
+                (ios && Application.platform == RuntimePlatform.IPhonePlayer) ||
                 (Application.isEditor && editor);
 		}
 	}

@@ -1,4 +1,4 @@
-/* Main menu, tutorial, hats and pools as the start's scenes hold them: menu messages and lives on the play button, the expandable menu and tooltips; the tutorial on first play, saved as done and replayed, and its saved checkpoint; the hat reveal and unlock sequence; PrefabManager's pools preloaded at boot, handing out and taking back. */
+/* Main menu, tutorial, hats and pools as the start's scenes hold them: menu messages and lives on the play button, the expandable menu, the platform-only switch and tooltips; the tutorial on first play, saved as done and replayed, and its saved checkpoint; the hat reveal and unlock sequence; PrefabManager's pools preloaded at boot, handing out and taking back. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -151,6 +151,19 @@ public class MenuAndTutorialTests : World {
 		Assert.Equal(Vector3.zero, item.transform.localPosition);
 		Assert.False(item.activeSelf);
 		Assert.InRange(midway, 0.5f, 1.5f);
+	}
+
+	[Fact]
+	public void PlatformActiveKeepsOnTheIosPlayerOnlyWhatItsIosFlagAllows() {
+		PlatformActive both = null, androidOnly = null;
+		Engine.Build(() => {
+			both = new GameObject("Both").AddComponent<PlatformActive>();
+			androidOnly = new GameObject("AndroidOnly").AddComponent<PlatformActive>();
+			androidOnly.android = true;
+			androidOnly.ios = false;
+		});
+		Assert.True(both.gameObject.activeSelf);
+		Assert.False(androidOnly.gameObject.activeSelf);
 	}
 
 	[Fact]
