@@ -55,6 +55,7 @@ public class PlatformInputTest : MonoBehaviour
         {
             chainCount = 0;
         }
+        chainLabel.text = chainCount.ToString();
 
         UpdateTest();
     }
