@@ -599,7 +599,7 @@ public class PlatformWheelMomentum : MonoBehaviour
             float finalGestureDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
             float finalGestureTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
 
-            float velocity = finalGestureDistance / finalGestureTime;
+            float velocity = finalGestureTime == 0f ? 0f : finalGestureDistance / finalGestureTime;
             float gesturePower = FormatGesturePower(velocity);
 
             float newSpinPower = gesturePower * 90f;
