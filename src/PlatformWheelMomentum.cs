@@ -479,7 +479,7 @@ public class PlatformWheelMomentum : MonoBehaviour
             var angleBestMatchAbs = Mathf.Abs(angleBestMatch - Platform.Angle);
             if (angleBestMatchAbs > 180)
             {
-                angleBestMatch += 360;
+                angleBestMatch += angleBestMatch > Platform.Angle ? -360 : 360;
             }
 
             var snapToAngleDelta = Mathf.DeltaAngle(Platform.Angle, angleBestMatch);
@@ -599,11 +599,12 @@ public class PlatformWheelMomentum : MonoBehaviour
             float finalGestureDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
             float finalGestureTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
 
-            float velocity = finalGestureDistance / finalGestureTime;
+            float velocity = finalGestureTime == 0f ? 0f : finalGestureDistance / finalGestureTime;
             float gesturePower = FormatGesturePower(velocity);
 
             float newSpinPower = gesturePower * 90f;
             spinStartPower = spinPower = newSpinPower;
+            previousSpinAngleDelta = Mathf.DeltaAngle(inputDownAngle, Platform.Angle);
 
             float previousWindingTarget = (Platform.Angle + 720f - newSpinPower) % 360f;
             float previousWindingTargetPerfect = DORVEZAMath.RoundTo(previousWindingTarget, 90f);
@@ -708,7 +709,7 @@ public class PlatformWheelMomentum : MonoBehaviour
             float distance = 0;
             int sign = 0;
             bool foundNewFinalPoint = false;
-            while (backstepIndex >= 0)
+            while (backstepIndex >= 0 && backstepIndex >= activePointCount - inputPointCount)
             {
                 pointBackstepA = inputPointArray[(backstepIndex + inputPointCount) % inputPointCount];
                 distance = pointBackstepA.ViewportX - pointBackstepB.ViewportX;

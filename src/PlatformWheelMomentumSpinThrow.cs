@@ -416,7 +416,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
             float platformAndFinalAngle = Mathf.Abs(finalAngle - Platform.Angle);
             if (platformAndFinalAngle > 180)
             {
-                finalAngle += 360;
+                finalAngle += finalAngle > Platform.Angle ? -360 : 360;
             }
 			float angleDelta = Mathf.DeltaAngle(Platform.Angle, finalAngle);
 			shouldSnapToAngle = true;
@@ -555,7 +555,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 	void CancelLockAndEnableDragging()
 	{
         spinPower = 0f;
-        inputDownPoint = inputLatestPoint;
+        inputDownPoint.Copy(inputLatestPoint);
         inputDownAngle = Platform.Angle;
         shouldSnapToAngle = false;
         CancelLock();
@@ -633,6 +633,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
         }
         SetSpinPower(resultantPower * 90f);
 		spinStartPower = spinPower;
+		previousSpinAngleDelta = Mathf.DeltaAngle(inputDownAngleSpin, Platform.Angle);
 
 		if (isBuildingMomentumWithSpin && Mathf.Abs(spinPower) > 10f &&
 			Mathf.Sign(remainingSpinPower) == Mathf.Sign(spinPower))
@@ -769,7 +770,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
             int currentDirection = 0;
 
             // Start at the second to last point, as the last/most recent is garunteed to be part of the gesture we want to cacluate power from.
-            for (int i = lastDecentPointIndex; i >= 0; i--)
+            for (int i = lastDecentPointIndex; i >= 0 && i >= activePointCount - inputPointCount; i--)
             {
                 // Read the current point.
                 testPoint = inputPointArray[(i + inputPointCount) % inputPointCount];

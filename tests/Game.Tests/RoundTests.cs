@@ -1,7 +1,8 @@
 /* The boot and the round through the start's scenes (issues 7 and 8): entry -> LoadingScreen -> Main -> Menu with the
  * screens loaded; the out-of-lives modal's purchases failing unpaid; in a round, bounces on the shape's colour scoring and a
  * perfect one raising the multiplier, bounces on other colours ending the round with the death recorded, a drag's momentum
- * snapping to a piece, a coin burnt by a fireball, a mask collected reviving a piece, pause with the
+ * snapping to a piece, a long drag spinning with its whole speed, no spin counted as a spin starts, the older momentum
+ * controller left still by a one-frame tap, a coin burnt by a fireball, a mask collected reviving a piece, pause with the
  * resume countdown, and restart from pause spending a life. */
 using System;
 using System.Collections.Generic;
@@ -207,6 +208,60 @@ public partial class RoundTests : World {
 		Assert.Equal(0f, platform.SpinSpeed);
 		Assert.Equal(platform.CurrentPlatformPiece.pieceIndex * 90f, platform.Angle, 2);
 		Engine.Release();
+	}
+
+	[Fact]
+	public void LongDragEndingSlowlySpinsWithTheWholeDragsSpeed() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		// More points than the controller keeps: 20 quick steps right, then two slow ones.
+		Engine.Touch(20f, 400f);
+		Engine.Frame();
+		for (int step = 1; step <= 20; step++) {
+			Engine.Drag(20f + 28f * step, 400f);
+			Engine.Frame();
+		}
+		Engine.Drag(581f, 400f);
+		Engine.Frame();
+		Engine.Drag(582f, 400f);
+		Engine.Frame();
+		Engine.Release();
+		Engine.RunFrames(2);
+		Assert.True(platform.SpinSpeed > 100f);
+	}
+
+	[Fact]
+	public void FlickBackAfterASpinCountsNoSpinAsItsSpinStarts() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		// A flick left spins the platform a little past a full turn; a short one back right starts its own spin.
+		foreach (float step in new[] { 58f, -40f }) {
+			Engine.Touch(400f, 400f);
+			Engine.Frame();
+			Engine.Drag(400f - step, 400f);
+			Engine.Frame();
+			Engine.Drag(400f - 2f * step, 400f);
+			Engine.Frame();
+			Engine.Release();
+			Engine.RunFrames(2);
+			Assert.True(Mathf.Abs(platform.SpinSpeed) > 100f);
+			Assert.Equal(0, platform.SpinCount);
+			RunUntil(() => Mathf.Abs(platform.SpinSpeed) <= 1f, 400);
+		}
+	}
+
+	[Fact]
+	public void MomentumControllerLeavesTheAngleAsItWasForATapOfOneFrame() {
+		StartRound();
+		CHPlatform platform = CHGameManager.Platform;
+		platform.GetComponent<PlatformWheelMomentum>().enabled = false;
+		platform.gameObject.AddComponent<KAPlatformMomentumController>();
+		float angle = platform.Angle;
+		// The finger lands and lifts within one frame: the controller has one point.
+		Engine.Touch(300f, 400f);
+		Engine.Release();
+		Engine.RunFrames(2);
+		Assert.Equal(angle, platform.Angle);
 	}
 
 	// Points steer the difficulty to where coin formations come (the game adds them for spins).
