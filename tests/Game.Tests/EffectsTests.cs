@@ -1,4 +1,4 @@
-/* The start's effects (issue 18), through the rounds of RoundTests: the game-state controllers switch their parts
+/* The start's effects, through the rounds of RoundTests: the game-state controllers switch their parts
  * between the menu and the round, and the god rocks fly in god mode; the fireball hisses while it shows; in a round the
  * angel flaps and floats, the rock moves, the sky camera moves against the ball, the ribbon cutter follows it into the
  * ribbons' camera and the fireball's trail is a disc; in the menu the surfaces scroll, the play button shimmers, the

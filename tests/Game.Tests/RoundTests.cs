@@ -1,4 +1,4 @@
-/* The boot and the round through the start's scenes (issues 7 and 8): entry -> LoadingScreen -> Main -> Menu with the
+/* The boot and the round through the start's scenes: entry -> LoadingScreen -> Main -> Menu with the
  * screens loaded; the out-of-lives modal's purchases failing unpaid; in a round, bounces on the shape's colour scoring and a
  * perfect one raising the multiplier, bounces on other colours ending the round with the death recorded, a drag's momentum
  * snapping to a piece, a long drag spinning with its whole speed, no spin counted as a spin starts, the older momentum
@@ -99,7 +99,7 @@ public partial class RoundTests : World {
 		return CountlyManager.Emitted.LastOrDefault(e => e.Key == key);
 	}
 
-	// -- The boot (issue 7) --
+	// -- The boot --
 
 	[Fact]
 	public void BootGoesFromTheEntryThroughTheLoadingScreenToMainAndTheMenuWithTheScreensLoaded() {
@@ -152,7 +152,7 @@ public partial class RoundTests : World {
 		Assert.Equal(KAGameState.Menu, KAGameStateManager.GameState);
 	}
 
-	// -- The round (issue 8) --
+	// -- The round --
 
 
 	[Fact]
