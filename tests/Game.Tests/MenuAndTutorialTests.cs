@@ -50,7 +50,6 @@ public class MenuAndTutorialTests : World {
 		Engine.Frame();
 	}
 
-	// Job 3.
 	[Fact]
 	public void MenuShowsAMessageFromAnIslanderAndTheLivesLeftOnThePlayButton() {
 		Boot();
@@ -199,7 +198,6 @@ public class MenuAndTutorialTests : World {
 		Assert.Equal(new Vector2(5f, 10f), animation.rectTransform.anchoredPosition);
 	}
 
-	// Job 10.
 	[Fact]
 	public void TutorialRunsOnFirstPlayIsSavedAsDoneOnceTheShapesMatchAndReplaysFromItsButton() {
 		Boot();
@@ -250,7 +248,7 @@ public class MenuAndTutorialTests : World {
 		Assert.True(KATutorial.Checkpoint_FireAvoid);
 	}
 
-	// Job 15. The hat clips call the controller back at their moments: the reveal unlocks the hat
+	// The hat clips call the controller back at their moments: the reveal unlocks the hat
 	// the score reaches, the unlock and its hide reveal the next hat, the hide turns the animator off.
 	[Fact]
 	public void HatRevealUnlocksTheNextHatWhenTheScoreReachesItThenRevealsTheOneAfter() {
@@ -316,7 +314,6 @@ public class MenuAndTutorialTests : World {
 		Assert.False(hats.m_animator.enabled);
 	}
 
-	// Job 22.
 	[Fact]
 	public void PoolsPreloadedAtBootHandOutUpToTheirCapacityAndHandOutARecycledInstanceAgain() {
 		Boot();
