@@ -114,7 +114,7 @@ namespace UnityEngine {
 					shared = new Mesh();
 					instance = shared;
 				} else if (!ReferenceEquals(shared, instance)) {
-					Mesh copy = (Mesh)Instantiate(shared);
+					Mesh copy = Instantiate(shared);
 					copy.name = shared.name + " Instance";
 					shared = copy;
 					instance = copy;
