@@ -36,11 +36,11 @@ public class DORVEZANumberSmoother {
 	}
 	
 	float GetSmoothedValue () {
-		float smoother = 0;
+		float sum = 0;
 		for (int i = 0; i < valueCount; i++) {
-			smoother += valueArray[i];
+			sum += valueArray[i];
 		}
-		return smoother / (float)valueCount;
+		return sum / (float)valueCount;
 	}
 	
 	public void AddValue (float value) {
