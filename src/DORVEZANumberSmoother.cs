@@ -40,7 +40,7 @@ public class DORVEZANumberSmoother {
 		for (int i = 0; i < valueCount; i++) {
 			sum += valueArray[i];
 		}
-		return sum / (float)valueCount;
+		return sum / valueCount;
 	}
 	
 	public void AddValue (float value) {
