@@ -113,12 +113,12 @@ public class DORVEZAProgressTimer
 		}
 	}
 
-	public void Run( MonoBehaviour coroutine, Action<float> onProgress, bool loop = false, float loopInterval = 0.0f, Callback onComplete = null )
+	public void Run( MonoBehaviour runner, Action<float> onProgress, bool loop = false, float loopInterval = 0.0f, Callback onComplete = null )
 	{
-		coroutine.StartCoroutine( CoroutineUpdate( coroutine, onProgress, loop, loopInterval, onComplete ) );
+		runner.StartCoroutine( CoroutineUpdate( runner, onProgress, loop, loopInterval, onComplete ) );
 	}
 
-	private IEnumerator CoroutineUpdate( MonoBehaviour coroutine, Action<float> onProgress, bool loop, float loopInterval, Callback onComplete )
+	private IEnumerator CoroutineUpdate( MonoBehaviour runner, Action<float> onProgress, bool loop, float loopInterval, Callback onComplete )
 	{
 		Start();
 		while ( !IsComplete )
@@ -136,7 +136,7 @@ public class DORVEZAProgressTimer
 			yield return new WaitForSeconds( loopInterval );
 			// The new coroutine calls Start again, which works because Stop has cleared
 			// m_IsRunning.
-			coroutine.StartCoroutine( CoroutineUpdate( coroutine, onProgress, loop, loopInterval, onComplete ) );
+			runner.StartCoroutine( CoroutineUpdate( runner, onProgress, loop, loopInterval, onComplete ) );
 		}
 	}
 }
