@@ -79,14 +79,12 @@ namespace DORVEZA.Analytics
 
 		public void AddSegmentationData (ISegmentable segmentable)
 		{
-			IDictionary data = segmentable.GetSegmentationData ();
-			AddSegmentationData (data);
+			AddSegmentationData (segmentable.GetSegmentationData ());
 		}
 
 		public void AddSegmentationData (IDictionary dataDictionary)
 		{
-			var dict = (Dictionary<string, object>)dataDictionary;
-			foreach (KeyValuePair<string, object> entry in dict) {
+			foreach (KeyValuePair<string, object> entry in (Dictionary<string, object>)dataDictionary) {
 				Segmentation.TryAdd(entry.Key.ToString(), entry.Value);			
 			}			
 		}
