@@ -51,8 +51,7 @@ namespace DORVEZA.Analytics
 		/// <param name="Count">Count.</param>
 		public static void LogEvent(string Name, float Sum, long Count)
 		{
-			Event evnt = new Event(Name, Sum, Count);
-			LogEvent(evnt);
+			LogEvent(new Event(Name, Sum, Count));
 		}
 
 		/// <summary>
@@ -99,9 +98,7 @@ namespace DORVEZA.Analytics
 		{
 			Debug.Log( "LogNotification: " + notification );
 
-			var notificationEvent = new Event("Notification");
-
-			LogEvent(notificationEvent, notification);
+			LogEvent(new Event("Notification"), notification);
 		}
 
 		/// <summary>
