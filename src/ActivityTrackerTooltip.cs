@@ -6,7 +6,7 @@ public class ActivityTrackerTooltip : TrackTouch {
 		Vector2 guiPos = Camera.main.WorldToScreenPoint(transform.position);
 		float guiPosX = guiPos.x;
 		
-		float fraction = guiPosX / (float)Screen.width;
+		float fraction = guiPosX / Screen.width;
 		float scaledHours = fraction * 24f;
 		int hours = Mathf.FloorToInt(scaledHours);
 		float scaledMinutes = scaledHours - hours;

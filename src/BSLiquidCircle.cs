@@ -173,8 +173,8 @@ public class BSLiquidCircle : MonoBehaviour
 	{
 		// Tests the cell against a circle of radius 25 centred on cell (25, 25). Cell (1, 25)
 		// gives 576, below 625, so it is inside; cell (0, 25) gives exactly 625, so it is outside.
-		float px = ( float )x - radius;
-		float py = ( float )y - radius;
+		float px = x - radius;
+		float py = y - radius;
 		
 		return ( px * px ) + ( py * py ) < radiusSqr;
 	}

@@ -1442,7 +1442,7 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
       if (ball.AliveShapeCount >= 2)
         randomNumber += 1f;
 
-      int bouncesUntilMaskSpawnMin = Mathf.RoundToInt(DORVEZAMath.Lerp((float)movingTargetBounceMin, (float)movingTargetBounceMax, randomNumber));
+      int bouncesUntilMaskSpawnMin = Mathf.RoundToInt(DORVEZAMath.Lerp(movingTargetBounceMin, movingTargetBounceMax, randomNumber));
 
       movingTargetCountdownActive = true;
 
