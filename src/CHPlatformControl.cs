@@ -68,9 +68,9 @@ public class CHPlatformControl : MonoBehaviour
 				if(delta.sqrMagnitude >= inputLockDistanceSQ)
 				{
 					float angle = DORVEZAMath.AngleWithVector(delta);
-					bool spinning = DORVEZAMath.WithinRange(angleThresholdBase, angleThresholdSpread, angle);
+					bool banking = DORVEZAMath.WithinRange(angleThresholdBase, angleThresholdSpread, angle);
 					
-					if(spinning)
+					if(banking)
 						controlState = BSPlatformControlInputState.Bank;
 					else
 						controlState = BSPlatformControlInputState.Spin;
