@@ -537,9 +537,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
     platform.SetBounceShape(ball);
 
     GameObject[] bolts = GameObject.FindGameObjectsWithTag("Lightning");
-    foreach (GameObject obj in bolts)
+    foreach (GameObject boltObject in bolts)
     {
-      lightningBolts.Add(obj.GetComponent<KALightning>());
+      lightningBolts.Add(boltObject.GetComponent<KALightning>());
     }
 
     DORVEZAGameEventManager.TriggerGameStart();
@@ -741,9 +741,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   {
     GameObject[] introFacades = GameObject.FindGameObjectsWithTag("IntroFacade");
 
-    foreach (GameObject obj in introFacades)
+    foreach (GameObject introFacade in introFacades)
     {
-      Destroy(obj);
+      Destroy(introFacade);
     }
 
     platform.SetVisible(true);
@@ -1620,9 +1620,9 @@ public class CHGameManager : Singleton<CHGameManager>, IBounceShapeEventResponde
   {
     GameObject[] gameOverFacades = GameObject.FindGameObjectsWithTag("GameOverFacade");
 
-    foreach (GameObject obj in gameOverFacades)
+    foreach (GameObject gameOverFacade in gameOverFacades)
     {
-      Destroy(obj);
+      Destroy(gameOverFacade);
     }
   }
 
