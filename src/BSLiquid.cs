@@ -88,9 +88,9 @@ public class BSLiquid : CHMonoBehaviour, ITriggerCollisionHandler
 			// The hit point is moved into the hit object's local space, shifted by
 			// DORVEZAMath.Vector3Half and scaled by res-1 to pick a grid cell; with res 11, a shifted
 			// x of 0.5 gives cell 5.
-			Vector3 position2 = hit.transform.InverseTransformPoint ( hit.point ) + DORVEZAMath.Vector3Half;
-			int x = Mathf.Clamp ( Mathf.RoundToInt ( position2.x * ( res - 1 ) ), 0, 31 );
-			int z = Mathf.Clamp ( Mathf.RoundToInt ( position2.z * ( res - 1 ) ), 0, 31 );
+			Vector3 localPosition = hit.transform.InverseTransformPoint ( hit.point ) + DORVEZAMath.Vector3Half;
+			int x = Mathf.Clamp ( Mathf.RoundToInt ( localPosition.x * ( res - 1 ) ), 0, 31 );
+			int z = Mathf.Clamp ( Mathf.RoundToInt ( localPosition.z * ( res - 1 ) ), 0, 31 );
 			//(x, y) = (x, z)
 			SplashAtXY( x, z, power, keepMax );
 		}
