@@ -50,7 +50,7 @@ public class ActivityTracker : PersistentInstance<ActivityTracker> {
 		if (startTime.DayOfWeek != endTime.DayOfWeek) {
 		}
 		DayOfWeek day = startTime.DayOfWeek;
-		int week = (int)day;
+		int weekday = (int)day;
 		DateTimeRange timeRange = new DateTimeRange(startTime, endTime);
 		timeRanges.Add(timeRange);
 	}
