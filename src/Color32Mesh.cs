@@ -150,9 +150,7 @@ public class Color32Mesh : MonoBehaviour {
 		
 		float colorProgress = DORVEZAMath.ProgressBetween(col, col2, newValue * colorPallet.Count);
 		
-		Color32 newColor = Color32.Lerp(colorPallet[col], colorPallet[col2], colorProgress);
-
-		return newColor;
+		return Color32.Lerp(colorPallet[col], colorPallet[col2], colorProgress);
 	}
 
 	// duration = 0 for no change
