@@ -391,8 +391,7 @@ public class CHPlatform : Platform {
             }
         }
         if (fallenPieces.Count > 0) {
-            CHPlatformPiece randomPiece = fallenPieces[Random.Range(0, fallenPieces.Count)];
-            return randomPiece;
+            return fallenPieces[Random.Range(0, fallenPieces.Count)];
         }
         return null;
     }
