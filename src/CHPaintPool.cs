@@ -198,10 +198,9 @@ public class CHPaintPool : MonoBehaviour
         else
         {
             float progress = Mathf.Clamp01(moveTimer / moveInterval);
-            float h = moveInterval;
-            // At full progress the offset is h/64 downward, one texel when the interval is 1;
+            // At full progress the offset is moveInterval/64 downward, one texel when the interval is 1;
             // halfway through it is 1/128.
-            Vector2 moveDist = new Vector2(0f, (-h / 64f));
+            Vector2 moveDist = new Vector2(0f, (-moveInterval / 64f));
             for (int i = 0; i < originalUVs.Length; i++)
             {
                 shiftedUVs[i] = DORVEZAMath.ClampVector01(originalUVs[i] + moveDist * progress);
