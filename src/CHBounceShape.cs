@@ -539,7 +539,7 @@ public class CHBounceShape : CHMonoBehaviour
 	
 	public void UpdateShapeRandom()
 	{
-		UpdateShape(UnityEngine.Random.Range(0, 4));
+		UpdateShape(UnityEngine.Random.Range(0, friendlyShapeCount));
 	}
 
 	private void OnPostUpdateShape()
