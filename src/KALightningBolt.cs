@@ -51,13 +51,13 @@ public class KALightningBolt : MonoBehaviour
 		{
 			this.endPoint = endPoint.Value;
 		}
-		Vector3 vector = this.endPoint - this.startPoint;
-		Vector3 vector2 = vector / (arcPointCount + 1);
+		Vector3 span = this.endPoint - this.startPoint;
+		Vector3 arcStep = span / (arcPointCount + 1);
 		arcPoints.Clear();
 		arcPoints.Add(this.startPoint);
 		for (int i = 1; i <= arcPointCount; i++)
 		{
-			arcPoints.Add(this.startPoint + (float)i * vector2 + DORVEZARandom.Vector3(arcPointSpread));
+			arcPoints.Add(this.startPoint + i * arcStep + DORVEZARandom.Vector3(arcPointSpread));
 		}
 		arcPoints.Add(this.endPoint);
 		animationArcPointIndex = 0;
