@@ -103,8 +103,8 @@ public class KALightningCloudSpawner : MonoBehaviour
 
 	private void SpawnPieces()
 	{
-		int num = spawnCount;
-		while (num-- > 0)
+		int piecesLeft = spawnCount;
+		while (piecesLeft-- > 0)
 		{
 			SpawnPiece();
 		}
