@@ -31,9 +31,9 @@ public class KALightningLight : MonoBehaviour
 	private void Flash()
 	{
 		float intensity = Random.Range(intensityLow, intensityHigh);
-		float num = Random.Range(durationLow, durationHigh);
+		float duration = Random.Range(durationLow, durationHigh);
 		base.GetComponent<Light>().intensity = intensity;
-		DORVEZATimer.Reuse(ref flashTimer, num, delegate
+		DORVEZATimer.Reuse(ref flashTimer, duration, delegate
 		{
 			base.GetComponent<Light>().intensity = 0f;
 			StartCoroutine(FlashLoop());
