@@ -3,7 +3,7 @@ public class KALavaSpitParticleManager : PersistentInstance<KALavaSpitParticleMa
 {
 	public static void CreateSplash(Vector3 position)
 	{
-		if ((bool)KALavaSpitParticleManager.Instance)
+		if (KALavaSpitParticleManager.Instance)
 		{
 			OmniEmitterManager.EmitWithData("SplashEffect", position, Quaternion.Euler(-90f, -90f, 0f));
 		}

@@ -60,7 +60,7 @@ public class KALightning : MonoBehaviour
 		{
 			fadeTimer.Invalidate();
 		}
-		if ((bool)flashLight)
+		if (flashLight)
 		{
 			flashLight.intensity = 0.01f;
 			StartCoroutine(DisableLightNextFrame());
@@ -74,7 +74,7 @@ public class KALightning : MonoBehaviour
 	private IEnumerator DisableLightNextFrame()
 	{
 		yield return new WaitForEndOfFrame();
-		if ((bool)flashLight)
+		if (flashLight)
 		{
 			flashLight.intensity = 0f;
 		}
@@ -133,7 +133,7 @@ public class KALightning : MonoBehaviour
 	public void Flash(float duration = 1f)
 	{
 		TriggerAnimation();
-		if ((bool)flashLight)
+		if (flashLight)
 		{
 			DORVEZATimer.Reuse(ref flashTimer, duration * 0.3f, delegate
 			{
