@@ -33,11 +33,11 @@ public class KAEndScreen : DORVEZAScreen {
 		backgroundStar.color = info.color;
 
 		scoreLabel.color = info.color;
-		GameObject newShape = (GameObject) Instantiate(info.shapePrefab, shape.transform.position, info.shapePrefab.transform.rotation);
+		GameObject newShape = Instantiate(info.shapePrefab, shape.transform.position, info.shapePrefab.transform.rotation);
 		newShape.transform.parent = shape.transform.parent;
 		Destroy(shape);
 
-		GameObject newPiece = (GameObject) Instantiate(info.platformPiecePrefab, platformPiece.transform.position, info.platformPiecePrefab.transform.rotation);
+		GameObject newPiece = Instantiate(info.platformPiecePrefab, platformPiece.transform.position, info.platformPiecePrefab.transform.rotation);
 		newPiece.transform.localScale = platformPiece.transform.localScale;
 		Destroy(platformPiece);
 		newPiece.transform.parent = this.transform;

@@ -43,7 +43,7 @@ public class KAFriendsList : MonoBehaviour {
 
             foreach (DORVEZAUserScore userScore in userScores) {
 
-                GameObject cell = Object.Instantiate(friendCellTemplate) as GameObject;
+                GameObject cell = Object.Instantiate(friendCellTemplate);
                 cell.transform.SetParent(list.transform, false);
                 cell.GetComponent<KAFriendsListCell>().SetRank(userScore.score.rank);
             }

@@ -40,7 +40,7 @@ public class KAHat : MonoBehaviour
 	private void AttachHat(KAHatUnlockData hatData) {
         GameObject prefab = hatData.GetPrefab();
 
-		GameObject newHat = Object.Instantiate(prefab) as GameObject;
+		GameObject newHat = Object.Instantiate(prefab);
 		Transform newHatTransform = newHat.transform;
 
 		newHatTransform.parent = this.transform;
