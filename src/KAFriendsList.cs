@@ -60,9 +60,9 @@ public class KAFriendsList : MonoBehaviour {
 
         int count = list.transform.childCount;
 
-        for (int iii = 0; iii < count; ++iii) {
+        for (int i = 0; i < count; ++i) {
 
-            Transform child = list.transform.GetChild(iii);
+            Transform child = list.transform.GetChild(i);
             Object.Destroy(child.gameObject);
         }
     }
