@@ -69,8 +69,7 @@ public static class GLTUI
         }
         else
         {
-            GLTUIScreenFunc func = new GLTUIScreenFunc(typeof(T), callback);
-            screenFuncs.Add(func);
+            screenFuncs.Add(new GLTUIScreenFunc(typeof(T), callback));
         }
     }
 
