@@ -197,9 +197,9 @@ public static class GLTUI
             RegisterScreen(t);
         }
 
-        GameObject obj = new GameObject("GLTUIScreenLoader - " + sceneName);
-        GLTUIScreenLoader helper = obj.AddComponent<GLTUIScreenLoader>();
-        helper.Setup(sceneName, callback, t, ThreadPriority.Normal);
+        GameObject loaderObject = new GameObject("GLTUIScreenLoader - " + sceneName);
+        GLTUIScreenLoader loader = loaderObject.AddComponent<GLTUIScreenLoader>();
+        loader.Setup(sceneName, callback, t, ThreadPriority.Normal);
     }
 
     public static void LoadScreen(int sceneIndex, GLTUIScreenLoaded callback)
@@ -227,9 +227,9 @@ public static class GLTUI
             RegisterScreen(t);
         }
 
-        GameObject obj = new GameObject("GLTUIScreenLoader - " + sceneIndex);
-        GLTUIScreenLoader helper = obj.AddComponent<GLTUIScreenLoader>();
-        helper.Setup(sceneIndex, callback, t, threadingPriority);
+        GameObject loaderObject = new GameObject("GLTUIScreenLoader - " + sceneIndex);
+        GLTUIScreenLoader loader = loaderObject.AddComponent<GLTUIScreenLoader>();
+        loader.Setup(sceneIndex, callback, t, threadingPriority);
     }
 
     public static void LoadScreen(DORVEZAScreenInformation screenInformation, GLTUIScreenLoaded callback)
