@@ -82,9 +82,7 @@ public class KACollectable : MonoBehaviour, IComparable<KACollectable>
 	{
 		if (obj == null) { return 1; }
 
-		var otherCollectable = obj;
-
-		if (otherCollectable != null) { return collectableId.CompareTo(otherCollectable.collectableId); }
+		if (obj != null) { return collectableId.CompareTo(obj.collectableId); }
 
 		throw new ArgumentException("Object is not a KACollectable");
 	}
