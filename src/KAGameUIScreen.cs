@@ -153,10 +153,9 @@ public class KAGameUIScreen : DORVEZAScreen {
 	}
 
 	void UpdateScoreLabel(int scoreToDisplay) {
-		Text scorePulseLabelHandle = scorePulseLabel;
 		string scoreString = DORVEZANumber.FormattedNumberString(scoreToDisplay);
 		scoreLabel.text = scoreString;
-		scorePulseLabelHandle.text = scoreString;
+		scorePulseLabel.text = scoreString;
 	}
 
 	float ScoreLabelScaleFactor{
