@@ -106,7 +106,7 @@ public class KALavaCover : MonoBehaviour
 		flashDuration = duration;
 		flashActive = true;
 		RunColorAnimation();
-		punchPlatformTimer = 0.3f;
+		punchPlatformTimer = punchPlatformDuration;
 		StopCoroutine("OnCollideAnimationLoop");
 		StartCoroutine("OnCollideAnimationLoop");
 	}
