@@ -11,8 +11,8 @@ public class DebugVersionNumber : MonoBehaviour {
 	void Awake () {
 
 		// destroy if there is more than one of these
-		var a = FindObjectsOfType<DebugVersionNumber>();
-		if (a.Length > 1) {
+		var instances = FindObjectsOfType<DebugVersionNumber>();
+		if (instances.Length > 1) {
 			Destroy(gameObject);
 			return;
 		}
