@@ -123,15 +123,15 @@ public static class KAHatUnlockManager
 
     static KAHatUnlockData GetNextHatUnlockDataWithScore(int score)
     {
-        KAHatUnlockData prevHatUnlockData = null;
+        KAHatUnlockData nextHatUnlockData = null;
         foreach (KAHatUnlockData hatUnlockData in hatUnlockData)
         {
             if (hatUnlockData.score > score)
             {
-                prevHatUnlockData = hatUnlockData;
+                nextHatUnlockData = hatUnlockData;
                 break;
             }
         }
-        return prevHatUnlockData;
+        return nextHatUnlockData;
     }
 }
