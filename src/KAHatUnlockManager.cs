@@ -33,19 +33,14 @@ public static class KAHatUnlockManager
     /// <returns>The Hat prefab</returns>
     static public GameObject GetNextUnlockableHatPrefab()
     {
-        var userData = GetNextUnlockableHatData();
-        return GetPrefabWithData(userData);
+        return GetPrefabWithData(GetNextUnlockableHatData());
     }
 
     static public GameObject GetPrefabWithData(KAHatUnlockData data)
     {
         if (data != null)
         {
-            GameObject hatResource = Resources.Load(string.Format(k_ResourcePath, data.name)) as GameObject;
-
-
-
-            return hatResource;
+            return Resources.Load(string.Format(k_ResourcePath, data.name)) as GameObject;
         }
 
         return null;
@@ -74,8 +69,7 @@ public static class KAHatUnlockManager
     /// <param name="score">Score.</param>
     static public GameObject GetHatPrefabWithScore(int score)
     {
-        KAHatUnlockData hatUnlockData = GetHatUnlockDataWithScore(score);
-        return GetPrefabWithData(hatUnlockData);
+        return GetPrefabWithData(GetHatUnlockDataWithScore(score));
     }
 
     /// <summary>
@@ -85,8 +79,7 @@ public static class KAHatUnlockManager
     /// <param name="score">Score.</param>
     static public GameObject GetNextHatPrefabWithScore(int score)
     {
-        KAHatUnlockData hatUnlockData = GetNextHatUnlockDataWithScore(score);
-        return GetPrefabWithData(hatUnlockData);
+        return GetPrefabWithData(GetNextHatUnlockDataWithScore(score));
     }
 
     static public KAHatUnlockData GetBestUnlockedForType(CHMatchType type)
