@@ -95,8 +95,8 @@ public class KACoin : KACollectable
     private void Setup()
     {
         var spawnPosition = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
-        var screenHeight = Mathf.Min(Screen.width, Screen.height);
-        var spawnPositionRelative = spawnPosition / screenHeight;
+        var screenShortSide = Mathf.Min(Screen.width, Screen.height);
+        var spawnPositionRelative = spawnPosition / screenShortSide;
         spinOffsetTime = spawnPositionRelative.x - spawnPositionRelative.y + 1.8f;
 
         transform.localRotation *= Quaternion.Euler(0, 0, spinOffsetTime * -40);
