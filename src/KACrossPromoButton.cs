@@ -19,7 +19,7 @@ public class KACrossPromoButton : MonoBehaviour
     /// <summary>
     /// Sends the promotion event with an app key first, then hands the page to the system browser.
     /// </summary>
-    void ToggleSwitch()
+    void OpenPromotionPage()
     {
         DORVEZA.FBook.FBAnalytics.LogEvent(
             "CrossPromo",
@@ -34,7 +34,7 @@ public class KACrossPromoButton : MonoBehaviour
     {
         // While hidden, touchDown is left as it is, so an icon pressed as a modal opens stays
         // shrunk until input resumes.
-        if (IsSwitchVisible())
+        if (IsButtonVisible())
         {
             if (Input.touchCount > 0)
             {
@@ -54,7 +54,7 @@ public class KACrossPromoButton : MonoBehaviour
                     // away cancels the tap.
                     if (ScreenPositionInBounds(t.position))
                     {
-                        ToggleSwitch();
+                        OpenPromotionPage();
                     }
                 }
             }
@@ -96,7 +96,7 @@ public class KACrossPromoButton : MonoBehaviour
         m_IconTransform.localScale = Vector3.one;
     }
 
-    bool IsSwitchVisible()
+    bool IsButtonVisible()
     {
         return !DORVEZAModal.ModalDisplayed && !GLTUI.IsScreenVisible<KAOutOfLivesModal>();
     }
