@@ -69,8 +69,7 @@ public static class GLTUI
         }
         else
         {
-            GLTUIScreenFunc func = new GLTUIScreenFunc(typeof(T), callback);
-            screenFuncs.Add(func);
+            screenFuncs.Add(new GLTUIScreenFunc(typeof(T), callback));
         }
     }
 
@@ -198,9 +197,9 @@ public static class GLTUI
             RegisterScreen(t);
         }
 
-        GameObject obj = new GameObject("GLTUIScreenLoader - " + sceneName);
-        GLTUIScreenLoader helper = obj.AddComponent<GLTUIScreenLoader>();
-        helper.Setup(sceneName, callback, t, ThreadPriority.Normal);
+        GameObject loaderObject = new GameObject("GLTUIScreenLoader - " + sceneName);
+        GLTUIScreenLoader loader = loaderObject.AddComponent<GLTUIScreenLoader>();
+        loader.Setup(sceneName, callback, t, ThreadPriority.Normal);
     }
 
     public static void LoadScreen(int sceneIndex, GLTUIScreenLoaded callback)
@@ -228,9 +227,9 @@ public static class GLTUI
             RegisterScreen(t);
         }
 
-        GameObject obj = new GameObject("GLTUIScreenLoader - " + sceneIndex);
-        GLTUIScreenLoader helper = obj.AddComponent<GLTUIScreenLoader>();
-        helper.Setup(sceneIndex, callback, t, threadingPriority);
+        GameObject loaderObject = new GameObject("GLTUIScreenLoader - " + sceneIndex);
+        GLTUIScreenLoader loader = loaderObject.AddComponent<GLTUIScreenLoader>();
+        loader.Setup(sceneIndex, callback, t, threadingPriority);
     }
 
     public static void LoadScreen(DORVEZAScreenInformation screenInformation, GLTUIScreenLoaded callback)
