@@ -31,8 +31,8 @@ public class KAMenuMessage : MonoBehaviour
 			// The source is brought into the bubble's local space so the angle is measured from
 			// the bubble itself; the 90 degree offset turns the tail to match.
 			var localMessageSource = transform.InverseTransformPoint(messenger.WorldMessageSource);
-			var radAngle = DORVEZAMath.AngleWithXY(localMessageSource.x, localMessageSource.y);
-			var correctAngle = radAngle + 90f;
+			var angle = DORVEZAMath.AngleWithXY(localMessageSource.x, localMessageSource.y);
+			var correctAngle = angle + 90f;
 
 			speechBubbleTail.transform.localRotation = Quaternion.Euler(0, 0, correctAngle);
 			Debug.DrawLine(transform.position, messenger.WorldMessageSource, Color.magenta, 0.1f);
