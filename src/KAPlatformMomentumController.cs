@@ -133,15 +133,15 @@ public class KAPlatformMomentumController : MonoBehaviour
         float time = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
         float power = time == 0 ? 0 : distance / time;
         float powerFormatted = FormatGesturePower(power);
-        float spinPower2 = powerFormatted * 90;
+        float gestureSpinPower = powerFormatted * 90;
 
-        spinStartPower = spinPower = spinPower2;
+        spinStartPower = spinPower = gestureSpinPower;
 
-        float targetEndAngle2 = (Platform.Angle + 720 - spinPower2) % 360;
-        float targetEndPerfectAngle2 = DORVEZAMath.RoundTo(targetEndAngle2, 90);
+        float endAngle = (Platform.Angle + 720 - gestureSpinPower) % 360;
+        float endPerfectAngle = DORVEZAMath.RoundTo(endAngle, 90);
 
-        targetEndAngle = targetEndAngle2;
-        targetEndPerfectAngle = targetEndPerfectAngle2;
+        targetEndAngle = endAngle;
+        targetEndPerfectAngle = endPerfectAngle;
 
         startSpinPower = currentSpinPerSecond = spinPerSecond * Mathf.Max(1, Mathf.Abs(powerFormatted));
     }
