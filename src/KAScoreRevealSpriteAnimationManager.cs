@@ -152,8 +152,8 @@ public class KAScoreRevealSpriteAnimationManager : MonoBehaviour
     {
         Debug.Log("OnScoreContainerComplete [][]");
         GLTUI.LazyGet<KAGameOverOverlay>((screen)=>{
-            KAGameOverOverlay screen1 = (KAGameOverOverlay)screen;
-            screen1.OnScoreAnimationContainerComplete();
+            KAGameOverOverlay overlay = (KAGameOverOverlay)screen;
+            overlay.OnScoreAnimationContainerComplete();
         });
     }
 }
