@@ -40,7 +40,7 @@ public class KAMaskCountdownEffect : MonoBehaviour
 		if (maskLightEffects.Length > index && index >= 0)
 		{
 			ParticleSystem particleSystem = maskLightEffects[index];
-			if ((bool)particleSystem && !particleSystem.isPlaying)
+			if (particleSystem && !particleSystem.isPlaying)
 			{
 				particleSystem.Play();
 			}

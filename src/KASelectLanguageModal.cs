@@ -35,7 +35,7 @@ public class KASelectLanguageModal : DORVEZAModal
 		{
 			Debug.Log(lang);
 			GameObject languageButtonObject = Instantiate(languageButtonPrefab) as GameObject;
-			SelectLanguageButton languageButton = languageButtonObject.GetComponent<SelectLanguageButton>() as SelectLanguageButton;
+			SelectLanguageButton languageButton = languageButtonObject.GetComponent<SelectLanguageButton>();
 			languageButton.Language = lang;
 			languageButton.transform.parent = gridTransform;
 			languageButton.transform.localScale = Vector3.one;
