@@ -57,7 +57,6 @@ public class KASettingsScreen : DORVEZAModal
 
 	public void OnMoreGamesPressed() 
 	{
-		string code = "http://moregames.example/";
-		Application.OpenURL(code);
+		Application.OpenURL("http://moregames.example/");
 	}
 }

@@ -85,7 +85,7 @@ public class KAShareImageSceneManager : PersistentInstance<KAShareImageSceneMana
 
     void SetupBackgroundColors()
     {
-        Color[] vertexColors = Singleton<CHGameManager>.Instance.background.GradientColors; backgroundMeshFilter.mesh.colors = vertexColors;
+        backgroundMeshFilter.mesh.colors = Singleton<CHGameManager>.Instance.background.GradientColors;
     }
 
     void LoadShape()
