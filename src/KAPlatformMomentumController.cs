@@ -27,7 +27,7 @@ public class KAPlatformMomentumController : MonoBehaviour
     private float spinPower;
     private float currentSpinPerSecond;
 
-    private float startSpinPower;
+    private float startSpinPerSecond;
 
     private CHPlatform Platform
     {
@@ -143,7 +143,7 @@ public class KAPlatformMomentumController : MonoBehaviour
         targetEndAngle = endAngle;
         targetEndPerfectAngle = endPerfectAngle;
 
-        startSpinPower = currentSpinPerSecond = spinPerSecond * Mathf.Max(1, Mathf.Abs(powerFormatted));
+        startSpinPerSecond = currentSpinPerSecond = spinPerSecond * Mathf.Max(1, Mathf.Abs(powerFormatted));
     }
 
     void AddInputPoint()
