@@ -119,8 +119,8 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
                 }
                 else
                 {
-                    float width = (float)Screen.width;
-                    deviceSensitivity = Mathf.Sqrt((float)width / dpi) * 1.6f;
+                    float width = Screen.width;
+                    deviceSensitivity = Mathf.Sqrt(width / dpi) * 1.6f;
                     Log(string.Format("Device Sensitivity: {0} [ Screen Width: {1}, Screen DPI: {2} ]", deviceSensitivity, width, dpi));
                 }
             }
@@ -791,7 +791,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 
 
                 // Visual veryfy
-                float index = (float)i / (float)Mathf.Min(activePointCount, inputPointCount);
+                float index = (float)i / Mathf.Min(activePointCount, inputPointCount);
                 Color color = new Color(index, index, index);
 
                 // Get the direction for the latest known point position
