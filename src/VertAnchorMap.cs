@@ -42,8 +42,8 @@ public class VertAnchorMap
 		_height = height;
 		_axis = axis;
 		
-		_fWidth = (float)width;
-		_fHeight = (float)height;
+		_fWidth = width;
+		_fHeight = height;
 		_invWidth = 1f/_fWidth;
 		_invHeight = 1f/_fHeight;
 		
@@ -207,7 +207,7 @@ public class VertAnchorMap
 	
 	private int ToIndex( float x, float y )
 	{
-		return Mathf.RoundToInt(y*((float)this._width+1f) + x);
+		return Mathf.RoundToInt(y*(this._width+1f) + x);
 	}
 	
 	private DORVEZAPoint ToPoint( int index )
@@ -221,8 +221,8 @@ public class VertAnchorMap
 	{
 		// Reverses the stride-width index: index 6 with width 4 gives x 2 and y 1. The integer
 		// division already truncates before Floor, and a width of 0 throws on the modulo.
-		point.x = (int)index%_width;
-		point.y = (int)Mathf.Floor((float)(index/_width));
+		point.x = index%_width;
+		point.y = (int)Mathf.Floor(index/_width);
 	}
 	
 	public int GetMapIndexWithVertexIndex(int vertexIndex)

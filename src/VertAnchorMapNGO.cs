@@ -38,8 +38,8 @@ public class VertAnchorMapNGO
 		_height = height;
 		_axis = axis;
 		
-		_fWidth = (float)width;
-		_fHeight = (float)height;
+		_fWidth = width;
+		_fHeight = height;
 		_invWidth = 1f/_fWidth;
 		_invHeight = 1f/_fHeight;
 		
@@ -176,7 +176,7 @@ public class VertAnchorMapNGO
 	private int ToIndex( float x, float y )
 	{
 		// With width 3, x 2 and y 1, this gives round(1 × 4 + 2) = 6.
-		return Mathf.RoundToInt(y*((float)this._width+1f) + x);
+		return Mathf.RoundToInt(y*(this._width+1f) + x);
 	}
 	
 	private DORVEZAPoint ToPoint( int index )
@@ -189,8 +189,8 @@ public class VertAnchorMapNGO
 	private void ToPoint( int index, ref DORVEZAPoint point )
 	{
 		// Index 7 with width 3 gives x 1 and y 2; a width of 0 throws on the modulo.
-		point.x = (int)index%_width;
-		point.y = (int)Mathf.Floor((float)(index/_width));
+		point.x = index%_width;
+		point.y = (int)Mathf.Floor(index/_width);
 	}
 	
 	public int GetMapIndexWithVertexIndex(int vertexIndex)

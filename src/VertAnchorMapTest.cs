@@ -64,8 +64,8 @@ public class VertAnchorMapTest : MonoBehaviour
 			
 			Vector3 point = hitInfo.transform.InverseTransformPoint(hitInfo.point) + DORVEZAMath.Vector3Half;
 			// With Width 4 and point.x 1.3, round(5.2) gives 5, which is clamped to 4.
-			int newIndexX = Mathf.Clamp( Mathf.RoundToInt(point.x*(float)vertMap.Width ),0, vertMap.Width );
-			int newIndexZ = Mathf.Clamp( Mathf.RoundToInt(point.z*(float)vertMap.Height ),0, vertMap.Height );
+			int newIndexX = Mathf.Clamp( Mathf.RoundToInt(point.x*vertMap.Width ),0, vertMap.Width );
+			int newIndexZ = Mathf.Clamp( Mathf.RoundToInt(point.z*vertMap.Height ),0, vertMap.Height );
 			
 			
 			// debug cache flow
