@@ -24,7 +24,7 @@ public class UITextFitter : MonoBehaviour {
             float scale = 1f;
 
             if (labelWidth > maxWidth) {
-                scale = (float)maxWidth / labelWidth;
+                scale = maxWidth / labelWidth;
             }
 
             textLabel.transform.localScale = new Vector3(scale, scale, 1);
