@@ -435,7 +435,7 @@ public class TriGrid : MeshController, ITriGridAffectorCanvas {
 	}
 
 	void WorldToGridPoint(Vector3 worldPosition, out int x, out int y) {
-		Vector2 point = (Vector2) transform.InverseTransformPoint(worldPosition);
+		Vector2 point = transform.InverseTransformPoint(worldPosition);
 		float floatX = point.x, floatY = point.y;
 		
 		floatX -= XOffset;
@@ -458,7 +458,7 @@ public class TriGrid : MeshController, ITriGridAffectorCanvas {
 		if (cellIndex > 0) {
 			int colorIndex = GetColorIndex(x, y);
 			TriGridShape shape = GetShapeWithIndex(x, y, colorIndex, false, true);
-			float value = (float) cellValues[cellIndex] / maxCellValue;
+			float value = cellValues[cellIndex] / maxCellValue;
 			DORVEZADebug.Log("(", x, ",", y, ")[", cellIndex, "=", value, "] color{", colorIndex, "} - ", shape);
 		}
 	}

@@ -13,7 +13,7 @@ public class TriGridAffector : MonoBehaviour {
 			return;
 		}
 		foreach (TriGridPoint point in points) {
-			canvas.AddValue(point, (Vector2)transform.position);
+			canvas.AddValue(point, transform.position);
 		}
 	}
 }
