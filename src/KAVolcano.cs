@@ -16,12 +16,12 @@ public class KAVolcano : MonoBehaviour
 	{
 		foreach (ParticleSystem eruptParticleSystem in eruptParticleSystems)
 		{
-			if ((bool)eruptParticleSystem)
+			if (eruptParticleSystem)
 			{
 				eruptParticleSystem.Play();
 			}
 		}
-		if ((bool)eruptPhysSpawner)
+		if (eruptPhysSpawner)
 		{
 			eruptPhysSpawner.SpawnBurst();
 		}
@@ -30,7 +30,7 @@ public class KAVolcano : MonoBehaviour
 			volcanoLightTimer.Invalidate();
 			volcanoLightTimer = null;
 		}
-		if ((bool)eruptLight)
+		if (eruptLight)
 		{
 			DORVEZATimer.Reuse(ref volcanoLightTimer, 1f, delegate
 			{
