@@ -113,7 +113,7 @@ public class PrefabPool<T> : IEnumerable, IPrefabPool, IEnumerable<T> where T : 
 
 		if(prefab == null){ Debug.LogError("PREFAB IS NULL!!!!!"); return null; }
 		
-		T instance = (T)MonoBehaviour.Instantiate(prefab);
+		T instance = MonoBehaviour.Instantiate(prefab);
 		// deactivates instance.
 		SetInstanceEnabled(instance, false);
 		instance.gameObject.name = prefab.name + " [" + createdCount + "]";
