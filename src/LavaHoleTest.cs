@@ -28,7 +28,7 @@ public class LavaHoleTest : MonoBehaviour {
 			prevPAng = platform.localRotation.eulerAngles.y;
 			// Converts 360 minus the angle from degrees to radians, so a 90 degree turn becomes
 			// 270 degrees, giving sin -1 and cos about 0.
-			pAng = 0.017453292f * (360f - platform.localRotation.eulerAngles.y);
+			pAng = Mathf.Deg2Rad * (360f - platform.localRotation.eulerAngles.y);
 			mat.SetFloat(pltAngSin,Mathf.Sin(pAng));
 			mat.SetFloat(pltAngCos,Mathf.Cos(pAng));
 		}
