@@ -104,7 +104,7 @@ public class VertAnchorMap
 			for( int vertexIndex=0, i=verts.Length; vertexIndex < i; vertexIndex++)
 			{
 				v = verts[vertexIndex];
-				DebugVert(v,vertexIndex);
+				UpdateVertAnchor(v,vertexIndex);
 			}
 		}
 	}
@@ -115,7 +115,7 @@ public class VertAnchorMap
 	/// row stride of width+1. With width 2, column 1 and row 2 give 2 × 3 + 1 = 7. A vertex outside
 	/// the grid span gives an index of (width+1)*(height+1) or more, and the list indexer throws.
 	/// </summary>
-	void DebugVert(Vector3 vertexPosition, int i)
+	void UpdateVertAnchor(Vector3 vertexPosition, int i)
 	{
 		float vX = vertexPosition.x;
 		float vZ = 0f;
