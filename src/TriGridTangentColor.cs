@@ -452,49 +452,49 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
         if(color.a == 0.0f)
             return; 
 
-        float top = (-0.5f + x - halfWidth + 1)*squareSize;
-        float bottom = (0.5f + x - halfWidth + 1)*squareSize;
-        float left = (-0.5f + y - halfHeight + 1)*squareSize;
-        float right = (0.5f + y - halfHeight + 1)*squareSize;
+        float minX = (-0.5f + x - halfWidth + 1)*squareSize;
+        float maxX = (0.5f + x - halfWidth + 1)*squareSize;
+        float minY = (-0.5f + y - halfHeight + 1)*squareSize;
+        float maxY = (0.5f + y - halfHeight + 1)*squareSize;
         
-        Vector3 topLeft = new Vector3(top, left, 0);
-        Vector3 topRight = new Vector3(bottom, left, 0);
-        Vector3 bottomLeft = new Vector3(top, right, 0);
-        Vector3 bottomRight = new Vector3(bottom, right, 0);
+        Vector3 bottomLeft = new Vector3(minX, minY, 0);
+        Vector3 bottomRight = new Vector3(maxX, minY, 0);
+        Vector3 topLeft = new Vector3(minX, maxY, 0);
+        Vector3 topRight = new Vector3(maxX, maxY, 0);
 
-        int t = vertices.Count;
+        int vertexCount = vertices.Count;
 
         //Build shapes
 
         if (shape == TriGridShape.Square || shape == TriGridShape.Triangle_TL)
         {
-            vertices.Add(bottomLeft);
-            vertices.Add(bottomRight);         
-            vertices.Add(topLeft);  
+            vertices.Add(topLeft);
+            vertices.Add(topRight);         
+            vertices.Add(bottomLeft);  
 
-            triangles.Add(t + 0);
-            triangles.Add(t + 1);
-            triangles.Add(t + 2);
-
-            meshColors.Add(color);
+            triangles.Add(vertexCount + 0);
+            triangles.Add(vertexCount + 1);
+            triangles.Add(vertexCount + 2);
 
             meshColors.Add(color);
 
             meshColors.Add(color);
 
-            t += 3;
+            meshColors.Add(color);
+
+            vertexCount += 3;
             
         }
         
         if (shape == TriGridShape.Square || shape == TriGridShape.Triangle_BR)
         {
-            vertices.Add(topRight);
-            vertices.Add(topLeft);    
             vertices.Add(bottomRight);
+            vertices.Add(bottomLeft);    
+            vertices.Add(topRight);
                         
-            triangles.Add(t + 0);
-            triangles.Add(t + 1);
-            triangles.Add(t + 2);
+            triangles.Add(vertexCount + 0);
+            triangles.Add(vertexCount + 1);
+            triangles.Add(vertexCount + 2);
 
             meshColors.Add(color);
 
@@ -502,18 +502,18 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
 
             meshColors.Add(color);
 
-            t += 3;
+            vertexCount += 3;
         }
 
         if(shape == TriGridShape.Triangle_BL)
         {
-            vertices.Add(topLeft);
-            vertices.Add(bottomLeft);               
-            vertices.Add(topRight);     
+            vertices.Add(bottomLeft);
+            vertices.Add(topLeft);               
+            vertices.Add(bottomRight);     
 
-            triangles.Add(t + 0);               
-            triangles.Add(t + 1);
-            triangles.Add(t + 2);
+            triangles.Add(vertexCount + 0);               
+            triangles.Add(vertexCount + 1);
+            triangles.Add(vertexCount + 2);
 
             meshColors.Add(color);
             
@@ -521,26 +521,26 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
             
             meshColors.Add(color);
 
-            t += 3;
+            vertexCount += 3;
         }
 
         if (shape == TriGridShape.Triangle_TR)
         {
-            vertices.Add(bottomRight);   
-            vertices.Add(topRight);                        
-            vertices.Add(bottomLeft);     
+            vertices.Add(topRight);   
+            vertices.Add(bottomRight);                        
+            vertices.Add(topLeft);     
 
-            triangles.Add(t + 0);
-            triangles.Add(t + 1); 
-            triangles.Add(t + 2);
-
-            meshColors.Add(color);
+            triangles.Add(vertexCount + 0);
+            triangles.Add(vertexCount + 1); 
+            triangles.Add(vertexCount + 2);
 
             meshColors.Add(color);
 
             meshColors.Add(color);
 
-            t += 3;        
+            meshColors.Add(color);
+
+            vertexCount += 3;        
         }
     }
     
