@@ -213,12 +213,12 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
         int py;
         int r2 = (int)(d*d); 
 
-        for (int v1 = ix1; v1 <= ix2; v1++)
+        for (int gridX = ix1; gridX <= ix2; gridX++)
         {
-            for (int v2 = iy1; v2 <= iy2; v2++)
+            for (int gridY = iy1; gridY <= iy2; gridY++)
             {
-                px = v1-x;
-                py = v2-y;
+                px = gridX-x;
+                py = gridY-y;
 
                 px *= px;
                 py *= py;
@@ -226,7 +226,7 @@ public class TriGridTangentColor : MeshController, ITriGridAffectorCanvas
                 if (px + py <= r2)
                 {
 
-                    int index = GetCellIndex(v1 , v2);
+                    int index = GetCellIndex(gridX , gridY);
                     
 
                     if (index >= 0)
