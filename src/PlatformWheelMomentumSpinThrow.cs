@@ -595,9 +595,9 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 		float distance = GetSimpleDistance();
 		float sign = Mathf.Sign(distance);
 		GetFinalGesture();
-		float simpleDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
-		float simpleTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
-		float power = simpleDistance / simpleTime;
+		float finalGestureDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
+		float finalGestureTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
+		float power = finalGestureDistance / finalGestureTime;
         bool weakGesture = false;
         float simplePower = FormatGesturePower(power, out weakGesture);
         float turns = simplePower * 90f;
@@ -607,15 +607,15 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 		resultantPower = simplePower;
         
         bool weakInputthrow = false;
-        bool manualThrowOverride = false;
+        bool weakManualThrow = false;
         // Optionally use manual throw if between min/max 
         float manualThrowDistance = (inputLastX - inputDownX) / Screen.width;
-        float manualThrowStartTime = Time.time -  inputDownTime;
-        float manualThrowPower = manualThrowDistance / manualThrowStartTime;
-        float manualThrowPowerFormatted = FormatGesturePower(manualThrowPower, out manualThrowOverride);
+        float manualThrowTime = Time.time -  inputDownTime;
+        float manualThrowPower = manualThrowDistance / manualThrowTime;
+        float manualThrowPowerFormatted = FormatGesturePower(manualThrowPower, out weakManualThrow);
         if (weakGesture)
         {
-            if (!manualThrowOverride)
+            if (!weakManualThrow)
             {
                 Log("Input Throw override");
                 resultantPower = manualThrowPowerFormatted;
