@@ -730,10 +730,10 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
         {
             // changes max turns.....
             float maxTurns = 800;
-            float direction = Mathf.Clamp(formattedPower * sign, -maxTurns, maxTurns);
+            float clampedPower = Mathf.Clamp(formattedPower * sign, -maxTurns, maxTurns);
 
             // enforce min spin
-            float minImpulse = Mathf.Max(0f, Mathf.Abs(direction)) * sign;
+            float minImpulse = Mathf.Max(0f, Mathf.Abs(clampedPower)) * sign;
 
             return minImpulse;
         }
