@@ -496,13 +496,13 @@ public class PlatformWheelMomentum : MonoBehaviour
             var snapSingleOriginalAngle = Platform.Angle - Mathf.Sign(spinPower);
             var snapSingleAngleDelta = Mathf.DeltaAngle(snapSingleOriginalAngle, angleBestMatch);
             var snapRotationDiff = Mathf.Abs(snapToAngleDelta);
-            var snapRote = Mathf.Abs(snapSingleAngleDelta);
+            var snapSingleRotationDiff = Mathf.Abs(snapSingleAngleDelta);
             var angleEaseFactor = 1f;
-            if (snapRotationDiff > snapRote)
+            if (snapRotationDiff > snapSingleRotationDiff)
             {
                 angleEaseFactor = 0.8f;
             }
-            else if (snapRotationDiff < snapRote)
+            else if (snapRotationDiff < snapSingleRotationDiff)
             {
                 angleEaseFactor = 1.2f;
             }
