@@ -119,8 +119,8 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
                 }
                 else
                 {
-                    float width = (float)Screen.width;
-                    deviceSensitivity = Mathf.Sqrt((float)width / dpi) * 1.6f;
+                    float width = Screen.width;
+                    deviceSensitivity = Mathf.Sqrt(width / dpi) * 1.6f;
                     Log(string.Format("Device Sensitivity: {0} [ Screen Width: {1}, Screen DPI: {2} ]", deviceSensitivity, width, dpi));
                 }
             }
@@ -595,9 +595,9 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 		float distance = GetSimpleDistance();
 		float sign = Mathf.Sign(distance);
 		GetFinalGesture();
-		float simpleDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
-		float simpleTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
-		float power = simpleDistance / simpleTime;
+		float finalGestureDistance = GetDistanceBetweenPoints(endPoints[0], endPoints[1]);
+		float finalGestureTime = GetTimeBetweenPoints(endPoints[0], endPoints[1]);
+		float power = finalGestureDistance / finalGestureTime;
         bool weakGesture = false;
         float simplePower = FormatGesturePower(power, out weakGesture);
         float turns = simplePower * 90f;
@@ -607,15 +607,15 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 		resultantPower = simplePower;
         
         bool weakInputthrow = false;
-        bool manualThrowOverride = false;
+        bool weakManualThrow = false;
         // Optionally use manual throw if between min/max 
         float manualThrowDistance = (inputLastX - inputDownX) / Screen.width;
-        float manualThrowStartTime = Time.time -  inputDownTime;
-        float manualThrowPower = manualThrowDistance / manualThrowStartTime;
-        float manualThrowPowerFormatted = FormatGesturePower(manualThrowPower, out manualThrowOverride);
+        float manualThrowTime = Time.time -  inputDownTime;
+        float manualThrowPower = manualThrowDistance / manualThrowTime;
+        float manualThrowPowerFormatted = FormatGesturePower(manualThrowPower, out weakManualThrow);
         if (weakGesture)
         {
-            if (!manualThrowOverride)
+            if (!weakManualThrow)
             {
                 Log("Input Throw override");
                 resultantPower = manualThrowPowerFormatted;
@@ -730,10 +730,10 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
         {
             // changes max turns.....
             float maxTurns = 800;
-            float direction = Mathf.Clamp(formattedPower * sign, -maxTurns, maxTurns);
+            float clampedPower = Mathf.Clamp(formattedPower * sign, -maxTurns, maxTurns);
 
             // enforce min spin
-            float minImpulse = Mathf.Max(0f, Mathf.Abs(direction)) * sign;
+            float minImpulse = Mathf.Max(0f, Mathf.Abs(clampedPower)) * sign;
 
             return minImpulse;
         }
@@ -791,7 +791,7 @@ public class PlatformWheelMomentumSpinThrow : MonoBehaviour
 
 
                 // Visual veryfy
-                float index = (float)i / (float)Mathf.Min(activePointCount, inputPointCount);
+                float index = (float)i / Mathf.Min(activePointCount, inputPointCount);
                 Color color = new Color(index, index, index);
 
                 // Get the direction for the latest known point position
