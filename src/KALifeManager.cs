@@ -60,12 +60,12 @@ public static class KALifeManager
 			Initialise();
 			TimeSpan lastUsedTime = TimeSinceLastUse;
 			TimeSpan rechargeTimeSpan = new TimeSpan(0, 0, (int)lifeRecoveryInterval * (lifeMaxCount - lifeCount));
-			TimeSpan timeUntilNextLife = rechargeTimeSpan.Subtract(lastUsedTime);
+			TimeSpan timeUntilAllRestored = rechargeTimeSpan.Subtract(lastUsedTime);
 			
 			
 			// We dont need to do the auto refilling check because this method is not critical to times it was used
 			// They is really just a nice to have - like showing a message of when all lives will restore
-			return timeUntilNextLife;	
+			return timeUntilAllRestored;	
 		} 
 	}
 	

@@ -210,9 +210,9 @@ public class KAOutOfLivesModal : DORVEZAModal
 
 		KALifeManager.GetFreeLife();
 
-		var segmentationData =  
+		var adWatchedEvent =  
 			new Event(DORVEZA.Advertisement.Keys.AdWatched, count: 1);
-		Manager.LogEvent(segmentationData, GetSegmentationData());
+		Manager.LogEvent(adWatchedEvent, GetSegmentationData());
 
 		if (KALifeManager.HasAllLives)
 			Hide(false); // If we watch 2 videos at once it's possible to already have all lives, in which case we should close the modal
